@@ -1,0 +1,168 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Tracks enemies inside the sphere trigger and gives the direction to the nearest one that is not
+/// dead and not behind a wall.
+/// </summary>
+public class AutoAimZone : MonoBehaviour
+{
+    public static AutoAimZone instance;
+    public LayerMask wallMask;
+
+    private List<Enemy> pool;
+    private Transform myTransform;
+    private float radius;
+
+    private void Awake()
+    {
+        Initialize();
+        SignOnWeaponBoosterUpdateEvent();
+    }
+
+    private void CreateSingleton()
+    {
+        instance = this;
+    }
+
+    private void Initialize()
+    {
+        pool = new List<Enemy>();
+        myTransform = transform;
+        radius = GetComponent<SphereCollider>().radius;
+    }
+
+    void SignOnWeaponBoosterUpdateEvent()
+    {
+        WeaponBoosters.OnWeaponBoosterChanged += UpdateRange;
+    }
+
+    void UpdateRange()
+    {
+        SphereCollider collider = GetComponent<SphereCollider>();
+        // Multiplies the current radius, so each booster change compounds on the last instead of
+        // resetting from the base radius.
+        collider.radius *= WeaponBoosters.autoAimMultiple;
+        this.radius = collider.radius;
+    }
+
+    private void OnDestroy()
+    {
+        UnsignOnWeaponBoosterUpdateEvent();
+    }
+
+    void UnsignOnWeaponBoosterUpdateEvent()
+    {
+        WeaponBoosters.OnWeaponBoosterChanged -= UpdateRange;
+    }
+
+    private void OnTriggerEnter(Collider other)
+    {
+        // May add null or the same enemy more than once when an enemy has several colliders;
+        // ClearPool removes nulls and out-of-range entries.
+        pool.Add(other.GetComponentInParent<Enemy>());
+    }
+
+    private void OnTriggerExit(Collider other)
+    {
+        pool.Remove(other.GetComponentInParent<Enemy>());
+    }
+
+    private Transform GetNear()
+    {
+        ClearPool();
+
+        Transform nearObj = null;
+        // Enemies 1000 or more units away are never chosen.
+        float minDistance = 1000;
+        float dist = 0;
+        for (int i = 0; i < pool.Count; i++)
+        {
+            Enemy obj = pool[i];
+
+            if (obj.isDead)
+            {
+                continue;
+            }
+
+            Vector3 pos = obj.transform.position;
+            // The wall ray is cast level at the zone's height; the distance compared afterwards is
+            // the full 3D distance.
+            pos.y = myTransform.position.y;
+            Vector3 dir = (pos - myTransform.position).normalized;
+            float dist2 = Vector3.Distance(pos, myTransform.position);
+            bool wallThere = isWallThere(dir, dist2);
+
+            if (wallThere)
+            {
+                continue;
+            }
+
+            dist = Vector3.Distance(myTransform.position, obj.transform.position);
+
+            if (dist < minDistance)
+            {
+                minDistance = dist;
+                nearObj = obj.transform;
+            }
+        }
+
+        return nearObj;
+    }
+
+    public Vector3 GetNearDirection()
+    {
+        var t = GetNear();
+
+        if (t == null)
+        {
+            // A zero vector means no target; callers must treat it as "no aim".
+            return Vector3.zero;
+        }
+
+        Vector3 result = (t.position - myTransform.position).normalized;
+        return result;
+    }
+
+    private void ClearPool()
+    {
+        bool needReset = true;
+        // Starts the scan again after every removal, since RemoveAt shifts the indices; this costs
+        // O(n²) in the worst case.
+        while (needReset)
+        {
+            needReset = false;
+
+            for (int i = 0; i < pool.Count; i++)
+            {
+                if (pool[i] == null)
+                {
+                    pool.RemoveAt(i);
+                    needReset = true;
+                    break;
+                }
+
+                // Also drops entries whose trigger exit was missed, such as enemies that were
+                // disabled or moved by teleport.
+                if (Vector3.Distance(myTransform.position, pool[i].transform.position) > radius)
+                {
+                    pool.RemoveAt(i);
+                    needReset = true;
+                    break;
+                }
+            }
+        }
+    }
+
+    private bool isWallThere(Vector3 _direction, float _distance)
+    {
+        bool hitTrue = Physics.Raycast(myTransform.position, _direction, _distance, wallMask.value);
+
+        if (hitTrue)
+        {
+            return true;
+        }
+
+        return false;
+    }
+}

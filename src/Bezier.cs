@@ -1,0 +1,39 @@
+using UnityEngine;
+
+
+
+public static class Bezier {
+    /// <summary>
+    /// Vector3.Lerp clamps t, so a t outside 0..1 gives an end point.
+    /// </summary>
+    public static Vector3 GetPoint (Vector3 p0, Vector3 p1, Vector3 p2, float t) {
+		return Vector3.Lerp(Vector3.Lerp(p0, p1, t), Vector3.Lerp(p1, p2, t), t);
+	} 
+	
+    /// <summary>
+    /// The quadratic derivative does not clamp t, unlike the cubic overloads.
+    /// </summary>
+    public static Vector3 GetFirstDerivative (Vector3 p0, Vector3 p1, Vector3 p2, float t) {
+		return 2f * (1f - t) * (p1 - p0) + 2f * t * (p2 - p1);
+	}
+	
+    public static Vector3 GetPoint (Vector3 p0, Vector3 p1, Vector3 p2, Vector3 p3, float t) {
+        // Clamps t so a value outside 0..1 gives an end point rather than a point past it.
+        t = Mathf.Clamp01(t);
+		float oneMinusT = 1f - t;
+		return
+			oneMinusT * oneMinusT * oneMinusT * p0 +
+			3f * oneMinusT * oneMinusT * t * p1 +
+			3f * oneMinusT * t * t * p2 + 
+			t * t * t * p3;
+	} 
+	
+    public static Vector3 GetFirstDerivative (Vector3 p0, Vector3 p1, Vector3 p2, Vector3 p3, float t) {
+        t = Mathf.Clamp01(t);
+		float oneMinusT = 1f - t;
+		return
+			3f * oneMinusT * oneMinusT * (p1 - p0) +
+			6f * oneMinusT * t * (p2 - p1) +
+			3f * t * t * (p3 - p2);
+	} 
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps an enemy shot's sprite turned to match the shot's heading on the ground plane.
+/// </summary>
+public class BulletEnemySkinController : MonoBehaviour {
+
+    public EnemyBullet baseBullet;
+
+    Transform myTransform;
+    Transform bullet;
+
+    void Awake()
+    {
+        myTransform = transform;
+        bullet = baseBullet.transform;
+    }
+
+    void Update()
+    {
+        Vector3 angles = bullet.localEulerAngles;
+
+        float newZ = bullet.localEulerAngles.y;
+        // Maps yaw to sprite roll; yaw 0 gives -270, the same as 90 degrees.
+        float toRotation = -270 - newZ;
+        Vector3 localAngle = new Vector3(0, 0, toRotation);
+
+        myTransform.localEulerAngles = localAngle;
+    }
+}

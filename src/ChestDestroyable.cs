@@ -1,0 +1,9 @@
+public class ChestDestroyable : Enemy
+{
+
+  public override void Hit(int damage, BulletType type) { }
+
+    public override void Death()
+    {
+    }
+}

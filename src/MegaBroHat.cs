@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class MegaBroHat : MonoBehaviour
+{
+    Rigidbody rb;
+    public float forceFalling = 1;
+
+    public void DoFalling()
+    {
+        AddPhysics();
+        Unparent();
+        Fall();
+    }
+
+    void AddPhysics()
+    {
+        rb = gameObject.AddComponent<Rigidbody>();
+        // Only Z rotation stays free, so the hat spins in the side view plane.
+        rb.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;
+        rb.isKinematic = false;
+        rb.useGravity = true;
+    }
+
+    void Unparent()
+    {
+        transform.SetParent(null);
+    }
+
+    void Fall()
+    {
+        rb.AddForce(-transform.right * forceFalling);
+        // The impulse torque spins it about its own right axis while the first force pushes it
+        // backwards.
+        rb.AddTorque(transform.right * 40, ForceMode.Impulse);
+    }
+}

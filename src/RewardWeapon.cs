@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RewardWeapon : MonoBehaviour
+{
+    public WeaponSkinType weaponType;
+}

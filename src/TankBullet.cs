@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to EnemyBullet and uses its behaviour unchanged.
+/// </summary>
+public class TankBullet : EnemyBullet
+{
+}
