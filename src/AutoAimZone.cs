@@ -13,6 +13,7 @@ public class AutoAimZone : MonoBehaviour
     private List<Enemy> pool;
     private Transform myTransform;
     private float radius;
+    private float baseRadius;
 
     private void Awake()
     {
@@ -29,7 +30,7 @@ public class AutoAimZone : MonoBehaviour
     {
         pool = new List<Enemy>();
         myTransform = transform;
-        radius = GetComponent<SphereCollider>().radius;
+        radius = baseRadius = GetComponent<SphereCollider>().radius;
     }
 
     void SignOnWeaponBoosterUpdateEvent()
@@ -40,9 +41,8 @@ public class AutoAimZone : MonoBehaviour
     void UpdateRange()
     {
         SphereCollider collider = GetComponent<SphereCollider>();
-        // Multiplies the current radius, so each booster change compounds on the last instead of
-        // resetting from the base radius.
-        collider.radius *= WeaponBoosters.autoAimMultiple;
+        // Recomputed from the base radius, so booster changes do not compound.
+        collider.radius = baseRadius * WeaponBoosters.autoAimMultiple;
         this.radius = collider.radius;
     }
 

@@ -59,15 +59,14 @@ public class BulletFire : Bullet
                 if (enemy == null)
                     continue;
 
-                // Returns instead of continuing, so one dead enemy or one wall ends the wave for
-                // every collider after it in the list.
+                // Skips a dead enemy or one behind a wall; the wave goes on to the others.
                 if (enemy.isDead)
-                    return;
+                    continue;
 
                 Vector3 dir = enemy.transform.position - transform.position;
                 float dist = dir.magnitude;
                 if (IsWallThere(dir, dist))
-                    return;
+                    continue;
 
                 DamageToEnemy(enemy);
                 Log("Additive: " + enemy.name);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using static WeaponSkin;
 
 public enum Language
 {
@@ -99,15 +98,6 @@ public enum PetType
 public enum InteriorType
 {
     Default, Interior1, Interior2
-}
-
-/// <summary>
-/// A separate type from BoosterType below; members with the same name do not convert implicitly
-/// between the two.
-/// </summary>
-public enum ClothesBoosterType
-{
-    None, Health, Armor, Money, Bullets, MagnetRange, Speed, NK
 }
 
 public enum KillRewardType

@@ -38,8 +38,6 @@ public class GameplayCanvas : ScreenCtrl
 		{
 			DefeatPopUp.inst.open();		
 		}
-		// This opens the defeat popup on every death, whichever branch ran above.
-		DefeatPopUp.inst.open();
 	}
 
 	private void SceneManager_sceneLoaded(Scene arg0, LoadSceneMode arg1) 

@@ -99,9 +99,9 @@ public class LevelSchemePopup : UiScreen
 
             if(isCheckPoint)
             {
-                // Floor tile i sits at list index i because home is index 0; i + 2 picks the block
-                // after it, e.g. checkpoint on floor 3 gives index 5.
-                currentBlockNumb = i + 2;
+                // Floor tile i sits at list index i because home is index 0; i + 1 picks the block
+                // after it, e.g. checkpoint on floor 3 gives index 4.
+                currentBlockNumb = i + 1;
             }
         }
     }

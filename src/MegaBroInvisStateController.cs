@@ -123,6 +123,7 @@ public class MegaBroInvisStateController : MegaBroController
             while (stateInfo.isUndergroundWalking)
             {
                 WalkUndergound();
+                yield return null;
             }
 
             Appearance();

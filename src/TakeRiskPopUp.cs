@@ -16,9 +16,17 @@ public class TakeRiskPopUp : UiScreen
 
     public void yesBtnClick()
     {
+        // The session money stays unbanked: lost on death, doubled by WinPopUp after the boss.
+        GameData.RememberDoubleMoney();
+        close();
+        BankInMethodPopUp.inst.close();
+        SFXManager.instance.PlayClickSFX();
     }
 
     public void noBtnClick()
     {
+        // Back to the bank-in choice underneath.
+        close();
+        SFXManager.instance.PlayClickSFX();
     }
 }

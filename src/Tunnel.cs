@@ -85,6 +85,13 @@ public class Tunnel : MonoBehaviour {
 		spline.SetControlPoint(spline.ControlPointCount - 1, door2Point);
 		spline.SetControlPoint(spline.ControlPointCount - 2, door2NormalPoint);
 
+		// Length along the finished spline, summed over 100 chords; Control.moveInTunnel rides it at
+		// 25 units a second.
+		length = 0f;
+		for (int idx = 1; idx <= 100; idx++) {
+			length += Vector3.Distance(spline.GetPoint((idx - 1) / 100f), spline.GetPoint(idx / 100f));
+		}
+
 		tube.Rebuild(this.GetComponent<Tunnel>());
 		firstGen = false;
 	}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Pixelplacement;
 
 public class WinGameExit : ActivatedItemPaused
 {

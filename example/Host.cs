@@ -1,0 +1,91 @@
+// The host's part: what Unity does for the game here: registers the scene builders, loads "menu",
+// and turns typed commands into input and frames.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Host
+{
+    public static string TimeUrl = "http://127.0.0.1:8085/GetTime.php";
+
+    public static void Start(string prefsFile, string timeUrl = null)
+    {
+        Engine.Reset();
+        ResetGameStatics();
+        Engine.PrefsFile = prefsFile;
+        if (timeUrl != null) TimeUrl = timeUrl;
+        Engine.RegisterScene("menu", 0, MenuScene.Build);
+        SceneManager.LoadScene("menu");
+        Engine.Frames(1);
+    }
+
+    /// <summary>The game's statics (singletons, events, flags) outlive Engine.Reset; a new start sets them anew, as a new process would.</summary>
+    static void ResetGameStatics()
+    {
+        const BindingFlags all = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+        foreach (Type t in typeof(UiScreen).Assembly.GetTypes())
+        {
+            if (t.IsGenericTypeDefinition) continue;
+            foreach (FieldInfo f in t.GetFields(all | BindingFlags.DeclaredOnly))
+                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+            t.TypeInitializer?.Invoke(null, null);
+        }
+    }
+
+    /// <summary>Runs one command line; false when the program should end.</summary>
+    public static bool Command(string line)
+    {
+        string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0) return true;
+        switch (w[0])
+        {
+            case "frames": Engine.Frames(int.Parse(w[1])); break;
+            case "click": Console.WriteLine(Click(w[1]) ? "clicked " + w[1] : "no active button " + w[1]); Engine.Frames(1); break;
+            case "slider": Console.WriteLine(SetSlider(w[1], float.Parse(w[2], CultureInfo.InvariantCulture)) ? "set " + w[1] : "no active slider " + w[1]); Engine.Frames(1); break;
+            case "axis": Engine.SetAxis(w[1], float.Parse(w[2], CultureInfo.InvariantCulture)); break;
+            case "button": Engine.SetButton(w[1], w.Length < 3 || w[2] != "0"); break;
+            case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1])); Engine.Frames(1); break;
+            case "look": Console.Write(Look()); break;
+            case "quit": return false;
+            default: Console.WriteLine("commands: frames N | click BUTTON | slider NAME VALUE | axis NAME VALUE | button NAME [0|1] | key KEYCODE | look | quit"); break;
+        }
+        return !Engine.QuitRequested;
+    }
+
+    public static bool Click(string name)
+    {
+        Button b = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.name == name && x.IsInteractable());
+        if (b == null) return false;
+        b.onClick.Invoke();
+        return true;
+    }
+
+    public static bool SetSlider(string name, float value)
+    {
+        Slider s = UnityEngine.Object.FindObjectsOfType<Slider>().FirstOrDefault(x => x.name == name);
+        if (s == null) return false;
+        s.value = value;
+        return true;
+    }
+
+    /// <summary>The scene, the shown screens with their texts and buttons.</summary>
+    public static string Look()
+    {
+        var sb = new StringBuilder("scene " + SceneManager.GetActiveScene().name + "\n");
+        foreach (UiScreen screen in UnityEngine.Object.FindObjectsOfType<UiScreen>())
+        {
+            var texts = screen.GetComponentsInChildren<Text>().Select(t => t.name + "=\"" + t.text + "\"");
+            var buttons = screen.GetComponentsInChildren<Button>().Select(b => b.name);
+            if (!texts.Any() && !buttons.Any()) continue;
+            sb.Append("[" + screen.name + "] " + string.Join(" ", texts));
+            if (buttons.Any()) sb.Append(" buttons: " + string.Join(" ", buttons));
+            sb.Append('\n');
+        }
+        return sb.ToString();
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// A music track prefab, one per place (OSTConstructor: main menu, base, boss).
+public class MusicPlayer : MonoBehaviour
+{
+}
