@@ -13,17 +13,28 @@ public static class LocalizationDictionary
 {
     private const string TABLE_PATH = "Localization";
 
-    public static event Action OnLocalizatorInitialized;
+    private static Action onLocalizatorInitialized;
+
+    /// <summary>
+    /// Texts of a freshly loaded scene subscribe in OnEnable, before the scene is reported loaded,
+    /// so each subscription also makes sure the scene loads are heard.
+    /// </summary>
+    public static event Action OnLocalizatorInitialized
+    {
+        add
+        {
+            ListenToSceneLoads();
+            onLocalizatorInitialized += value;
+        }
+        remove
+        {
+            onLocalizatorInitialized -= value;
+        }
+    }
 
     private static Dictionary<SystemLanguage, Dictionary<string, string>> words;
 
-    static LocalizationDictionary()
-    {
-        // Texts of a freshly loaded scene subscribe in OnEnable, before the scene is reported loaded.
-        SceneManager.sceneLoaded += OnSceneLoaded;
-    }
-
-    public static bool isInitialized
+    private static bool isInitialized
     {
         get { return words != null; }
     }
@@ -58,9 +69,16 @@ public static class LocalizationDictionary
     {
         if (isInitialized) return;
 
+        ListenToSceneLoads();
         words = ReadTable();
         LocalizationProperties.currentLanguage = DefineStartLanguage();
         RaiseInitialized();
+    }
+
+    private static void ListenToSceneLoads()
+    {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
+        SceneManager.sceneLoaded += OnSceneLoaded;
     }
 
     private static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
@@ -76,9 +94,9 @@ public static class LocalizationDictionary
 
     private static void RaiseInitialized()
     {
-        if (OnLocalizatorInitialized != null)
+        if (onLocalizatorInitialized != null)
         {
-            OnLocalizatorInitialized();
+            onLocalizatorInitialized();
         }
     }
 

@@ -96,9 +96,6 @@ static class Program
         int port = args.Length > 0 ? int.Parse(args[0]) : 8085;
         var listener = TimeServer.Start(port);
         Console.WriteLine("Time server on http://127.0.0.1:" + TimeServer.Port(listener) + "/GetTime.php");
-        while (Console.In.ReadLine() != null)
-        {
-        }
-        TimeServer.Stop(listener);
+        System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
     }
 }

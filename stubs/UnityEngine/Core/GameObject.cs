@@ -149,20 +149,10 @@ namespace UnityEngine
         public static GameObject Find(string name)
         {
             foreach (GameObject go in Engine.SceneObjects())
-            {
-                if (!go.activeInHierarchy) continue;
-                if (name.Contains("/"))
-                {
-                    string path = name.TrimStart('/');
-                    int i = path.IndexOf('/');
-                    if (go.m_Transform.m_Parent != null || go.name != path.Substring(0, i)) continue;
-                    Transform t = go.m_Transform.Find(path.Substring(i + 1));
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                }
-                else if (go.name == name) return go;
-            }
+                if (go.activeInHierarchy && go.name == name) return go;
             return null;
         }
+
         internal void Internal_SendMessage(string method, object arg)
         {
             if (!InScene || !activeInHierarchy) return;

@@ -72,7 +72,6 @@ namespace UnityEngine
             foreach (GameObject go in Engine.SceneObjects())
             {
                 if (!go.activeInHierarchy) continue;
-                if (type.IsAssignableFrom(typeof(GameObject))) { list.Add(go); continue; }
                 foreach (Component c in go.m_Components)
                     if (type.IsInstanceOfType(c) && !c.m_Destroyed && (!(c is Behaviour b) || b.enabled)) list.Add(c);
             }

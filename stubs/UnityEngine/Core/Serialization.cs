@@ -50,7 +50,7 @@ namespace UnityEngine
             foreach (Type t in chain)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                     if (allEngineFields && IsEngineType(t)) { list.Add(f); continue; }
                     if (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
                     if (CanSerialize(f.FieldType)) list.Add(f);

@@ -141,9 +141,7 @@ namespace UnityEngine
             {
                 if (!Queried(c, layerMask, q)) continue;
                 Shape s = c.World();
-                Vector3 e = new Vector3(radius, radius, radius);
-                Shape aabb = Shape.Box((s.min + s.max) * 0.5f, (s.max - s.min) * 0.5f + e, Quaternion.identity);
-                if (!aabb.Contains(origin) && (!aabb.Cast(origin, d, 0f, out float ta, out Vector3 na) || ta > best)) continue;
+                if (!s.RayBounds(origin, d, radius, best)) continue;
                 if (!s.Cast(origin, d, radius, out float t, out Vector3 n) || t > best) continue;
                 best = t;
                 found = true;

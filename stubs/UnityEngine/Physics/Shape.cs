@@ -10,20 +10,22 @@ namespace UnityEngine
 
         public bool box;
         public Vector3 c, h;      // box: world center, half extents
-        public Quaternion q;      // box: rotation
+        public Vector3 ax, ay, az; // box: world axes
         public Vector3 a, b;      // capsule: segment ends
         public float r;           // capsule: radius
         public Vector3 min, max;  // world AABB
 
         public static Shape Box(Vector3 c, Vector3 h, Quaternion q)
         {
-            Shape s = new Shape { box = true, c = c, h = h, q = q };
-            Vector3 e = Vector3.zero;
-            for (int i = 0; i < 3; i++)
-            {
-                Vector3 ax = q * Units[i] * h[i];
-                e += new Vector3(Math.Abs(ax.x), Math.Abs(ax.y), Math.Abs(ax.z));
-            }
+            float xx = q.x * q.x, yy = q.y * q.y, zz = q.z * q.z, xy = q.x * q.y, xz = q.x * q.z, yz = q.y * q.z, wx = q.w * q.x, wy = q.w * q.y, wz = q.w * q.z;
+            Shape s = new Shape { box = true, c = c, h = h };
+            s.ax = new Vector3(1f - 2f * (yy + zz), 2f * (xy + wz), 2f * (xz - wy));
+            s.ay = new Vector3(2f * (xy - wz), 1f - 2f * (xx + zz), 2f * (yz + wx));
+            s.az = new Vector3(2f * (xz + wy), 2f * (yz - wx), 1f - 2f * (xx + yy));
+            Vector3 e = new Vector3(
+                Math.Abs(s.ax.x) * h.x + Math.Abs(s.ay.x) * h.y + Math.Abs(s.az.x) * h.z,
+                Math.Abs(s.ax.y) * h.x + Math.Abs(s.ay.y) * h.y + Math.Abs(s.az.y) * h.z,
+                Math.Abs(s.ax.z) * h.x + Math.Abs(s.ay.z) * h.y + Math.Abs(s.az.z) * h.z);
             s.min = c - e;
             s.max = c + e;
             return s;
@@ -32,7 +34,7 @@ namespace UnityEngine
         public static Shape Capsule(Vector3 a, Vector3 b, float r)
         {
             Vector3 e = new Vector3(r, r, r);
-            return new Shape { a = a, b = b, r = r, c = (a + b) * 0.5f, q = Quaternion.identity, min = Vector3.Min(a, b) - e, max = Vector3.Max(a, b) + e };
+            return new Shape { a = a, b = b, r = r, c = (a + b) * 0.5f, min = Vector3.Min(a, b) - e, max = Vector3.Max(a, b) + e };
         }
 
         public bool BoundsTouch(Shape o, float margin)
@@ -41,13 +43,25 @@ namespace UnityEngine
                 && o.min.y <= max.y + margin && min.z <= o.max.z + margin && o.min.z <= max.z + margin;
         }
 
-        public bool Contains(Vector3 p)
+        // Whether the ray o + d * t, 0 <= t <= maxT, meets the AABB grown by e (or starts in it).
+        public bool RayBounds(Vector3 o, Vector3 d, float e, float maxT)
         {
-            return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
+            float tmin = 0f, tmax = maxT;
+            for (int i = 0; i < 3; i++)
+            {
+                float lo = min[i] - e, hi = max[i] + e;
+                if (Math.Abs(d[i]) < 1e-9f) { if (o[i] < lo || o[i] > hi) return false; continue; }
+                float t1 = (lo - o[i]) / d[i], t2 = (hi - o[i]) / d[i];
+                tmin = Math.Max(tmin, Math.Min(t1, t2));
+                tmax = Math.Min(tmax, Math.Max(t1, t2));
+                if (tmin > tmax) return false;
+            }
+            return true;
         }
 
-        Vector3 Axis(int i) { return q * Units[i]; }
-        Vector3 ToLocal(Vector3 p) { return Quaternion.Inverse(q) * (p - c); }
+        Vector3 Axis(int i) { return i == 0 ? ax : i == 1 ? ay : az; }
+        Vector3 ToLocal(Vector3 p) { p -= c; return new Vector3(Vector3.Dot(p, ax), Vector3.Dot(p, ay), Vector3.Dot(p, az)); }
+        Vector3 ToWorld(Vector3 l) { return c + ax * l.x + ay * l.y + az * l.z; }
 
         static Vector3 ClosestOnSegment(Vector3 a, Vector3 b, Vector3 p)
         {
@@ -90,7 +104,7 @@ namespace UnityEngine
                 if (l[i] > h[i]) { l[i] = h[i]; inside = false; }
                 else if (l[i] < -h[i]) { l[i] = -h[i]; inside = false; }
             }
-            return c + q * l;
+            return ToWorld(l);
         }
 
         // Overlap of this shape with o: depth > 0 means they overlap, and moving this shape by n * depth separates them.
@@ -163,7 +177,7 @@ namespace UnityEngine
             t = 0f;
             n = Vector3.zero;
             if (!box) return RayCapsule(o, d, a, b, r + rad, out t, out n);
-            Vector3 lo = ToLocal(o), ld = Quaternion.Inverse(q) * d;
+            Vector3 lo = ToLocal(o), ld = new Vector3(Vector3.Dot(d, ax), Vector3.Dot(d, ay), Vector3.Dot(d, az));
             bool hit;
             if (rad <= 0f) hit = RayBox(lo, ld, h, out t, out n);
             else
@@ -184,7 +198,7 @@ namespace UnityEngine
                     }
                 }
             }
-            n = q * n;
+            n = ax * n.x + ay * n.y + az * n.z;
             return hit;
         }
 
