@@ -73,6 +73,7 @@ namespace UnityEngine
             PlayerPrefs.s_Prefs.Clear();
             PlayerPrefs.s_Loaded = false;
             SceneManager.Internal_Reset();
+            Physics.Internal_Reset();
             QuitRequested = false;
         }
 

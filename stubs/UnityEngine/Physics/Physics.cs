@@ -183,8 +183,8 @@ namespace UnityEngine
                 if (!it.dyn || it.col.isTrigger) continue;
                 foreach (Item o in items)
                 {
-                    if (o.col.isTrigger || !Interacts(it, o) || (o.dyn && o.index < it.index)) continue;
-                    if (!it.shape.BoundsTouch(o.shape, 0f) || !it.shape.Contact(o.shape, out Vector3 n, out float depth) || depth <= Shape.Slop) continue;
+                    if (!it.shape.BoundsTouch(o.shape, 0f) || o.col.isTrigger || !Interacts(it, o) || (o.dyn && o.index < it.index)) continue;
+                    if (!it.shape.Contact(o.shape, out Vector3 n, out float depth) || depth <= Shape.Slop) continue;
                     float share = 1f;
                     if (o.dyn && (o.body.mass + it.body.mass) > 0f) share = o.body.mass / (o.body.mass + it.body.mass);
                     it.body.Push(n * depth * share, n);
@@ -200,10 +200,10 @@ namespace UnityEngine
             {
                 foreach (Item o in items)
                 {
-                    if (!Interacts(it, o) || (o.body != null && o.index < it.index)) continue;
+                    if (!it.shape.BoundsTouch(o.shape, Shape.Slop) || !Interacts(it, o) || (o.body != null && o.index < it.index)) continue;
                     bool trigger = it.col.isTrigger || o.col.isTrigger;
                     if (!trigger && !it.dyn && !o.dyn) continue;
-                    if (!it.shape.BoundsTouch(o.shape, Shape.Slop) || !it.shape.Contact(o.shape, out Vector3 n, out float depth)) continue;
+                    if (!it.shape.Contact(o.shape, out Vector3 n, out float depth)) continue;
                     int ia = it.col.GetInstanceID(), ib = o.col.GetInstanceID();
                     long key = ia < ib ? ((long)ia << 32) | (uint)ib : ((long)ib << 32) | (uint)ia;
                     now[key] = new Pair { a = it, b = o, trigger = trigger };

@@ -37,7 +37,7 @@ namespace UnityEngine
             return new Shape { a = a, b = b, r = r, c = (a + b) * 0.5f, min = Vector3.Min(a, b) - e, max = Vector3.Max(a, b) + e };
         }
 
-        public bool BoundsTouch(Shape o, float margin)
+        public bool BoundsTouch(in Shape o, float margin)
         {
             return min.x <= o.max.x + margin && o.min.x <= max.x + margin && min.y <= o.max.y + margin
                 && o.min.y <= max.y + margin && min.z <= o.max.z + margin && o.min.z <= max.z + margin;
@@ -108,7 +108,7 @@ namespace UnityEngine
         }
 
         // Overlap of this shape with o: depth > 0 means they overlap, and moving this shape by n * depth separates them.
-        public bool Contact(Shape o, out Vector3 n, out float depth)
+        public bool Contact(in Shape o, out Vector3 n, out float depth)
         {
             if (box && o.box) return BoxBox(o, out n, out depth);
             if (!box && !o.box)
@@ -146,7 +146,7 @@ namespace UnityEngine
             return depth > -Slop;
         }
 
-        bool BoxBox(Shape o, out Vector3 n, out float depth)
+        bool BoxBox(in Shape o, out Vector3 n, out float depth)
         {
             n = Vector3.right;
             depth = float.MaxValue;
