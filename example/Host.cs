@@ -20,6 +20,9 @@ public static class Host
         Engine.PrefsFile = prefsFile;
         if (timeUrl != null) TimeUrl = timeUrl;
         Engine.RegisterScene("menu", 0, MenuScene.Build);
+        Engine.RegisterScene("04 HOME", 1, HomeScene.Build);
+        Engine.RegisterScene("Tutorial", 3, TutorialScene.Build);
+        Engine.RegisterScene("game", 2, GameScene.Build);
         SceneManager.LoadScene("menu");
         Engine.Frames(1);
     }
@@ -85,6 +88,11 @@ public static class Host
             sb.Append("[" + screen.name + "] " + string.Join(" ", texts));
             if (buttons.Any()) sb.Append(" buttons: " + string.Join(" ", buttons));
             sb.Append('\n');
+        }
+        foreach (Canvas canvas in UnityEngine.Object.FindObjectsOfType<Canvas>())
+        {
+            var texts = canvas.GetComponentsInChildren<Text>().Select(t => t.name + "=\"" + t.text + "\"");
+            if (texts.Any()) sb.Append("[" + canvas.name + "] " + string.Join(" ", texts) + "\n");
         }
         return sb.ToString();
     }

@@ -7,6 +7,9 @@ public static class MenuScene
     public static void Build()
     {
         SoundAndLoading();
+        // The showcase character (no input) and the managers that settings' reset everything touches.
+        GameObject player = Player.Build();
+        Managers.Build(player);
 
         MainMenuScreen main = global::Build.Screen<MainMenuScreen>("MainMenuScreen");
         Transform m = main.transform;

@@ -37,16 +37,9 @@ public static class Directions
     {
         get
         {
-            return new Vector3[]
-            {
-                new Vector3(0f, 0f, 1f),
-                new Vector3(DIAGONAL, 0f, DIAGONAL),
-                new Vector3(1f, 0f, 0f),
-                new Vector3(DIAGONAL, 0f, -DIAGONAL),
-                new Vector3(-DIAGONAL, 0f, -DIAGONAL),
-                new Vector3(-1f, 0f, 0f),
-                new Vector3(-DIAGONAL, 0f, DIAGONAL),
-            };
+            List<Vector3> seven = new List<Vector3>(EightDirections);
+            seven.RemoveAt(4);
+            return seven.ToArray();
         }
     }
 

@@ -228,11 +228,17 @@ namespace UnityEngine
             foreach (KeyValuePair<long, Pair> kv in s_Contacts)
             {
                 Pair p = kv.Value;
-                if (p.trigger && (!now.TryGetValue(kv.Key, out Pair cur) || !cur.trigger))
+                // Like Unity, a collider disabled, deactivated or destroyed inside a trigger sends no exit.
+                if (p.trigger && (!now.TryGetValue(kv.Key, out Pair cur) || !cur.trigger) && Present(p.a.col) && Present(p.b.col))
                     messages.Add(() => { Send(p.a, "OnTriggerExit", p.b.col); Send(p.b, "OnTriggerExit", p.a.col); });
             }
             s_Contacts = now;
             foreach (Action m in messages) m();
+        }
+
+        static bool Present(Collider c)
+        {
+            return c && c.enabled && c.gameObject.activeInHierarchy;
         }
 
         static bool Interacts(Item a, Item b)

@@ -1,0 +1,365 @@
+// The host's part: the "game" scene (a generated floor of rooms and tunnels, the player, the HUD) as the scene file would hold it.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Tilemaps;
+
+public static partial class GameScene
+{
+    // Parts other files add: the enemies and the boss (GameScene.Enemies.cs), the popups and the run flow (GameScene.Flow.cs).
+    static partial void Enemies(List<RoomObj> prefabs);
+    static partial void BossRooms(List<Room> rooms);
+    static partial void Flow(List<UiScreen> screens, GameScreen hud);
+
+    public static void Build()
+    {
+        wallTiles = null;
+        MenuScene.SoundAndLoading();
+        GameObject player = Player.Build();
+        Control control = player.GetComponent<Control>();
+        Managers.Build(player);
+
+        VisualSetting visual = global::Build.Add<VisualSetting>("VisualSetting");
+        foreach (var f in typeof(VisualSetting).GetFields())
+            if (f.FieldType == typeof(Material[])) f.SetValue(visual, new[] { new Material(Shader.Find("Standard")) { name = f.Name } });
+
+        Generator();
+
+        InputControl input = global::Build.Add<InputControl>("InputControl");
+        input.controlType = ControlType.Android;
+
+        GameObject cam = global::Build.Obj("Main Camera");
+        cam.transform.position = new Vector3(0, 14, -7);
+        cam.transform.rotation = Quaternion.Euler(63, 0, 0);
+        CameraFollow follow = cam.AddComponent<CameraFollow>();
+        follow.cam = cam.AddComponent<Camera>();
+        follow.target = control.cameraTarget;
+
+        MinimapObj();
+        Canvas();
+    }
+
+    // ---- the floor: generator, rooms, their tiles and objects, tunnels ----
+
+    /// <summary>The enemy prefabs that the rooms' enemy tiles spawn.</summary>
+    public static List<RoomObj> RoomEnemies;
+
+    public static int WallLayer { get { return LayerMask.NameToLayer("RicochetElement"); } }
+
+    static void Generator()
+    {
+        LevelGenerator gen = global::Build.Add<LevelGenerator>("LevelGenerator");
+        gen.swapWallForTileMask = Player.WallMask;
+        gen.doorClearMask = LayerMask.GetMask("Default");
+        gen.levelFloorInst = global::Build.Prefab<LevelFloor>("LevelFloor");
+        gen.tunnelInst = TunnelPrefab();
+        RoomObj door = DoorPrefab();
+        gen.roomObjInstances = new List<RoomObj> { WallPrefab(), door };
+
+        RoomEnemies = new List<RoomObj>();
+        Enemies(RoomEnemies);
+        SpawnerTile enemyTile = Tile<SpawnerTile>("EnemyTile", WallFace.none, RoomEnemies.ToArray());
+        enemyTile.spawnAreaSize = new Vector2(2, 2);
+        PropTile crate = Tile<PropTile>("PropTile", WallFace.none, Prop("Crate"));
+        WallPropTile lamp = Tile<WallPropTile>("WallPropTile", WallFace.none, Prop("Lamp"));
+
+        gen.smallRoomsInsts = new List<Room>
+        {
+            RoomPrefab<Room>("SmallRoom", 12, 12, Paint(enemyTile, 3, 3, enemyTile, 8, 8, crate, 8, 3, lamp, 3, 10)),
+            RoomPrefab<Room>("SmallRoom2", 12, 10, Paint(enemyTile, 8, 5, crate, 3, 3, crate, 3, 6, lamp, 9, 1)),
+        };
+        gen.mediumRoomsInsts = new List<Room>
+        {
+            RoomPrefab<Room>("MediumRoom", 16, 12, Paint(enemyTile, 4, 4, enemyTile, 11, 7, crate, 7, 8, crate, 12, 3, lamp, 7, 10)),
+        };
+        gen.bigRoomsInsts = new List<Room>
+        {
+            RoomPrefab<Room>("BigRoom", 20, 16, Paint(enemyTile, 5, 5, enemyTile, 14, 5, enemyTile, 10, 11, crate, 9, 7, crate, 3, 12, lamp, 10, 14)),
+        };
+        gen.bossRooms = new List<Room>();
+        BossRooms(gen.bossRooms);
+        if (gen.bossRooms.Count == 0) gen.bossRooms.Add(RoomPrefab<Room>("BossRoom", 20, 20, Paint(crate, 4, 4, crate, 15, 15)));
+
+        gen.mainRoomInst = MainRoomPrefab(crate, lamp);
+        gen.exitRoomInst = ExitRoomPrefab(lamp);
+    }
+
+    static System.Action<Tilemap> Paint(params object[] tileXZ)
+    {
+        return tm =>
+        {
+            for (int i = 0; i + 2 < tileXZ.Length; i += 3)
+                tm.SetTile(new Vector3Int((int)tileXZ[i + 1], (int)tileXZ[i + 2], 0), (TileBase)tileXZ[i]);
+        };
+    }
+
+    static T Tile<T>(string name, WallFace face, params RoomObj[] objs) where T : SpawnerTile
+    {
+        T t = ScriptableObject.CreateInstance<T>();
+        t.name = name;
+        t.faceDir = face;
+        t.objs = new List<RoomObj>(objs);
+        return t;
+    }
+
+    static SpawnerTile[] wallTiles;
+
+    /// <summary>A room prefab of w x h tiles: walls painted round the edge (each facing in), then what paint adds.</summary>
+    public static T RoomPrefab<T>(string name, int w, int h, System.Action<Tilemap> paint) where T : Room
+    {
+        T room = global::Build.Prefab<T>(name);
+        GameObject go = room.gameObject;
+        go.layer = LayerMask.NameToLayer("Room");
+        room.collider = go.AddComponent<BoxCollider>();
+        room.collider.enabled = false;
+        room.anim = go.AddComponent<Animator>();
+        room.anim.runtimeAnimatorController = RoomController();
+        room.gridMap = global::Build.Obj("Grid", go.transform);
+        room.tilemap = global::Build.Add<Tilemap>("Tilemap", room.gridMap.transform);
+        room.floor = global::Build.Add<Floor>("Floor", go.transform);
+        room.floor.transform.localPosition = new Vector3(-0.5f, -0.1f, -0.5f);
+        room.floor.col = room.floor.gameObject.AddComponent<BoxCollider>();
+        room.floor.mf = room.floor.gameObject.AddComponent<MeshFilter>();
+        room.floor.mr = room.floor.gameObject.AddComponent<MeshRenderer>();
+        room.ceiling = global::Build.Add<FadedCeiling>("FadedCeiling", go.transform);
+
+        if (wallTiles == null)
+        {
+            RoomObj wall = WallPrefab();
+            wallTiles = new[]
+            {
+                Tile<SpawnerTile>("WallTileForward", WallFace.forward, wall), Tile<SpawnerTile>("WallTileBack", WallFace.back, wall),
+                Tile<SpawnerTile>("WallTileRight", WallFace.right, wall), Tile<SpawnerTile>("WallTileLeft", WallFace.left, wall),
+            };
+        }
+        Tilemap tm = room.tilemap;
+        for (int x = 0; x < w; x++)
+        {
+            tm.SetTile(new Vector3Int(x, 0, 0), wallTiles[0]);
+            tm.SetTile(new Vector3Int(x, h - 1, 0), wallTiles[1]);
+        }
+        for (int z = 1; z < h - 1; z++)
+        {
+            tm.SetTile(new Vector3Int(0, z, 0), wallTiles[2]);
+            tm.SetTile(new Vector3Int(w - 1, z, 0), wallTiles[3]);
+        }
+        paint?.Invoke(tm);
+        return room;
+    }
+
+    static AnimatorController roomController, suckerController, doorController;
+
+    static AnimatorController RoomController()
+    {
+        if (roomController != null) return roomController;
+        var c = new AnimatorController();
+        c.AddState("lit", 0f, true);
+        c.AddState("light_up", 0.3f, false, "lit");
+        c.AddState("light_down", 0.5f, false, "lit");
+        c.AddEvent("light_down", 0.5f, "onDoneLightingDown");
+        c.AddTrigger("light_up", "light_up");
+        c.AddTrigger("light_down", "light_down");
+        return roomController = c;
+    }
+
+    static AnimatorController SuckerController()
+    {
+        if (suckerController != null) return suckerController;
+        var c = new AnimatorController();
+        c.AddState("idle", 0f, true);
+        c.AddState("in", 0.5f, false, "idle");
+        c.AddEvent("in", 0.5f, "doneIn");
+        c.AddState("out", 0.5f, false, "idle");
+        c.AddEvent("out", 0.5f, "doneOut");
+        c.AddTrigger("in", "in");
+        c.AddTrigger("out", "out");
+        return suckerController = c;
+    }
+
+    static AnimatorController DoorController()
+    {
+        if (doorController != null) return doorController;
+        var c = new AnimatorController();
+        c.AddState("open", 0.3f, false, "opened");
+        c.AddEvent("open", 0.3f, "finishedOpening");
+        c.AddState("opened", 0f, true);
+        c.AddState("close", 0.3f, false, "closed");
+        c.AddEvent("close", 0f, "startedClosing");
+        c.AddState("closed", 0f, true);
+        c.AddTrigger("open", "open");
+        c.AddTrigger("close", "close");
+        return doorController = c;
+    }
+
+    static Sucker SuckerOn(Transform parent)
+    {
+        Sucker s = global::Build.Add<Sucker>("Sucker", parent);
+        s.anim = s.gameObject.AddComponent<Animator>();
+        s.anim.runtimeAnimatorController = SuckerController();
+        return s;
+    }
+
+    static Room MainRoomPrefab(PropTile crate, WallPropTile lamp)
+    {
+        Room room = RoomPrefab<Room>("MainRoom", 12, 12, Paint(crate, 2, 2, lamp, 8, 10));
+        MainRoom main = room.gameObject.AddComponent<MainRoom>();
+        main.inSucker = SuckerOn(room.transform);
+        return room;
+    }
+
+    static Room ExitRoomPrefab(WallPropTile lamp)
+    {
+        Room room = RoomPrefab<Room>("ExitRoom", 12, 12, Paint(lamp, 3, 10));
+        ExitRoom exit = room.gameObject.AddComponent<ExitRoom>();
+        exit.outSucker = SuckerOn(room.transform);
+        exit.exitRoomBtn = room.gameObject.AddComponent<ExitRoomBtn>();
+        exit.exitRoomBtn.outSucker = exit.outSucker;
+        exit.floorTileThing = global::Build.Add<SpriteRenderer>("ExitTile", room.transform);
+        exit.froorCleaned = Color.green;
+        exit.floorNotCleaned = Color.red;
+        GameObject zone = global::Build.Obj("ExitZone", room.transform);
+        zone.layer = LayerMask.NameToLayer("Ignore Raycast");
+        zone.transform.localPosition = new Vector3(-0.5f, 0.5f, -0.5f);
+        BoxCollider trigger = zone.AddComponent<BoxCollider>();
+        trigger.isTrigger = true;
+        trigger.size = new Vector3(2, 1, 2);
+        zone.AddComponent<ActivatedItemTrigger>();
+        return room;
+    }
+
+    static RoomObj WallPrefab()
+    {
+        Wall wall = global::Build.Prefab<Wall>("Wall");
+        wall.type = RoomObjType.wall;
+        wall.gameObject.layer = WallLayer;
+        BoxCollider col = wall.gameObject.AddComponent<BoxCollider>();
+        col.center = new Vector3(0, 1, 0);
+        col.size = new Vector3(1, 2, 1);
+        wall.cols = new Collider[] { col };
+        GameObject block = global::Build.Obj("Block", wall.transform);
+        block.AddComponent<MeshFilter>();
+        block.AddComponent<MeshRenderer>();
+        wall.possibleBlocks = new List<GameObject> { block };
+        return wall;
+    }
+
+    static RoomObj Prop(string name)
+    {
+        RoomObj prop = global::Build.Prefab<RoomObj>(name);
+        prop.type = RoomObjType.none;
+        BoxCollider col = prop.gameObject.AddComponent<BoxCollider>();
+        col.center = new Vector3(0, 0.5f, 0);
+        col.size = new Vector3(0.8f, 1, 0.8f);
+        prop.cols = new Collider[] { col };
+        prop.gameObject.AddComponent<MeshRenderer>();
+        return prop;
+    }
+
+    static RoomObj DoorPrefab()
+    {
+        RoomObj obj = global::Build.Prefab<RoomObj>("Door");
+        obj.type = RoomObjType.door;
+        GameObject go = obj.gameObject;
+        go.layer = WallLayer;
+        Door door = go.AddComponent<Door>();
+        BoxCollider entry = go.AddComponent<BoxCollider>();
+        entry.center = new Vector3(0, 1, 0);
+        entry.size = new Vector3(1, 2, 1);
+        door.entryCol = entry;
+        obj.cols = new Collider[] { entry };
+
+        BoxCollider clear = global::Build.Add<BoxCollider>("ClearArea", go.transform);
+        clear.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
+        clear.isTrigger = true;
+        clear.enabled = false;
+        clear.size = new Vector3(1.2f, 1, 4f);
+        door.clearArea = clear;
+
+        door.plContacter = global::Build.Add<PlayerContact>("PlayerContact", go.transform);
+        door.plContacter.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
+        door.plContacter.transform.localPosition = new Vector3(0, 0.5f, 0.2f);
+        BoxCollider contact = door.plContacter.gameObject.AddComponent<BoxCollider>();
+        contact.isTrigger = true;
+        contact.size = new Vector3(1, 1, 0.4f);
+
+        door.labDoor = DoorVisual("LabDoor", door);
+        door.libraryDoor = DoorVisual("LibraryDoor", door);
+        door.sewerageDoor = DoorVisual("SewerageDoor", door);
+        door.cyberDoor = DoorVisual("CyberDoor", door);
+        GateIndicator gate = global::Build.Add<GateIndicator>("GateIndicator", go.transform);
+        gate.gateIndicatorMaterial = new Material(Shader.Find("Standard")) { name = "GateIndicator" };
+        return obj;
+    }
+
+    static Animator DoorVisual(string name, Door door)
+    {
+        Animator a = global::Build.Add<Animator>(name, door.transform);
+        a.runtimeAnimatorController = DoorController();
+        a.gameObject.AddComponent<DoorAnimationReceiver>().myDoor = door;
+        return a;
+    }
+
+    static Tunnel TunnelPrefab()
+    {
+        Tunnel t = global::Build.Prefab<Tunnel>("Tunnel");
+        t.pos1 = global::Build.Obj("Pos1", t.transform).transform;
+        t.pos2 = global::Build.Obj("Pos2", t.transform).transform;
+        t.coreSpline = global::Build.Add<BezierSpline>("CoreSpline", t.transform);
+        t.spline = global::Build.Add<BezierSpline>("Spline", t.transform);
+        t.line = t.gameObject.AddComponent<LineRenderer>();
+        t.tube = global::Build.Add<ProceduralCylinder>("Tube", t.transform);
+        return t;
+    }
+
+    // ---- minimap and HUD ----
+
+    static void MinimapObj()
+    {
+        Minimap map = global::Build.Add<Minimap>("Minimap");
+        map.transform.position = new Vector3(0, -100, 0);
+        map.minimapRendCam = global::Build.Add<Camera>("MinimapCamera", map.transform);
+        map.minimapRendCam.orthographicSize = 10;
+
+        MinimapRoom room = global::Build.Prefab<MinimapRoom>("MinimapRoom");
+        room.roomClearMark = global::Build.Obj("ClearMark", room.transform);
+        room.playerHereMark = global::Build.Obj("PlayerMark", room.transform);
+        room.exitRoomMark = global::Build.Obj("ExitMark", room.transform);
+        room.view = global::Build.Obj("View", room.transform).transform;
+        map.miniroomInst = room;
+
+        MinimapRoomConnection line = global::Build.Prefab<MinimapRoomConnection>("MinimapConnection");
+        line.lr = line.gameObject.AddComponent<LineRenderer>();
+        map.minitunnelInst = line;
+    }
+
+    static void Canvas()
+    {
+        GameScreen hud = global::Build.Screen<GameScreen>("GameScreen");
+        Transform t = hud.transform;
+        hud.healthText = global::Build.Text(t, "Lives");
+        hud.armorText = global::Build.Text(t, "Armor");
+        hud.minimapMap = global::Build.Obj("MinimapMap", t);
+        hud.miniMapBtn = global::Build.Button(t, "MinimapBtn", hud.minimapMap, "SetActive", true);
+
+        BulletsHandler bullets = global::Build.Add<BulletsHandler>("Bullets", t);
+        bullets.bullet1 = global::Build.Text(bullets.transform, "Bullet1", "|").transform;
+        bullets.bullet2 = global::Build.Text(bullets.transform, "Bullet2", "|").transform;
+        UIBulletPointers pointers = global::Build.Add<UIBulletPointers>("BulletPointers", t);
+        pointers.leftPointer = global::Build.Obj("LeftPointer", pointers.transform).AddComponent<RectTransform>();
+        pointers.rightPointer = global::Build.Obj("RightPointer", pointers.transform).AddComponent<RectTransform>();
+
+        global::Build.Add<CurrRoomShower>("CurrRoom", t).currRoomText = global::Build.Text(t, "Room");
+        global::Build.Add<ClearedRoomsShower>("ClearedRooms", t).clearedRoomsText = global::Build.Text(t, "Cleared");
+        LevelAndFloorShower level = global::Build.Add<LevelAndFloorShower>("LevelAndFloor", t);
+        level.levelText = global::Build.Text(t, "Level");
+        level.levelFloorText = global::Build.Text(t, "Floor");
+        BossBar(t);
+
+        var screens = new List<UiScreen> { hud };
+        Flow(screens, hud);
+        foreach (UiScreen s in screens) Prefabs.ToPrefab(s.gameObject);
+
+        GameplayCanvas canvas = global::Build.Add<GameplayCanvas>("GameplayCanvas");
+        canvas.screensInsts = screens.ToArray();
+        canvas.screenToOpenByDefault = 0;
+    }
+}

@@ -1,0 +1,357 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class GameTests
+{
+    // ---- helpers ----
+
+    /// <summary>From home (where lives start full) into the game scene, level and floor as given; frames until the player stands in the main room.</summary>
+    static Control StartGame(int seed = 1, int level = 1, int floor = 1)
+    {
+        TestHost.Start();
+        SceneManager.LoadScene("04 HOME");
+        Engine.Frames(2);
+        LevelConfigMan.instance.setLevel(level);
+        LevelConfigMan.instance.setLevelFloor(floor);
+        Random.InitState(seed);
+        SceneManager.LoadScene("game");
+        for (int i = 0; i < 300 && !(GameManager.instance != null && GameManager.instance.currentRoom != null); i++) Engine.Frames(1);
+        Assert.True(GameManager.instance.currentRoom != null && Control.instance.gameObject.activeInHierarchy, "the floor was not generated");
+        Control.instance.godMode = true;
+        return Control.instance;
+    }
+
+    static List<Tunnel> Tunnels() { return Object.FindObjectsOfType<Tunnel>().ToList(); }
+
+    static List<Room> Rooms() { return Tunnels().SelectMany(t => new[] { t.r1, t.r2 }).Distinct().ToList(); }
+
+    /// <summary>An enemy of the scene's room-enemy prefabs (a slowboat), put into the main room as Room.init spawns one; it stands (speed 0).</summary>
+    static Enemy Spawn(Vector3 offset)
+    {
+        RoomObj pref = GameScene.RoomEnemies.FirstOrDefault(o => o.GetComponent<EnemyLevelConfig>().type == EnemyType.slowboat) ?? GameScene.RoomEnemies[0];
+        Room main = MainRoom.inst.GetRoom;
+        RoomObj o = Object.Instantiate(pref, main.transform.position + offset, Quaternion.identity);
+        o.init(main, LevelSetting.laboratory);
+        o.activate();
+        Enemy e = o.GetComponent<Enemy>();
+        e.speed = 0;
+        return e;
+    }
+
+    static void Walk(Control pl, Vector3 target, int maxFrames)
+    {
+        for (int i = 0; i < maxFrames && !pl.IsTunneled; i++)
+        {
+            Vector3 d = target - pl.transform.position;
+            d.y = 0;
+            if (d.magnitude < 0.1f) break;
+            d.Normalize();
+            Engine.SetAxis("Horizontal", d.x);
+            Engine.SetAxis("Vertical", d.z);
+            Engine.Frames(1);
+        }
+        Engine.SetAxis("Horizontal", 0);
+        Engine.SetAxis("Vertical", 0);
+    }
+
+    static Bullet[] Flying() { return Object.FindObjectsOfType<Bullet>(); }
+
+    static void Shoot() { Engine.PressKey(KeyCode.Space); Engine.Frames(1); }
+
+    // ---- G1 floor generation ----
+
+    [Fact]
+    public void FloorIsGeneratedFromTheConfigWithTheMinimapAndTheCamera()
+    {
+        Control pl = StartGame();
+        List<Room> rooms = Rooms();
+        LevelScrObj config = LevelConfigMan.instance.getCurrentConfig();
+        Assert.Equal(config.levelFloors[0].roomsAmount + 2, rooms.Count);
+        Assert.Equal(rooms.Count - 1, Tunnels().Count);
+        foreach (Tunnel t in Tunnels())
+        {
+            Assert.Same(t, t.door1.GetTunnel);
+            Assert.Contains(t.door1.OwnerRoom, new[] { t.r1, t.r2 });
+            Assert.Contains(t.door2.OwnerRoom, new[] { t.r1, t.r2 });
+            Assert.True(t.Length > 0);
+        }
+
+        // The main room's tiles spawned its walls, crate and lamp; one wall per tunnel became a door.
+        Room main = MainRoom.inst.GetRoom;
+        Assert.True(main.gameObject.activeSelf);
+        Assert.Equal(main.transform.position + Vector3.up * 0.5f, pl.transform.position);
+        Wall[] walls = main.GetComponentsInChildren<Wall>();
+        Assert.Equal(2 * 12 + 2 * 10 - main.getDoors().Count, walls.Length);
+        Assert.Single(main.GetComponentsInChildren<RoomObj>(), o => o.name == "Crate(Clone)");
+        Assert.Single(main.GetComponentsInChildren<RoomObj>(), o => o.name == "Lamp(Clone)");
+        Assert.All(rooms.Where(r => r != main), r => Assert.False(r.gameObject.activeSelf));
+
+        // The minimap draws each room and each tunnel; the player mark is on the main room.
+        MinimapRoom[] minirooms = Minimap.inst.GetComponentsInChildren<MinimapRoom>();
+        Assert.Equal(rooms.Count, minirooms.Length);
+        Assert.Equal(Tunnels().Count, Minimap.inst.GetComponentsInChildren<MinimapRoomConnection>().Length);
+        Assert.Single(minirooms, m => m.playerHereMark.activeSelf);
+
+        // The camera follows the player on the ground plane, within the room's limits.
+        Transform cam = CameraFollow.instance.transform;
+        Engine.Frames(30);
+        Assert.True(Vector2.Distance(new Vector2(cam.position.x, cam.position.z), new Vector2(main.transform.position.x, main.transform.position.z)) < 2f);
+        float z = cam.position.z;
+        Walk(pl, pl.transform.position + Vector3.forward * 3, 40);
+        Engine.Frames(30);
+        Assert.True(cam.position.z > z + 0.3f);
+    }
+
+    [Fact]
+    public void RoomsNeverOverlapAndATreeOfTunnelsReachesEveryRoom()
+    {
+        foreach (int seed in new[] { 2, 3, 4 })
+        {
+            StartGame(seed, level: 6, floor: 3);
+            List<Room> rooms = Rooms();
+            Assert.Equal(LevelConfigMan.instance.getCurrentConfig().levelFloors[2].roomsAmount + 2, rooms.Count);
+
+            for (int i = 0; i < rooms.Count; i++)
+                for (int j = i + 1; j < rooms.Count; j++)
+                {
+                    Vector3 d = rooms[i].transform.position - rooms[j].transform.position;
+                    Vector3 s = (rooms[i].TemplateSize + rooms[j].TemplateSize) / 2;
+                    Assert.True(Mathf.Abs(d.x) >= s.x || Mathf.Abs(d.z) >= s.z, rooms[i].name + " overlaps " + rooms[j].name);
+                }
+
+            // A spanning tree: rooms - 1 tunnels, two doors each, and every room is reached from the main room through doors.
+            List<Tunnel> tunnels = Tunnels();
+            Assert.Equal(rooms.Count - 1, tunnels.Count);
+            Assert.Equal(2 * tunnels.Count, rooms.Sum(r => r.getDoors().Count));
+            var reached = new HashSet<Room> { MainRoom.inst.GetRoom };
+            var todo = new Queue<Room>(reached);
+            while (todo.Count > 0)
+                foreach (Door d in todo.Dequeue().getDoors())
+                    if (reached.Add(d.getOtherDoor(d).OwnerRoom)) todo.Enqueue(d.getOtherDoor(d).OwnerRoom);
+            Assert.Equal(rooms.Count, reached.Count);
+        }
+    }
+
+    // ---- G2 player: move, aim, shoot ----
+
+    [Fact]
+    public void PlayerMovesAimsAtTheNearestEnemyAndShootsBothBullets()
+    {
+        Control pl = StartGame();
+        Vector3 start = pl.transform.position;
+        Engine.SetAxis("Horizontal", -1);
+        Engine.Frames(20);
+        Engine.SetAxis("Horizontal", 0);
+        Engine.Frames(1);
+        Assert.InRange(start.x - pl.transform.position.x, 1f, 20 * 0.02f * pl.speed * BoosterManager.speedMultiple + 0.01f);
+
+        Enemy near = Spawn(new Vector3(0, 0, 2.5f));
+        Enemy far = Spawn(new Vector3(-3, 0, 4f));
+        Engine.Frames(2);
+        Shoot();
+        Bullet first = Flying().Single();
+        Vector3 aim = near.transform.position - pl.transform.position;
+        aim.y = 0;
+        Assert.True(Vector3.Angle(first.transform.forward, aim) < 3f);
+        Assert.Equal(1, BulletProperties.instance.Amount);
+        Engine.Frames(1);
+        Assert.DoesNotContain("Bullet1=", Host.Look());
+
+        Shoot();
+        Shoot();
+        Assert.Equal(0, BulletProperties.instance.Amount);
+        Assert.Equal(2, Flying().Length);
+        Engine.Frames(1);
+        Assert.DoesNotContain("Bullet2=", Host.Look());
+
+        for (int i = 0; i < 20 && near.GetCurrentLifes() == near.GetFullLifes(); i++) Engine.Frames(1);
+        Assert.True(near.GetCurrentLifes() < near.GetFullLifes());
+        Assert.Equal(far.GetFullLifes(), far.GetCurrentLifes());
+
+        // Both stop after their distance, come back to the player (magnet) and are picked up.
+        for (int i = 0; i < 400 && BulletProperties.instance.Amount < 2; i++)
+        {
+            Engine.Frames(1);
+            if (Flying().All(b => !b.isShooting)) Walk(pl, Flying().First().transform.position, 1);
+        }
+        Assert.Equal(2, BulletProperties.instance.Amount);
+        Assert.Contains("Bullet1=\"|\" Bullet2=\"|\"", Host.Look());
+    }
+
+    [Fact]
+    public void ABulletRicochetsOffWallsAndStopsAfterItsDistanceUnlessItIsAGrenade()
+    {
+        Control pl = StartGame();
+        Room main = MainRoom.inst.GetRoom;
+        Engine.SetAxis("Horizontal", 1);
+        Engine.Frames(1);
+        Engine.SetAxis("Horizontal", 0);
+        Shoot();
+        Bullet b = Flying().Single();
+        Assert.True(Vector3.Angle(Vector3.right, b.transform.forward) < 1f);
+        float wall = main.transform.position.x + 12 / 2f - 1;
+        float maxX = 0, travelled = 0;
+        Vector3 last = b.transform.position;
+        while (b.isShooting)
+        {
+            Engine.Frames(1);
+            maxX = Mathf.Max(maxX, b.transform.position.x);
+            travelled += Vector3.Distance(last, b.transform.position);
+            last = b.transform.position;
+        }
+        Assert.True(maxX < wall - 0.5f && maxX > wall - 1.5f, "turned at " + maxX);
+        Assert.True(Vector3.Angle(Vector3.left, b.transform.forward) < 1f);
+        Assert.InRange(travelled, b.properties.distance - 0.5f, b.properties.distance + 0.5f);
+        Assert.False(b.GetComponent<Rigidbody>().isKinematic);
+
+        // A grenade does not ricochet: the wall stops it.
+        BulletProperties.instance.SetBulletOfType(BulletType.Grenade, false);
+        Engine.Frames(2);
+        Shoot();
+        Bullet g = Flying().Single(x => x.isShooting);
+        for (int i = 0; i < 50 && g.isShooting; i++) Engine.Frames(1);
+        Assert.False(g.isShooting);
+        Assert.True(g.transform.position.x > wall - 1.5f);
+    }
+
+    [Fact]
+    public void TheMagnetPullsAStoppedBulletOnlyWithinItsRange()
+    {
+        Control pl = StartGame();
+        float radius = MagnetBulletZone.instance.GetComponent<SphereCollider>().radius;
+        Assert.InRange(radius, MagnetBulletZone.instance.radius, MagnetBulletZone.instance.radius + BoosterManager.instance.maxDifferenceMagnetRange);
+        Shoot();
+        Bullet b = Flying().Single();
+        Vector3 p = pl.transform.position;
+
+        // A bullet at rest (stopped, its push spent) outside the range stays; inside it, it comes to the player.
+        b.Stop();
+        Rigidbody rb = b.GetComponent<Rigidbody>();
+        b.transform.position = p + Vector3.right * (radius + 1.5f);
+        rb.velocity = Vector3.zero;
+        Engine.Frames(20);
+        Assert.True(Vector3.Distance(p + Vector3.right * (radius + 1.5f), b.transform.position) < 0.01f, "pulled from outside the range");
+
+        b.transform.position = p + Vector3.right * (radius - 0.5f);
+        Engine.Frames(5);
+        Assert.True(Vector3.Distance(b.transform.position, p) < radius - 0.5f);
+        for (int i = 0; i < 60 && b.gameObject.activeSelf; i++) Engine.Frames(1);
+        Assert.False(b.gameObject.activeSelf);
+        Assert.Equal(2, BulletProperties.instance.Amount);
+    }
+
+    // ---- G3 bullet types ----
+
+    [Fact]
+    public void EachBulletTypeHasItsEffect()
+    {
+        StartGame();
+        int Damage(BulletType t) => BulletProperties.instance.FindPropertiesOfType(t).damage;
+        var seen = new Dictionary<BulletType, int[]>();
+        foreach (BulletType type in new[] { BulletType.Fire, BulletType.Poision, BulletType.Electric, BulletType.Water, BulletType.Fraction, BulletType.Explosive, BulletType.Grenade })
+        {
+            BulletProperties.instance.SetBulletOfType(type, false);
+            Engine.Frames(1);
+            // a is the nearest (the aim); b and c stand 30 degrees to each side of the shot, near a.
+            Enemy[] es = { Spawn(new Vector3(2.5f, 0, 0)), Spawn(new Vector3(3.5f, 0, 2f)), Spawn(new Vector3(3.5f, 0, -2f)) };
+            Engine.Frames(2);
+            Shoot();
+            Bullet b = Flying().Single();
+            if (b is BulletFire fire) fire.addDamageChance = 100;
+            if (b is BulletPoison poison) poison.addDamageChance = 100;
+            if (b is BulletElectric electric) { electric.addDamageChance1 = 100; electric.addDamageChance2 = electric.addDamageChance3 = 0; }
+            for (int i = 0; i < 30 && es[0].GetCurrentLifes() == es[0].GetFullLifes(); i++) Engine.Frames(1);
+            if (type == BulletType.Explosive)
+            {
+                SmallBullet[] parts = Object.FindObjectsOfType<SmallBullet>().Where(x => x.isShooting).ToArray();
+                Assert.Equal(3, parts.Length);
+                Assert.All(new[] { 0f, 120f, -120f }, a => Assert.Contains(parts, x => Vector3.Angle(Quaternion.Euler(0, a, 0) * Vector3.right, x.transform.forward) < 2f));
+            }
+            // The bullet is stopped after its first hit, so what follows is the type's own effect.
+            if (b.isShooting) b.Stop();
+            Engine.Frames(type == BulletType.Poision ? 110 : 25);
+            seen[type] = es.Select(e => e.GetFullLifes() - e.GetCurrentLifes()).ToArray();
+            foreach (Enemy e in es) Object.Destroy(e.gameObject);
+            BulletProperties.instance.DeactivateBullets();
+            Engine.Frames(1);
+        }
+
+        Assert.Equal(Damage(BulletType.Fire), seen[BulletType.Fire][0]);
+        Assert.True(seen[BulletType.Fire][1] + seen[BulletType.Fire][2] >= 1, "no fire wave");
+        Assert.Equal(new[] { Damage(BulletType.Poision) + 2, 0, 0 }, seen[BulletType.Poision]);
+        Assert.Equal(Damage(BulletType.Electric), seen[BulletType.Electric][0]);
+        Assert.Equal(1, seen[BulletType.Electric][1] + seen[BulletType.Electric][2]);
+        Assert.Equal(new[] { Damage(BulletType.Water), 0, 0 }, seen[BulletType.Water]);
+        Assert.Equal(new[] { Damage(BulletType.Fraction), 1, 1 }, seen[BulletType.Fraction]);
+        Assert.All(seen[BulletType.Grenade], d => Assert.Equal(Damage(BulletType.Grenade), d));
+    }
+
+    // ---- G4 rooms and tunnels ----
+
+    [Fact]
+    public void ADoorTakesThePlayerThroughItsTunnelIntoARoomThatOpensOnceCleared()
+    {
+        // A floor whose main room leads straight to a room with enemies.
+        Door door = null;
+        for (int seed = 1; door == null; seed++)
+        {
+            StartGame(seed);
+            door = MainRoom.inst.GetRoom.getDoors().FirstOrDefault(d => d.getOtherDoor(d).OwnerRoom.GetComponentsInChildren<Enemy>(true).Length > 0);
+        }
+        Control pl = Control.instance;
+        Door other = door.getOtherDoor(door);
+        Room room = other.OwnerRoom;
+        Walk(pl, door.transform.position + door.Normal * 1.5f, 300);
+        Walk(pl, door.transform.position, 60);
+        Assert.True(pl.IsTunneled);
+        float t0 = Time.time;
+        int frames = 0;
+        while (pl.IsTunneled && frames < 500) { Engine.Frames(1); frames++; }
+        Assert.InRange(Time.time - t0, door.GetTunnel.Length / 25f - 0.06f, door.GetTunnel.Length / 25f + 0.06f);
+        Assert.True(Vector3.Distance(other.transform.position + other.Normal + Vector3.up, pl.transform.position) < 0.01f);
+        Assert.Same(room, GameManager.instance.currentRoom);
+        Assert.Same(room, Room.activeRoom);
+
+        Engine.Frames(30);
+        Assert.False(MainRoom.inst.gameObject.activeSelf);
+        Enemy[] enemies = room.GetComponentsInChildren<Enemy>();
+        Assert.NotEmpty(enemies);
+        Assert.False(room.IsClear);
+        Assert.All(room.getDoors(), d => Assert.True(d.entryCol.enabled));
+
+        foreach (Enemy e in enemies) e.Hit(100, BulletType.Base);
+        Engine.Frames(100);
+        Assert.True(room.IsClear);
+        Assert.All(room.getDoors(), d => Assert.False(d.entryCol.enabled));
+        Assert.Equal(2f / Rooms().Count, LevelFloor.inst.getClearedPercentAmount(), 3);
+    }
+
+    // ---- G12 HUD ----
+
+    [Fact]
+    public void TheHudShowsLivesArmorBulletsRoomClearedLevelAndFloor()
+    {
+        Control pl = StartGame(level: 2, floor: 2);
+        pl.godMode = false;
+        Engine.Frames(2);
+        string look = Host.Look();
+        int lives = BoosterManager.availableLifes, armor = BoosterManager.availableArmor;
+        Assert.Contains("Lives=\"" + lives + "/" + lives + "\" Armor=\"" + armor + "/" + armor + "\"", look);
+        Assert.Contains("Bullet1=\"|\" Bullet2=\"|\"", look);
+        Assert.Contains("Cleared=\"" + (1f / Rooms().Count).ToString("0.00") + "\"", look);
+        Assert.Contains("Level=\"Level: 2\" Floor=\"Floor: 2\"", look);
+
+        pl.Hit(armor + 1);
+        Door door = MainRoom.inst.GetRoom.getDoors()[0];
+        Walk(pl, door.transform.position + door.Normal * 1.5f, 300);
+        Walk(pl, door.transform.position, 60);
+        for (int i = 0; i < 200 && pl.IsTunneled; i++) Engine.Frames(1);
+        Engine.Frames(2);
+        look = Host.Look();
+        Assert.Contains("Lives=\"" + (lives - 1) + "/" + lives + "\" Armor=\"0/" + armor + "\"", look);
+        Assert.Contains("Room=\"Room: " + door.getOtherDoor(door).OwnerRoom.name + "\"", look);
+    }
+}
