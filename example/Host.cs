@@ -27,17 +27,24 @@ public static class Host
         Engine.Frames(1);
     }
 
-    /// <summary>The game's statics (singletons, events, flags) outlive Engine.Reset; a new start sets them anew, as a new process would.</summary>
+    static System.Collections.Generic.Dictionary<FieldInfo, object> firstStatics;
+
+    /// <summary>The game's statics (singletons, events, flags) outlive Engine.Reset; a new start puts back the values of the first start, as a new process would.</summary>
     static void ResetGameStatics()
     {
-        const BindingFlags all = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-        foreach (Type t in typeof(UiScreen).Assembly.GetTypes())
+        const BindingFlags all = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        if (firstStatics == null)
         {
-            if (t.IsGenericTypeDefinition) continue;
-            foreach (FieldInfo f in t.GetFields(all | BindingFlags.DeclaredOnly))
-                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            t.TypeInitializer?.Invoke(null, null);
+            firstStatics = new System.Collections.Generic.Dictionary<FieldInfo, object>();
+            foreach (Type t in typeof(UiScreen).Assembly.GetTypes())
+            {
+                if (t.IsGenericTypeDefinition) continue;
+                System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                foreach (FieldInfo f in t.GetFields(all))
+                    if (!f.IsLiteral && !f.IsInitOnly) firstStatics[f] = f.GetValue(null);
+            }
         }
+        foreach (var field in firstStatics) field.Key.SetValue(null, field.Value);
     }
 
     /// <summary>Runs one command line; false when the program should end.</summary>
