@@ -9,6 +9,7 @@ public static partial class GameScene
     static partial void Enemies(List<RoomObj> prefabs);
     static partial void BossRooms(List<Room> rooms);
     static partial void Flow(List<UiScreen> screens, GameScreen hud);
+    static partial void BossExit(Room bossRoom);
 
     public static void Build()
     {
@@ -78,6 +79,7 @@ public static partial class GameScene
         gen.bossRooms = new List<Room>();
         BossRooms(gen.bossRooms);
         if (gen.bossRooms.Count == 0) gen.bossRooms.Add(RoomPrefab<Room>("BossRoom", 20, 20, Paint(crate, 4, 4, crate, 15, 15)));
+        foreach (Room boss in gen.bossRooms) BossExit(boss);
 
         gen.mainRoomInst = MainRoomPrefab(crate, lamp);
         gen.exitRoomInst = ExitRoomPrefab(lamp);

@@ -1,0 +1,387 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class EnemyTests
+{
+    // ---- helpers ----
+
+    /// <summary>A saved run at this level and floor (-1: the boss floor), loaded into "game" until its floor stands.</summary>
+    static void Game(int level = 1, int floor = 1)
+    {
+        string prefs = Path.Combine(Path.GetTempPath(), "enemy-" + Guid.NewGuid().ToString("N") + ".prefs");
+        File.WriteAllText(prefs, "{\"GDPR_AGREE\":[\"int\",\"1\"],\"TUTOR_COMPLETE\":[\"int\",\"1\"],\"level\":[\"int\",\"" + level
+            + "\"],\"levelFloor\":[\"int\",\"" + floor + "\"]}");
+        Host.Start(prefs);
+        SceneManager.LoadScene("game");
+        Assert.True(FramesUntil(() => Room.activeRoom != null, 300), "no floor");
+        Engine.Frames(2);
+    }
+
+    static bool FramesUntil(Func<bool> done, int frames)
+    {
+        for (int i = 0; i < frames && !done(); i++) Engine.Frame();
+        return done();
+    }
+
+    static Vector3 PlayerAt { get { Vector3 p = Control.instance.transform.position; p.y = 0; return p; } }
+
+    static int Health { get { return Control.lifes + Control.armor; } }
+
+    /// <summary>The room enemy tile's prefab of this kind, put next to the player in the room he stands in.</summary>
+    static T Place<T>(EnemyType type, Vector3 offset) where T : Enemy
+    {
+        RoomObj pref = GameScene.RoomEnemies.First(p => p.GetComponent<EnemyLevelConfig>().type == type);
+        RoomObj obj = Object.Instantiate(pref, PlayerAt + offset, Quaternion.identity);
+        obj.init(Room.activeRoom, LevelSetting.laboratory);
+        obj.activate();
+        return obj.GetComponent<T>();
+    }
+
+    /// <summary>The player's gun fires at the enemy, then the bullet flies and comes back.</summary>
+    static void Shoot(Enemy e, int frames = 25)
+    {
+        DoubleBarrel.instance.Shot((e.transform.position - PlayerAt).normalized);
+        Engine.Frames(frames);
+    }
+
+    static bool IsPlayer(Transform t) { return t != null && t.GetComponentInParent<Control>() == Control.instance; }
+
+    static void Kill(Enemy e)
+    {
+        e.Hit(e.GetCurrentLifes(), BulletType.Base);
+        Assert.True(e.isDead);
+    }
+
+    static int Count<T>() where T : Object { return Object.FindObjectsOfType<T>().Length; }
+
+    /// <summary>Hit by the player's bullet: the life bar shows the lives left.</summary>
+    static void ShotOnce(Enemy e)
+    {
+        int lifes = e.GetCurrentLifes();
+        for (int i = 0; i < 4 && e.GetCurrentLifes() == lifes; i++) Shoot(e);
+        Assert.True(e.GetCurrentLifes() < lifes, "missed");
+        if (e.isDead) return;
+        Assert.True(e.lifeBar.gameObject.activeSelf);
+        Assert.Equal(e.GetCurrentLifes() / (float)e.GetFullLifes(), e.lifeBar.lifeBarSlider.value, 3);
+    }
+
+    static string ActiveChild(Transform t)
+    {
+        foreach (Transform c in t) if (c.gameObject.activeSelf) return c.name;
+        return null;
+    }
+
+    // ---- G5: each kind finds the player, moves, shoots through its animation events, takes hits and dies ----
+
+    [Fact]
+    public void SlowboatWalksUpShootsOnItsAttackEventAndDiesByTheGun()
+    {
+        Game();
+        Slowboat e = Place<Slowboat>(EnemyType.slowboat, new Vector3(3.5f, 0, 3));
+        Vector3 start = e.transform.position;
+        int health = Health;
+
+        float moved = 0;
+        Assert.True(FramesUntil(() => (moved = Mathf.Max(moved, Vector3.Distance(start, e.transform.position))) > 0 && Count<SlowboatBullet>() > 0, 300), "no shot");
+        Assert.True(IsPlayer(e.target));
+        Assert.True(moved > 0.5f, "did not move");
+        Assert.True(FramesUntil(() => Health < health, 100), "the shot missed");
+
+        ShotOnce(e);
+        Kill(e);
+        var anim = (SlowboatAnimControl)e.anim;
+        Assert.True(anim.deathAnim.gameObject.activeSelf);
+        Assert.False(anim.mainAnim.gameObject.activeSelf);
+        Assert.False(e.hitBoxCollider.enabled);
+    }
+
+    [Fact]
+    public void AngryBrainShootsOnItsShotEventAndItsDeathEventShowsTheCorpse()
+    {
+        Game();
+        AngryBrain e = Place<AngryBrain>(EnemyType.angrybrain, new Vector3(3.5f, 0, 2));
+        Assert.True(FramesUntil(() => Count<AngryBrainBullet>() > 0, 300), "no shot");
+        Assert.True(IsPlayer(e.target));
+
+        ShotOnce(e);
+        Kill(e);
+        var anim = (AngryBrainAnimControl)e.anim;
+        Assert.False(anim.deathAnim.gameObject.activeSelf);
+        Assert.True(FramesUntil(() => anim.deathAnim.gameObject.activeSelf, 60), "no DeathEvent");
+        Assert.False(anim.mainAnim.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void SadSlugWalksToACorpseAndRevivesIt()
+    {
+        Game();
+        SadSlug slug = Place<SadSlug>(EnemyType.sadslug, new Vector3(3, 0, 3));
+        Slowboat corpse = Place<Slowboat>(EnemyType.slowboat, new Vector3(3, 0, -3));
+        Engine.Frames(30);
+        corpse.Hit(10, BulletType.Base);
+        Assert.True(corpse.isDead);
+
+        Assert.True(FramesUntil(() => corpse.isAlive, 600), "not revived");
+        Assert.True(Vector3.Distance(slug.transform.position, corpse.transform.position) <= slug.rebirthRadius);
+        Assert.Equal(corpse.GetFullLifes(), corpse.GetCurrentLifes());
+        Assert.True(corpse.hitBoxCollider.enabled);
+
+        ShotOnce(slug);
+        Kill(slug);
+    }
+
+    [Fact]
+    public void SlytherinWalksShootsBurrowsSurfacesShootsAndRests()
+    {
+        Game();
+        Slytherin e = Place<Slytherin>(EnemyType.slytherin, new Vector3(3.5f, 0, 2));
+        Transform states = e.transform.Find("States");
+        var seen = new List<string>();
+        bool hiddenUnderground = false;
+        FramesUntil(() =>
+        {
+            string s = ActiveChild(states);
+            if (s == "WalkingUnderground" && !e.hitBoxCollider.enabled) hiddenUnderground = true;
+            if (s != null && (seen.Count == 0 || seen[seen.Count - 1] != s)) seen.Add(s);
+            return seen.Count >= 9;
+        }, 1000);
+        Assert.Equal(new[] { "Idle", "Walking", "Shooting", "Hiding", "WalkingUnderground", "Showing", "Shooting", "Resting", "Walking" }, seen);
+        Assert.True(hiddenUnderground);
+        Assert.True(Count<SlytherinBullet>() > 0 || Health < 10);
+
+        // A hit sends it under the ground through the hit clip's events.
+        e.Hit(1, BulletType.Base);
+        Assert.Null(ActiveChild(states));
+        Assert.True(FramesUntil(() => ActiveChild(states) == "WalkingUnderground", 60));
+        Assert.True(e.lifeBar.gameObject.activeSelf);
+        e.Hit(10, BulletType.Base);
+        Assert.True(e.isDead);
+        Assert.Null(ActiveChild(states));
+    }
+
+    [Fact]
+    public void SweetyKeepsAwayShootsAndExplodesOnDeath()
+    {
+        Game();
+        Sweety e = Place<Sweety>(EnemyType.sweety, new Vector3(2.5f, 0, 0));
+        Assert.True(FramesUntil(() => Count<SweetyBullet>() > 0, 200), "no shot");
+        Assert.True(Vector3.Distance(e.transform.position, PlayerAt) > 3f, "did not keep away");
+        ShotOnce(e);
+
+        Control.instance.transform.position = e.transform.position + new Vector3(-2, 0.5f, 0);
+        FramesUntil(() => Count<SweetyBullet>() == 0, 100);
+        int health = Health;
+        e.Hit(10, BulletType.Base);
+        Assert.True(e.isDead);
+        Assert.Equal(health - e.explosionDamage, Health);
+    }
+
+    [Fact]
+    public void TankWalksItsCorridorShootsEightWaysAndItsMinesExplode()
+    {
+        Game();
+        Tank e = Place<Tank>(EnemyType.tank, new Vector3(0, 0, 3));
+        Vector3 start = e.transform.position;
+        Assert.True(FramesUntil(() => e.transform.position != start, 150), "did not walk");
+        Assert.Equal(start.z, e.transform.position.z, 3);
+        Assert.True(FramesUntil(() => Count<TankBullet>() == 8, 200), "no eight-way shot");
+
+        e.Hit(10, BulletType.Base);
+        TankMine[] mines = Object.FindObjectsOfType<TankMine>();
+        Assert.InRange(mines.Length, 1, 3);
+        Assert.Same(Room.activeRoom.transform, mines[0].transform.parent);
+        Engine.Frames(150);
+        FramesUntil(() => Count<TankBullet>() == 0, 100);
+
+        int health = Health;
+        Control.instance.transform.position = mines[0].transform.position + new Vector3(0, 0.5f, 0);
+        Assert.True(FramesUntil(() => !mines[0], 60), "the mine did not go off");
+        Assert.Equal(health - mines[0].damage, Health);
+    }
+
+    [Fact]
+    public void TurretWakesAndFiresRoundsOfThree()
+    {
+        Game();
+        Turret e = Place<Turret>(EnemyType.Turret, new Vector3(3.5f, 0, 3));
+        var shots = new List<float>();
+        var known = new HashSet<EnemyBullet>();
+        FramesUntil(() =>
+        {
+            foreach (EnemyBullet b in Object.FindObjectsOfType<EnemyBullet>())
+                if (known.Add(b)) shots.Add(Time.time);
+            return shots.Count >= 4;
+        }, 400);
+        Assert.Equal(4, shots.Count);
+        Assert.True(shots[2] - shots[0] < 1.5f, "the round is not three quick shots");
+        Assert.True(shots[3] - shots[2] >= e.properties.restDutation, "no rest after three");
+        Assert.True(e.transform.Find("Model/SeparateMuzzle/Laser").gameObject.activeSelf);
+
+        ShotOnce(e);
+        Kill(e);
+        Engine.Frames(1);
+        Assert.False(e.transform.Find("Model/SeparateMuzzle/Laser").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void UnicornChargesToWhereThePlayerStood()
+    {
+        Game();
+        Unicorn e = Place<Unicorn>(EnemyType.Unicorn, new Vector3(3.5f, 0, -3));
+        Vector3 target = PlayerAt;
+        float fastest = 0;
+        Vector3 last = e.transform.position;
+        FramesUntil(() =>
+        {
+            fastest = Mathf.Max(fastest, Vector3.Distance(last, e.transform.position) / Time.deltaTime);
+            last = e.transform.position;
+            return Vector3.Distance(e.transform.position, target) < 1.2f;
+        }, 200);
+        Assert.True(Vector3.Distance(e.transform.position, target) < 1.2f, "no charge");
+        Assert.True(fastest > e.runSpeed * 0.9f, "it walked");
+
+        e.Hit(1, BulletType.Base);
+        Assert.True(e.lifeBar.gameObject.activeSelf);
+        e.Hit(10, BulletType.Base);
+        Assert.True(e.isDead);
+        Assert.False(e.enabled);
+    }
+
+    // ---- G6: the boss floor ----
+
+    static string Phase(MegaBro boss) { return ActiveChild(boss.transform.Find("States")); }
+
+    [Fact]
+    public void MegaBroGoesThroughItsPhasesOnItsLifeThresholdsAndDies()
+    {
+        Game(5, -1);
+        Control.instance.godMode = true;
+        Tunnel tunnel = Object.FindObjectsOfType<Tunnel>().First(t => t.door1.OwnerRoom.GetComponentInChildren<MegaBro>(true) || t.door2.OwnerRoom.GetComponentInChildren<MegaBro>(true));
+        Door door = tunnel.door1.OwnerRoom.GetComponentInChildren<MegaBro>(true) ? tunnel.door1 : tunnel.door2;
+        Room bossRoom = door.OwnerRoom;
+        MegaBro boss = bossRoom.GetComponentInChildren<MegaBro>(true);
+        Control.instance.MakeMeTunnel(tunnel, tunnel.getOtherDoor(door));
+        Assert.True(FramesUntil(() => boss.target != null, 300), "the boss did not see the player");
+        Assert.Same(bossRoom, Room.activeRoom);
+        Assert.True(BossLifesBar.instance.bar.activeSelf);
+        Assert.Equal("Base", Phase(boss));
+
+        ShotOnce2(boss);
+        Assert.Equal(boss.GetCurrentLifes() / 30f, BossLifesBar.instance.fill.fillAmount, 3);
+
+        boss.Hit(boss.GetCurrentLifes() - 20, BulletType.Base);
+        Assert.True(FramesUntil(() => Phase(boss) == "Invisible", 100));
+        Assert.True(FramesUntil(() => !boss.hitBoxCollider.enabled, 100), "did not go under");
+        Assert.True(FramesUntil(() => Count<MegaBroBullet>() >= 8, 200), "no eight-way shot on surfacing");
+
+        FramesUntil(() => boss.hitBoxCollider.enabled, 100);
+        boss.Hit(10, BulletType.Base);
+        Assert.True(FramesUntil(() => Phase(boss) == "Heal" && Count<MegaBroTotem>() == 3, 200), "no totems");
+        Assert.False(boss.hitBoxCollider.enabled);
+        int healFrom = boss.GetCurrentLifes();
+        Assert.True(FramesUntil(() => boss.GetCurrentLifes() > healFrom, 100), "no healing");
+        foreach (MegaBroTotem totem in Object.FindObjectsOfType<MegaBroTotem>()) totem.Hit(10, BulletType.Base);
+
+        Assert.True(FramesUntil(() => Phase(boss) == "Shaman", 200));
+        Assert.True(FramesUntil(() => Count<Enemy>() >= 3, 100), "no summons");
+        Assert.True(boss.hitBoxCollider.enabled);
+        boss.Hit(boss.GetCurrentLifes() - 8, BulletType.Base);
+        Assert.True(FramesUntil(() => Phase(boss) == "Explosive", 100));
+
+        boss.Hit(boss.GetCurrentLifes(), BulletType.Base);
+        Assert.True(boss.isDead);
+        Assert.Null(Phase(boss));
+        Assert.True(FramesUntil(() => bossRoom.IsClear, 100), "the boss room did not clear " + Room.activeRoom.name + " " + Control.instance.transform.position + " " + bossRoom.transform.position + " " + typeof(Room).GetField("entered", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(bossRoom) + " " + Control.instance.IsTunneled + " tracker=" + (typeof(Room).GetField("enemyTracker", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(bossRoom) != null) + " list=" + string.Join(",", ((List<Enemy>)typeof(Room).GetField("enemies", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(bossRoom)).Select(x => x.name + ":" + x.isDead)) + " active=" + bossRoom.gameObject.activeInHierarchy);
+    }
+
+    static void ShotOnce2(Enemy e)
+    {
+        int lifes = e.GetCurrentLifes();
+        for (int i = 0; i < 4 && e.GetCurrentLifes() == lifes; i++) Shoot(e);
+        Assert.True(e.GetCurrentLifes() < lifes, "missed");
+    }
+
+    // ---- the rules they rest on ----
+
+    [Fact]
+    public void BossNextPhaseTableByLevel()
+    {
+        MegaBroStateType Next(int level, int lifes, MegaBroStateType cur, bool healed = false)
+        {
+            return MegaBroStateLevelProperties.CreateProperties(level).GetNextStateType(lifes, cur, healed);
+        }
+        var B = MegaBroStateType.Base; var I = MegaBroStateType.Invisible; var H = MegaBroStateType.Heal;
+        var S = MegaBroStateType.Shaman; var E = MegaBroStateType.Explosive;
+
+        Assert.Equal(B, Next(0, 5, B));
+        Assert.Equal(B, Next(1, 21, B));
+        Assert.Equal(I, Next(1, 20, B));
+        Assert.Equal(I, Next(2, 20, B));
+        Assert.Equal(H, Next(2, 10, I));
+        Assert.Contains(Next(2, 15, I), new[] { B, I });
+        Assert.Contains(Next(2, 5, B, true), new[] { B, I });
+        Assert.Equal(H, Next(2, 5, H, true));
+        Assert.Equal(H, Next(3, 10, I));
+        Assert.Equal(S, Next(3, 5, B, true));
+        Assert.Equal(S, Next(3, 5, S, true));
+        Assert.Equal(S, Next(4, 9, S, true));
+        Assert.Equal(E, Next(4, 8, S, true));
+        Assert.Equal(E, Next(-1, 8, S, true));
+        Assert.Equal(S, Next(4, 8, I, true));
+    }
+
+    [Fact]
+    public void FreeDirectionsLeaveOutThoseWithAWallWithinReach()
+    {
+        Game();
+        Wall east = Room.activeRoom.GetComponentsInChildren<Wall>().OrderByDescending(w => w.transform.position.x).First();
+        Vector3 origin = new Vector3(east.transform.position.x - 2f, 0.5f, Room.activeRoom.transform.position.z);
+        Vector3[] eight = Directions.EightDirections;
+
+        Assert.Equal(8, Directions.GetAvailableDirections(eight, origin, 1f, Player.WallMask).Length);
+        Vector3[] free = Directions.GetAvailableDirections(eight, origin, 3f, Player.WallMask);
+        Assert.Equal(eight.Where(d => d.x <= 0).ToArray(), free);
+        Assert.True(Directions.IsWallThere(origin, Vector3.right * 5, 3f, Player.WallMask));
+        Assert.False(Directions.IsWallThere(origin, Vector3.right, 1f, Player.WallMask));
+        Assert.False(Directions.IsWallThere(origin, Vector3.right, 3f, 0));
+
+        Vector3[] seven = Directions.GetAvailableDirections(Directions.SevenDirections, origin, 3f, Player.WallMask);
+        Assert.Equal(free.Where(d => d != Vector3.back).ToArray(), seven);
+    }
+
+    [Fact]
+    public void MineAndDeathExplosionsHurtOnlyWithinTheirRadius()
+    {
+        Game();
+        TankMine minePref = GameScene.RoomEnemies.Select(p => p.GetComponent<Tank>()).First(t => t).minePref;
+        TankMine mine = Object.Instantiate(minePref, PlayerAt + new Vector3(1, 0, 0), Quaternion.identity);
+        mine.Fly(Vector3.right);
+        Assert.True(FramesUntil(() => mine.GetComponent<Rigidbody>().velocity.magnitude < 0.1f, 300));
+        Engine.Frames(2);
+        Turret near = Place<Turret>(EnemyType.Turret, mine.transform.position - PlayerAt + new Vector3(0, 0, 1.5f));
+        Engine.Frames(2);
+
+        // The player arms it and steps out of reach before it goes off: only the enemy near it is hurt.
+        int health = Health;
+        Control.instance.transform.position = mine.transform.position + new Vector3(0, 0.5f, 0);
+        Engine.Frames(2);
+        Control.instance.transform.position = mine.transform.position + new Vector3(-mine.explosionRadius - 1, 0.5f, 0);
+        Assert.True(FramesUntil(() => !mine, 60), "the mine did not go off");
+        Assert.Equal(health, Health);
+        Assert.Equal(near.GetFullLifes() - 2, near.GetCurrentLifes());
+
+        // A sweety that dies within its radius hurts the player; one farther away does not.
+        Sweety far = Place<Sweety>(EnemyType.sweety, new Vector3(0, 0, -4));
+        Sweety close = Place<Sweety>(EnemyType.sweety, new Vector3(0, 0, 2));
+        far.Hit(10, BulletType.Base);
+        Assert.Equal(health, Health);
+        close.Hit(10, BulletType.Base);
+        Assert.Equal(health - close.explosionDamage, Health);
+    }
+}
