@@ -74,4 +74,51 @@ public static class Build
         setup?.Invoke(c);
         return c;
     }
+
+    /// <summary>The main camera following the player's camera target from the given height and tilt.</summary>
+    public static CameraFollow FollowCamera(Control player, Vector3 position, float tilt)
+    {
+        GameObject cam = Obj("Main Camera");
+        cam.transform.position = position;
+        cam.transform.rotation = Quaternion.Euler(tilt, 0, 0);
+        CameraFollow follow = cam.AddComponent<CameraFollow>();
+        follow.cam = cam.AddComponent<Camera>();
+        follow.target = player.cameraTarget;
+        return follow;
+    }
+
+    static AnimatorController suckerController;
+
+    /// <summary>A sucker whose "in" and "out" end in doneIn and doneOut.</summary>
+    public static Sucker Sucker(Transform parent)
+    {
+        if (suckerController == null)
+        {
+            var c = new AnimatorController();
+            c.AddState("idle", 0f, true);
+            c.AddState("in", 0.5f, false, "idle");
+            c.AddEvent("in", 0.5f, "doneIn");
+            c.AddState("out", 0.5f, false, "idle");
+            c.AddEvent("out", 0.5f, "doneOut");
+            c.AddTrigger("in", "in");
+            c.AddTrigger("out", "out");
+            suckerController = c;
+        }
+        Sucker s = Add<Sucker>("Sucker", parent);
+        s.anim = s.gameObject.AddComponent<Animator>();
+        s.anim.runtimeAnimatorController = suckerController;
+        return s;
+    }
+
+    /// <summary>The trigger zone where the player activates an exit with the activate key.</summary>
+    public static void ActivationZone(Transform parent, Vector3 localPosition)
+    {
+        GameObject zone = Obj("ExitZone", parent);
+        zone.layer = LayerMask.NameToLayer("Ignore Raycast");
+        zone.transform.localPosition = localPosition;
+        BoxCollider trigger = zone.AddComponent<BoxCollider>();
+        trigger.isTrigger = true;
+        trigger.size = new Vector3(2, 1, 2);
+        zone.AddComponent<ActivatedItemTrigger>();
+    }
 }

@@ -279,14 +279,8 @@ public static partial class GameScene
         go.transform.localPosition = new Vector3(0, 0, -6);
         global::Build.Add<SpriteRenderer>("Portal", go.transform);
         WinGameExit exit = go.AddComponent<WinGameExit>();
-        exit.outSucker = SuckerOn(go.transform);
-        GameObject zone = global::Build.Obj("ExitZone", go.transform);
-        zone.layer = LayerMask.NameToLayer("Ignore Raycast");
-        zone.transform.localPosition = new Vector3(0, 0.5f, 0);
-        BoxCollider trigger = zone.AddComponent<BoxCollider>();
-        trigger.isTrigger = true;
-        trigger.size = new Vector3(2, 1, 2);
-        zone.AddComponent<ActivatedItemTrigger>();
+        exit.outSucker = global::Build.Sucker(go.transform);
+        global::Build.ActivationZone(go.transform, new Vector3(0, 0.5f, 0));
     }
 
     // ---- the debug tools kept in the code ----

@@ -28,12 +28,7 @@ public static partial class GameScene
         InputControl input = global::Build.Add<InputControl>("InputControl");
         input.controlType = ControlType.Android;
 
-        GameObject cam = global::Build.Obj("Main Camera");
-        cam.transform.position = new Vector3(0, 14, -7);
-        cam.transform.rotation = Quaternion.Euler(63, 0, 0);
-        CameraFollow follow = cam.AddComponent<CameraFollow>();
-        follow.cam = cam.AddComponent<Camera>();
-        follow.target = control.cameraTarget;
+        global::Build.FollowCamera(control, new Vector3(0, 14, -7), 63);
 
         MinimapObj();
         Canvas();
@@ -148,7 +143,7 @@ public static partial class GameScene
         return room;
     }
 
-    static AnimatorController roomController, suckerController, doorController;
+    static AnimatorController roomController, doorController;
 
     static AnimatorController RoomController()
     {
@@ -161,20 +156,6 @@ public static partial class GameScene
         c.AddTrigger("light_up", "light_up");
         c.AddTrigger("light_down", "light_down");
         return roomController = c;
-    }
-
-    static AnimatorController SuckerController()
-    {
-        if (suckerController != null) return suckerController;
-        var c = new AnimatorController();
-        c.AddState("idle", 0f, true);
-        c.AddState("in", 0.5f, false, "idle");
-        c.AddEvent("in", 0.5f, "doneIn");
-        c.AddState("out", 0.5f, false, "idle");
-        c.AddEvent("out", 0.5f, "doneOut");
-        c.AddTrigger("in", "in");
-        c.AddTrigger("out", "out");
-        return suckerController = c;
     }
 
     static AnimatorController DoorController()
@@ -192,19 +173,11 @@ public static partial class GameScene
         return doorController = c;
     }
 
-    static Sucker SuckerOn(Transform parent)
-    {
-        Sucker s = global::Build.Add<Sucker>("Sucker", parent);
-        s.anim = s.gameObject.AddComponent<Animator>();
-        s.anim.runtimeAnimatorController = SuckerController();
-        return s;
-    }
-
     static Room MainRoomPrefab(PropTile crate, WallPropTile lamp)
     {
         Room room = RoomPrefab<Room>("MainRoom", 12, 12, Paint(crate, 2, 2, lamp, 8, 10));
         MainRoom main = room.gameObject.AddComponent<MainRoom>();
-        main.inSucker = SuckerOn(room.transform);
+        main.inSucker = global::Build.Sucker(room.transform);
         return room;
     }
 
@@ -212,19 +185,13 @@ public static partial class GameScene
     {
         Room room = RoomPrefab<Room>("ExitRoom", 12, 12, Paint(lamp, 3, 10));
         ExitRoom exit = room.gameObject.AddComponent<ExitRoom>();
-        exit.outSucker = SuckerOn(room.transform);
+        exit.outSucker = global::Build.Sucker(room.transform);
         exit.exitRoomBtn = room.gameObject.AddComponent<ExitRoomBtn>();
         exit.exitRoomBtn.outSucker = exit.outSucker;
         exit.floorTileThing = global::Build.Add<SpriteRenderer>("ExitTile", room.transform);
         exit.froorCleaned = Color.green;
         exit.floorNotCleaned = Color.red;
-        GameObject zone = global::Build.Obj("ExitZone", room.transform);
-        zone.layer = LayerMask.NameToLayer("Ignore Raycast");
-        zone.transform.localPosition = new Vector3(-0.5f, 0.5f, -0.5f);
-        BoxCollider trigger = zone.AddComponent<BoxCollider>();
-        trigger.isTrigger = true;
-        trigger.size = new Vector3(2, 1, 2);
-        zone.AddComponent<ActivatedItemTrigger>();
+        global::Build.ActivationZone(room.transform, new Vector3(-0.5f, 0.5f, -0.5f));
         return room;
     }
 

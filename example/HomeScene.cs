@@ -11,12 +11,7 @@ public static class HomeScene
         Managers.Build(player);
         global::Build.Add<InputControl>("InputControl").controlType = ControlType.Android;
 
-        Camera cam = global::Build.Add<Camera>("Main Camera");
-        cam.transform.position = new Vector3(0, 12, -8);
-        cam.transform.rotation = Quaternion.Euler(55, 0, 0);
-        CameraFollow follow = cam.gameObject.AddComponent<CameraFollow>();
-        follow.cam = cam;
-        follow.target = player.GetComponent<Control>().cameraTarget;
+        global::Build.FollowCamera(player.GetComponent<Control>(), new Vector3(0, 12, -8), 55);
 
         Home home = global::Build.Add<Home>("Home");
         home.leftBottomCorner = At("LeftBottomCorner", home.transform, -4, -3);

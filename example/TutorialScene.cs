@@ -11,12 +11,7 @@ public static class TutorialScene
         Managers.Build(player);
         global::Build.Add<InputControl>("InputControl").controlType = ControlType.Android;
 
-        Camera cam = global::Build.Add<Camera>("Main Camera");
-        cam.transform.position = new Vector3(0, 12, -8);
-        cam.transform.rotation = Quaternion.Euler(55, 0, 0);
-        CameraFollow follow = cam.gameObject.AddComponent<CameraFollow>();
-        follow.cam = cam;
-        follow.target = player.GetComponent<Control>().cameraTarget;
+        global::Build.FollowCamera(player.GetComponent<Control>(), new Vector3(0, 12, -8), 55);
 
         GameObject robot = global::Build.Obj("TutorRobot");
         robot.transform.position = new Vector3(3, 0.5f, 2);
@@ -55,24 +50,10 @@ public static class TutorialScene
         exit.transform.position = new Vector3(x, 0, 0);
         exit.floorTileThing = global::Build.Add<SpriteRenderer>("ExitTile", exit.transform);
 
-        Sucker sucker = global::Build.Add<Sucker>("Sucker", exit.transform);
-        sucker.anim = sucker.gameObject.AddComponent<Animator>();
-        var c = new AnimatorController();
-        c.AddState("idle", 0f, true);
-        c.AddState("in", 0.5f, false, "idle");
-        c.AddEvent("in", 0.5f, "doneIn");
-        c.defaultState = "idle";
-        c.AddTrigger("in", "in");
-        sucker.anim.runtimeAnimatorController = c;
+        Sucker sucker = global::Build.Sucker(exit.transform);
         sucker.gameObject.SetActive(false);
         exit.outSucker = sucker;
 
-        GameObject zone = global::Build.Obj("ExitZone", exit.transform);
-        zone.layer = LayerMask.NameToLayer("Ignore Raycast");
-        zone.transform.localPosition = new Vector3(0, 0.5f, 0);
-        BoxCollider trigger = zone.AddComponent<BoxCollider>();
-        trigger.isTrigger = true;
-        trigger.size = new Vector3(2, 1, 2);
-        zone.AddComponent<ActivatedItemTrigger>();
+        global::Build.ActivationZone(exit.transform, new Vector3(0, 0.5f, 0));
     }
 }

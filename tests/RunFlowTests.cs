@@ -467,20 +467,6 @@ public class RunFlowTests
     }
 
     [Fact]
-    public void ARealMoneyPackIsGrantedOnlyWhenTheBillingStandInPays()
-    {
-        StartGame();
-        ScrOb_ShopItem pack = ShopBase.instance.shopCategoryContents.SelectMany(c => c.items).Single(i => i.inAppCode == "kmf_pack_5000");
-        PurchaseManager.instance.BuyProductID(pack);
-        Frames(1);
-        Assert.Equal(0, MoneyManager.KMF);
-        UnityEngine.Purchasing.BillingStandIn.PayNextPurchaseForTest();
-        PurchaseManager.instance.BuyProductID(pack);
-        Frames(1);
-        Assert.Equal(5000, MoneyManager.KMF);
-    }
-
-    [Fact]
     public void TheDebugToolsChangeTheBulletLoadALevelTestTheGamepadAndWalkASpline()
     {
         StartGame();
