@@ -57,6 +57,7 @@ public static partial class GameScene
         };
     }
 
+    /// <summary>Made once a scene build, before the enemies that drop them.</summary>
     static void Rewards()
     {
         mobRewards = bossRewards = new KillRewartProperties[0];
@@ -99,7 +100,7 @@ public static partial class GameScene
         e.lifeBar = LifeBar(go.transform);
         KillReward reward = go.AddComponent<KillRewardMob>();
         reward.wallMask = Player.WallMask;
-        reward.killProps = mobRewards;
+        reward.killProps = mobRewards ?? new KillRewartProperties[0];
         if (inRoom)
         {
             RoomObj ro = go.AddComponent<RoomObj>();
@@ -524,7 +525,6 @@ public static partial class GameScene
     public static RoomObj ChestPrefab()
     {
         EnemyLayers();
-        Rewards();
         ChestDestroyable e = Mob<ChestDestroyable>("Chest", EnemyType.mimicry, 2, 0f, false);
         e.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
         e.GetComponentInChildren<HitBoxEnemy>().damageToPlayer = false;
@@ -540,7 +540,6 @@ public static partial class GameScene
     public static RoomObj BossPrefab()
     {
         EnemyLayers();
-        Rewards();
         GameObject go = Engine.NewPrefab("MegaBro");
         MegaBro boss = go.AddComponent<MegaBro>();
         boss.lifes = 30;
@@ -572,7 +571,7 @@ public static partial class GameScene
         sounds.laughSounds = new[] { new AudioClip() };
         KillReward reward = go.AddComponent<KillReward>();
         reward.wallMask = Player.WallMask;
-        reward.killProps = bossRewards;
+        reward.killProps = bossRewards ?? new KillRewartProperties[0];
 
         MegaBroSkinController skin = global::Build.Add<MegaBroSkinController>("Skin", go.transform);
         Transform model = global::Build.Obj("Model", skin.transform).transform;

@@ -52,8 +52,10 @@ public class EnemyTests
 
     static bool IsPlayer(Transform t) { return t != null && t.GetComponentInParent<Control>() == Control.instance; }
 
+    /// <summary>The last hit; the reward roll is seeded so the kill drops KMF (no popup stops time).</summary>
     static void Kill(Enemy e)
     {
+        UnityEngine.Random.InitState(1);
         e.Hit(e.GetCurrentLifes(), BulletType.Base);
         Assert.True(e.isDead);
     }
@@ -95,6 +97,7 @@ public class EnemyTests
 
         ShotOnce(e);
         Kill(e);
+        Assert.Equal(KillRewardType.KMF, Object.FindObjectsOfType<KillRewardPickUp>().Single().type);
         var anim = (SlowboatAnimControl)e.anim;
         Assert.True(anim.deathAnim.gameObject.activeSelf);
         Assert.False(anim.mainAnim.gameObject.activeSelf);
@@ -124,8 +127,7 @@ public class EnemyTests
         SadSlug slug = Place<SadSlug>(EnemyType.sadslug, new Vector3(3, 0, 3));
         Slowboat corpse = Place<Slowboat>(EnemyType.slowboat, new Vector3(3, 0, -3));
         Engine.Frames(30);
-        corpse.Hit(10, BulletType.Base);
-        Assert.True(corpse.isDead);
+        Kill(corpse);
 
         Assert.True(FramesUntil(() => corpse.isAlive, 600), "not revived");
         Assert.True(Vector3.Distance(slug.transform.position, corpse.transform.position) <= slug.rebirthRadius);
@@ -160,8 +162,7 @@ public class EnemyTests
         Assert.Null(ActiveChild(states));
         Assert.True(FramesUntil(() => ActiveChild(states) == "WalkingUnderground", 60));
         Assert.True(e.lifeBar.gameObject.activeSelf);
-        e.Hit(10, BulletType.Base);
-        Assert.True(e.isDead);
+        Kill(e);
         Assert.Null(ActiveChild(states));
     }
 
@@ -177,8 +178,7 @@ public class EnemyTests
         Control.instance.transform.position = e.transform.position + new Vector3(-2, 0.5f, 0);
         FramesUntil(() => Count<SweetyBullet>() == 0, 100);
         int health = Health;
-        e.Hit(10, BulletType.Base);
-        Assert.True(e.isDead);
+        Kill(e);
         Assert.Equal(health - e.explosionDamage, Health);
     }
 
@@ -192,7 +192,7 @@ public class EnemyTests
         Assert.Equal(start.z, e.transform.position.z, 3);
         Assert.True(FramesUntil(() => Count<TankBullet>() == 8, 200), "no eight-way shot");
 
-        e.Hit(10, BulletType.Base);
+        Kill(e);
         TankMine[] mines = Object.FindObjectsOfType<TankMine>();
         Assert.InRange(mines.Length, 1, 3);
         Assert.Same(Room.activeRoom.transform, mines[0].transform.parent);
@@ -200,6 +200,8 @@ public class EnemyTests
         FramesUntil(() => Count<TankBullet>() == 0, 100);
 
         int health = Health;
+        Control.instance.transform.position = PlayerAt + new Vector3(-2, 0.5f, -2);
+        Engine.Frames(2);
         Control.instance.transform.position = mines[0].transform.position + new Vector3(0, 0.5f, 0);
         Assert.True(FramesUntil(() => !mines[0], 60), "the mine did not go off");
         Assert.Equal(health - mines[0].damage, Health);
@@ -219,8 +221,10 @@ public class EnemyTests
             return shots.Count >= 4;
         }, 400);
         Assert.Equal(4, shots.Count);
-        Assert.True(shots[2] - shots[0] < 1.5f, "the round is not three quick shots");
-        Assert.True(shots[3] - shots[2] >= e.properties.restDutation, "no rest after three");
+        float between = e.properties.timeBetweenShots, rest = e.properties.restDutation;
+        Assert.InRange(shots[1] - shots[0], between - 0.05f, between + 0.05f);
+        Assert.InRange(shots[2] - shots[1], between - 0.05f, between + 0.05f);
+        Assert.InRange(shots[3] - shots[2], rest - 0.05f, rest + 0.05f);
         Assert.True(e.transform.Find("Model/SeparateMuzzle/Laser").gameObject.activeSelf);
 
         ShotOnce(e);
@@ -248,8 +252,7 @@ public class EnemyTests
 
         e.Hit(1, BulletType.Base);
         Assert.True(e.lifeBar.gameObject.activeSelf);
-        e.Hit(10, BulletType.Base);
-        Assert.True(e.isDead);
+        Kill(e);
         Assert.False(e.enabled);
     }
 
@@ -272,6 +275,10 @@ public class EnemyTests
         Assert.True(BossLifesBar.instance.bar.activeSelf);
         Assert.Equal("Base", Phase(boss));
 
+        // The player walks up to it and fires.
+        Vector3 toCentre = bossRoom.transform.position - boss.transform.position;
+        toCentre.y = 0;
+        Control.instance.transform.position = boss.transform.position + (toCentre.magnitude > 0.1f ? toCentre.normalized : Vector3.right) * 2.5f + Vector3.up * 0.5f;
         ShotOnce2(boss);
         Assert.Equal(boss.GetCurrentLifes() / 30f, BossLifesBar.instance.fill.fillAmount, 3);
 
@@ -294,10 +301,15 @@ public class EnemyTests
         boss.Hit(boss.GetCurrentLifes() - 8, BulletType.Base);
         Assert.True(FramesUntil(() => Phase(boss) == "Explosive", 100));
 
+        int drops = Count<KillRewardController>();
         boss.Hit(boss.GetCurrentLifes(), BulletType.Base);
         Assert.True(boss.isDead);
         Assert.Null(Phase(boss));
-        Assert.True(FramesUntil(() => bossRoom.IsClear, 100), "the boss room did not clear " + Room.activeRoom.name + " " + Control.instance.transform.position + " " + bossRoom.transform.position + " " + typeof(Room).GetField("entered", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(bossRoom) + " " + Control.instance.IsTunneled + " tracker=" + (typeof(Room).GetField("enemyTracker", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(bossRoom) != null) + " list=" + string.Join(",", ((List<Enemy>)typeof(Room).GetField("enemies", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(bossRoom)).Select(x => x.name + ":" + x.isDead)) + " active=" + bossRoom.gameObject.activeInHierarchy);
+        Assert.Equal(drops + boss.GetComponent<KillReward>().killProps.Length, Count<KillRewardController>());
+        // Picking up its bullet drop opens the pickup popup, which stops time until it is answered.
+        FramesUntil(() => bossRoom.IsClear || Time.timeScale == 0, 100);
+        if (Time.timeScale == 0) TestHost.Click("PickupCancelBtn");
+        Assert.True(FramesUntil(() => bossRoom.IsClear, 100), "the boss room did not clear");
     }
 
     static void ShotOnce2(Enemy e)
@@ -379,9 +391,9 @@ public class EnemyTests
         // A sweety that dies within its radius hurts the player; one farther away does not.
         Sweety far = Place<Sweety>(EnemyType.sweety, new Vector3(0, 0, -4));
         Sweety close = Place<Sweety>(EnemyType.sweety, new Vector3(0, 0, 2));
-        far.Hit(10, BulletType.Base);
+        Kill(far);
         Assert.Equal(health, Health);
-        close.Hit(10, BulletType.Base);
+        Kill(close);
         Assert.Equal(health - close.explosionDamage, Health);
     }
 }
