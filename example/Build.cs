@@ -12,19 +12,19 @@ public static class Build
         return go;
     }
 
-    public static T Add<T>(string name, Transform parent = null, Action<T> setup = null) where T : Component
+    public static T Add<T>(string name, Transform parent = null) where T : Component
     {
-        T c = Obj(name, parent).AddComponent<T>();
-        setup?.Invoke(c);
-        return c;
+        return Obj(name, parent).AddComponent<T>();
     }
 
     public static Text Text(Transform parent, string name, string value = "")
     {
-        return Add<Text>(name, parent, t => t.text = value);
+        Text t = Add<Text>(name, parent);
+        t.text = value;
+        return t;
     }
 
-    /// <summary>A button whose onClick calls the handler method that the scene would name.</summary>
+    // A button whose onClick calls the handler method that the scene would name.
     public static Button Button(Transform parent, string name, UnityEngine.Object target, string method, object arg = null)
     {
         Button b = Add<Button>(name, parent);
@@ -33,14 +33,9 @@ public static class Build
         return b;
     }
 
-    public static Slider Slider(Transform parent, string name)
-    {
-        return Add<Slider>(name, parent);
-    }
-
     static AnimatorController screenController;
 
-    /// <summary>The popups' controller: triggers in, out and close; out and close end in doneOut.</summary>
+    // The popups' controller: triggers in, out and close; out and close end in doneOut.
     public static AnimatorController ScreenController()
     {
         if (screenController != null) return screenController;
@@ -59,12 +54,22 @@ public static class Build
         return screenController = c;
     }
 
-    /// <summary>A UiScreen of type T with the screen controller; its content goes under the returned object.</summary>
+    // A UiScreen of type T with the screen controller; its content goes under the returned object.
     public static T Screen<T>(string name, Transform parent = null) where T : UiScreen
     {
         T s = Add<T>(name, parent);
         s.anim = s.gameObject.AddComponent<Animator>();
         s.anim.runtimeAnimatorController = ScreenController();
+        return s;
+    }
+
+    // A popup: a screen in unscaled time (several open while time is stopped) with its content, and its title if any, under one Panel.
+    public static T Popup<T>(string name, string title, out Transform panel) where T : UiScreen
+    {
+        T s = Screen<T>(name);
+        s.anim.updateMode = AnimatorUpdateMode.UnscaledTime;
+        panel = Obj("Panel", s.transform).transform;
+        if (title != null) Text(panel, "Title", title);
         return s;
     }
 
@@ -75,21 +80,21 @@ public static class Build
         return c;
     }
 
-    /// <summary>The main camera following the player's camera target from the given height and tilt.</summary>
-    public static CameraFollow FollowCamera(Control player, Vector3 position, float tilt)
+    // The touch input and the main camera following the player's camera target from the given height and tilt.
+    public static void Controls(GameObject player, Vector3 cameraPosition, float tilt)
     {
+        Add<InputControl>("InputControl").controlType = ControlType.Android;
         GameObject cam = Obj("Main Camera");
-        cam.transform.position = position;
+        cam.transform.position = cameraPosition;
         cam.transform.rotation = Quaternion.Euler(tilt, 0, 0);
         CameraFollow follow = cam.AddComponent<CameraFollow>();
         follow.cam = cam.AddComponent<Camera>();
-        follow.target = player.cameraTarget;
-        return follow;
+        follow.target = player.GetComponent<Control>().cameraTarget;
     }
 
     static AnimatorController suckerController;
 
-    /// <summary>A sucker whose "in" and "out" end in doneIn and doneOut.</summary>
+    // A sucker whose "in" and "out" end in doneIn and doneOut.
     public static Sucker Sucker(Transform parent)
     {
         if (suckerController == null)
@@ -110,7 +115,7 @@ public static class Build
         return s;
     }
 
-    /// <summary>The trigger zone where the player activates an exit with the activate key.</summary>
+    // The trigger zone where the player activates an exit with the activate key.
     public static void ActivationZone(Transform parent, Vector3 localPosition)
     {
         GameObject zone = Obj("ExitZone", parent);
@@ -120,5 +125,41 @@ public static class Build
         trigger.isTrigger = true;
         trigger.size = new Vector3(2, 1, 2);
         zone.AddComponent<ActivatedItemTrigger>();
+    }
+
+    // A trigger sphere on its own object (layer Ignore Raycast) with the component T that reacts to what enters it.
+    public static T Trigger<T>(string name, Transform parent, float radius, Vector3 localPosition = default) where T : Component
+    {
+        GameObject z = Obj(name, parent);
+        z.layer = LayerMask.NameToLayer("Ignore Raycast");
+        z.transform.localPosition = localPosition;
+        SphereCollider s = z.AddComponent<SphereCollider>();
+        s.isTrigger = true;
+        s.radius = radius;
+        return z.AddComponent<T>();
+    }
+
+    // A projectile's body: a kinematic Rigidbody without gravity and a trigger sphere.
+    public static Rigidbody Projectile(GameObject go, float radius)
+    {
+        Rigidbody rb = go.AddComponent<Rigidbody>();
+        rb.isKinematic = true;
+        rb.useGravity = false;
+        SphereCollider c = go.AddComponent<SphereCollider>();
+        c.isTrigger = true;
+        c.radius = radius;
+        return rb;
+    }
+
+    // The robot's speech bubble (RoboTraderSpeaker), hidden until it speaks.
+    public static void Speaker(Transform parent)
+    {
+        GameObject canvas = Obj("RoboCanvas", parent);
+        canvas.AddComponent<Canvas>();
+        RoboTraderSpeaker speaker = canvas.AddComponent<RoboTraderSpeaker>();
+        speaker.bubleCloud = Obj("BubbleCloud", canvas.transform);
+        speaker.bubleCloudTextField = Text(speaker.bubleCloud.transform, "BubbleText");
+        speaker.bubleCloud.SetActive(false);
+        speaker.duration = 5f;
     }
 }

@@ -8,67 +8,62 @@ public static partial class GameScene
 {
     public const int EnemyBulletLayer = 12;
 
-    /// <summary>The project's layer for enemy shots; they meet only the player and the walls.</summary>
-    public static void EnemyLayers()
+    // The project's layer for enemy shots; they meet only the player and the walls.
+    static void EnemyLayers()
     {
-        Player.Layers();
         LayerMask.Internal_Define(EnemyBulletLayer, "EnemyBullet");
         for (int i = 0; i < 32; i++)
             if (i != LayerMask.NameToLayer("Player") && i != LayerMask.NameToLayer("RicochetElement"))
                 Physics.IgnoreLayerCollision(EnemyBulletLayer, i);
     }
 
-    // What a kill drops (KillRewardPickUp prefabs with their chances): the rewards' part (GameScene.Flow.cs) may fill these.
-    static partial void KillRewards(ref KillRewartProperties[] mob, ref KillRewartProperties[] boss);
-
+    // What a kill drops (KillRewardPickUp prefabs with their chances), set by KillRewards (GameScene.Flow.cs).
     static KillRewartProperties[] mobRewards, bossRewards;
 
     static int PlayerLayerMask { get { return LayerMask.GetMask("Player"); } }
 
-    /// <summary>The enemy tile's prefabs: one of each kind (the floor's level config says which of them spawn).</summary>
-    static partial void Enemies(List<RoomObj> prefabs)
-    {
-        prefabs.AddRange(EnemyKinds().Values);
-    }
-
-    /// <summary>The boss floor's room: MegaBro in the middle, two crates for cover.</summary>
-    static partial void BossRooms(List<Room> rooms)
-    {
-        SpawnerTile boss = Tile<SpawnerTile>("BossTile", WallFace.none, BossPrefab());
-        PropTile crate = Tile<PropTile>("BossRoomCrate", WallFace.none, Prop("Crate"));
-        rooms.Add(RoomPrefab<Room>("BossRoom", 20, 20, Paint(boss, 10, 12, crate, 5, 5, crate, 14, 5)));
-    }
-
-    /// <summary>One room-object prefab of each enemy kind, by the type the level configs name.</summary>
-    public static Dictionary<EnemyType, RoomObj> EnemyKinds()
+    // The enemy tile's prefabs: one of each kind (the floor's level config says which of them spawn).
+    static List<RoomObj> Enemies()
     {
         EnemyLayers();
-        Rewards();
-        return new Dictionary<EnemyType, RoomObj>
-        {
-            { EnemyType.slowboat, Slowboat(true).GetComponent<RoomObj>() },
-            { EnemyType.angrybrain, AngryBrain(true).GetComponent<RoomObj>() },
-            { EnemyType.sadslug, SadSlug().GetComponent<RoomObj>() },
-            { EnemyType.slytherin, Slytherin().GetComponent<RoomObj>() },
-            { EnemyType.sweety, Sweety(true).GetComponent<RoomObj>() },
-            { EnemyType.tank, Tank().GetComponent<RoomObj>() },
-            { EnemyType.Turret, Turret().GetComponent<RoomObj>() },
-            { EnemyType.Unicorn, Unicorn(true).GetComponent<RoomObj>() },
-        };
+        KillRewards();
+        var kinds = new Enemy[] { Slowboat(true), AngryBrain(true), SadSlug(), Slytherin(), Sweety(true), Tank(), Turret(), Unicorn(true) };
+        return new List<RoomObj>(System.Array.ConvertAll(kinds, e => e.GetComponent<RoomObj>()));
     }
 
-    /// <summary>Made once a scene build, before the enemies that drop them.</summary>
-    static void Rewards()
+    // The boss floor's room: MegaBro in the middle, two crates for cover, and its exit.
+    static Room BossRoom(PropTile crate)
     {
-        mobRewards = bossRewards = new KillRewartProperties[0];
-        KillRewards(ref mobRewards, ref bossRewards);
+        SpawnerTile boss = Tile<SpawnerTile>("BossTile", WallFace.none, BossPrefab());
+        Room room = RoomPrefab("BossRoom", 20, 20, Paint(boss, 10, 12, crate, 5, 5, crate, 14, 5));
+        BossExit(room);
+        return room;
     }
 
     // ---- the parts every enemy has ----
 
-    /// <summary>An enemy prefab root: body, solid collider, hit box (tag Enemy), sounds, life bar, kill reward, and
-    /// in a room its RoomObj and EnemyLevelConfig.</summary>
+    // An enemy prefab root: its body, sounds, life bar, kill reward, and in a room its RoomObj and EnemyLevelConfig.
     static T Mob<T>(string name, EnemyType type, int lifes, float speed, bool inRoom) where T : Enemy
+    {
+        T e = Body<T>(name, lifes, speed, 1f, 0.45f, 0.6f);
+        GameObject go = e.gameObject;
+        Sfx(go.transform);
+        e.lifeBar = LifeBar(go.transform);
+        KillReward reward = go.AddComponent<KillRewardMob>();
+        reward.wallMask = Player.WallMask;
+        reward.killProps = mobRewards;
+        if (inRoom)
+        {
+            RoomObj ro = go.AddComponent<RoomObj>();
+            ro.type = RoomObjType.enemy;
+            ro.cols = new Collider[] { e.hitBoxCollider, e.solidCollider };
+            go.AddComponent<EnemyLevelConfig>().type = type;
+        }
+        return e;
+    }
+
+    // An enemy's body (mobs and the boss): a Rigidbody on the floor, a solid collider and a hit box (tag Enemy) a little larger.
+    static T Body<T>(string name, int lifes, float speed, float height, float radius, float hitRadius) where T : Enemy
     {
         T e = global::Build.Prefab<T>(name);
         GameObject go = e.gameObject;
@@ -79,35 +74,22 @@ public static partial class GameScene
         rb.useGravity = false;
         rb.constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionY;
         CapsuleCollider solid = go.AddComponent<CapsuleCollider>();
-        solid.center = new Vector3(0, 0.5f, 0);
-        solid.radius = 0.45f;
-        solid.height = 1f;
+        solid.center = new Vector3(0, height / 2, 0);
+        solid.radius = radius;
+        solid.height = height;
         GameObject hit = global::Build.Obj("HitBox", go.transform);
         hit.tag = "Enemy";
         hit.layer = LayerMask.NameToLayer("Enemy");
         CapsuleCollider box = hit.AddComponent<CapsuleCollider>();
         box.isTrigger = true;
-        box.center = new Vector3(0, 0.5f, 0);
-        box.radius = 0.6f;
-        box.height = 1.2f;
+        box.center = solid.center;
+        box.radius = hitRadius;
+        box.height = height + 0.2f;
         HitBoxEnemy hbe = hit.AddComponent<HitBoxEnemy>();
         hbe.baseEnemy = e;
         hbe.damageToPlayer = true;
         e.hitBoxCollider = box;
         e.solidCollider = solid;
-
-        Sfx(go.transform);
-        e.lifeBar = LifeBar(go.transform);
-        KillReward reward = go.AddComponent<KillRewardMob>();
-        reward.wallMask = Player.WallMask;
-        reward.killProps = mobRewards ?? new KillRewartProperties[0];
-        if (inRoom)
-        {
-            RoomObj ro = go.AddComponent<RoomObj>();
-            ro.type = RoomObjType.enemy;
-            ro.cols = new Collider[] { box, solid };
-            go.AddComponent<EnemyLevelConfig>().type = type;
-        }
         return e;
     }
 
@@ -120,18 +102,14 @@ public static partial class GameScene
     {
         MobLifeBar bar = global::Build.Add<MobLifeBar>("LifeBar", parent);
         bar.transform.localPosition = new Vector3(0, 1.6f, 0);
-        bar.lifeBarSlider = global::Build.Slider(bar.transform, "Slider");
+        bar.lifeBarSlider = global::Build.Add<Slider>("Slider", bar.transform);
         bar.gameObject.SetActive(false);
         return bar;
     }
 
     static PlayerRadar Radar(Enemy e, float radius)
     {
-        GameObject r = global::Build.Obj("PlayerRadar", e.transform);
-        r.layer = LayerMask.NameToLayer("Ignore Raycast");
-        r.transform.localPosition = new Vector3(0, 0.5f, 0);
-        r.AddComponent<SphereCollider>().isTrigger = true;
-        PlayerRadar radar = r.AddComponent<PlayerRadar>();
+        PlayerRadar radar = global::Build.Trigger<PlayerRadar>("PlayerRadar", e.transform, radius, new Vector3(0, 0.5f, 0));
         radar.baseEnemy = e;
         radar.radius = radius;
         radar.playerMask = PlayerLayerMask;
@@ -145,7 +123,7 @@ public static partial class GameScene
         return m;
     }
 
-    /// <summary>An animator on its own child, with the controller the host describes.</summary>
+    // An animator on its own child, with the controller the host describes.
     static Animator Anim(string name, Transform parent, AnimatorController c)
     {
         Animator a = global::Build.Add<Animator>(name, parent);
@@ -153,7 +131,7 @@ public static partial class GameScene
         return a;
     }
 
-    /// <summary>idle and walk (bool walk), a hit flash from both; the states a mob's main body plays.</summary>
+    // idle and walk (bool walk), a hit flash from both; the states a mob's main body plays.
     static AnimatorController Walker(string name)
     {
         var c = new AnimatorController { name = name };
@@ -167,7 +145,7 @@ public static partial class GameScene
         return c;
     }
 
-    /// <summary>The death body: it dies once, or shows the dead pose at once when already_dead.</summary>
+    // The death body: it dies once, or shows the dead pose at once when already_dead.
     static AnimatorController DeathBody(string name, float length)
     {
         var c = new AnimatorController { name = name };
@@ -184,12 +162,7 @@ public static partial class GameScene
         b.speed = speed;
         b.distance = distance;
         b.damage = damage;
-        Rigidbody rb = b.gameObject.AddComponent<Rigidbody>();
-        rb.isKinematic = true;
-        rb.useGravity = false;
-        SphereCollider c = b.gameObject.AddComponent<SphereCollider>();
-        c.isTrigger = true;
-        c.radius = 0.2f;
+        global::Build.Projectile(b.gameObject, 0.2f);
         return b;
     }
 
@@ -267,11 +240,7 @@ public static partial class GameScene
         e.minWalkDistance = 2f;
         e.maxWalkDistance = 4f;
         e.wallMask = Player.WallMask;
-        GameObject r = global::Build.Obj("EnemyRadar", e.transform);
-        r.layer = LayerMask.NameToLayer("Ignore Raycast");
-        r.transform.localPosition = new Vector3(0, 0.5f, 0);
-        r.AddComponent<SphereCollider>().isTrigger = true;
-        EnemyRadarSadSlug radar = r.AddComponent<EnemyRadarSadSlug>();
+        EnemyRadarSadSlug radar = global::Build.Trigger<EnemyRadarSadSlug>("EnemyRadar", e.transform, 10f, new Vector3(0, 0.5f, 0));
         radar.baseSadSlug = e;
         radar.raduis = 10f;
         SadSlugAnimControl anim = global::Build.Add<SadSlugAnimControl>("Model", e.transform);
@@ -329,8 +298,6 @@ public static partial class GameScene
         anim.anim.runtimeAnimatorController = c;
         anim.gameObject.AddComponent<SlytherinAnimTrigger>().baseEnemy = e;
         anim.baseEnemy = e;
-        anim.mainSkin = global::Build.Obj("MainSkin", anim.transform);
-        anim.deathSkin = global::Build.Obj("DeathSkin", anim.transform);
         anim.undrgrndFX = global::Build.Obj("UndergroundFX", anim.transform);
         anim.undrgrndFX.SetActive(false);
         e.muzzle = Muzzle(anim.transform);
@@ -366,11 +333,7 @@ public static partial class GameScene
         e.shotDuration = 1.5f;
         e.rWalkDuration = 1.5f;
         e.bulletPref = Shot<SweetyBullet>("SweetyBullet", 7f, 12f, 1);
-        GameObject r = global::Build.Obj("EnemyRadar", e.transform);
-        r.layer = LayerMask.NameToLayer("Ignore Raycast");
-        r.transform.localPosition = new Vector3(0, 0.5f, 0);
-        r.AddComponent<SphereCollider>().isTrigger = true;
-        EnemyRadarSweety radar = r.AddComponent<EnemyRadarSweety>();
+        EnemyRadarSweety radar = global::Build.Trigger<EnemyRadarSweety>("EnemyRadar", e.transform, 4f, new Vector3(0, 0.5f, 0));
         radar.baseSweety = e;
         radar.raduis = 4f;
 
@@ -386,7 +349,6 @@ public static partial class GameScene
         e.anim = anim;
 
         SweetyWeapon weapon = global::Build.Add<SweetyWeapon>("Weapon", e.transform);
-        weapon.characterModel = anim.transform;
         weapon.gunRotatePivot = global::Build.Obj("GunPivot", weapon.transform).transform;
         weapon.gunSprite = global::Build.Add<SpriteRenderer>("Gun", weapon.gunRotatePivot);
         weapon.separateMuzzle = global::Build.Obj("MuzzlePivot", weapon.transform).transform;
@@ -425,7 +387,7 @@ public static partial class GameScene
         return e;
     }
 
-    /// <summary>The tank's mine: thrown, lands as it slows, arms when the player steps on it and explodes.</summary>
+    // The tank's mine: thrown, lands as it slows, arms when the player steps on it and explodes.
     static TankMine Mine()
     {
         TankMine m = global::Build.Prefab<TankMine>("TankMine");
@@ -521,57 +483,20 @@ public static partial class GameScene
         return e;
     }
 
-    /// <summary>A chest in a room: a prop that takes hits (life bar), breaks and drops its reward.</summary>
-    public static RoomObj ChestPrefab()
-    {
-        EnemyLayers();
-        ChestDestroyable e = Mob<ChestDestroyable>("Chest", EnemyType.mimicry, 2, 0f, false);
-        e.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
-        e.GetComponentInChildren<HitBoxEnemy>().damageToPlayer = false;
-        RoomObj ro = e.gameObject.AddComponent<RoomObj>();
-        ro.type = RoomObjType.rock;
-        ro.cols = new Collider[] { e.hitBoxCollider, e.solidCollider };
-        return ro;
-    }
-
     // ---- the boss ----
 
-    /// <summary>MegaBro with its five phase controllers, skins, animator events, totems and summons.</summary>
-    public static RoomObj BossPrefab()
+    // MegaBro with its five phase controllers, skins, animator events, totems and summons.
+    static RoomObj BossPrefab()
     {
-        EnemyLayers();
-        GameObject go = Engine.NewPrefab("MegaBro");
-        MegaBro boss = go.AddComponent<MegaBro>();
-        boss.lifes = 30;
-        boss.speed = 2f;
-        boss.bodyDamage = 1;
-        Rigidbody rb = go.AddComponent<Rigidbody>();
-        rb.useGravity = false;
-        rb.mass = 10f;
-        rb.constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionY;
-        CapsuleCollider solid = go.AddComponent<CapsuleCollider>();
-        solid.center = new Vector3(0, 1f, 0);
-        solid.radius = 0.8f;
-        solid.height = 2f;
-        GameObject hit = global::Build.Obj("HitBox", go.transform);
-        hit.tag = "Enemy";
-        hit.layer = LayerMask.NameToLayer("Enemy");
-        CapsuleCollider box = hit.AddComponent<CapsuleCollider>();
-        box.isTrigger = true;
-        box.center = new Vector3(0, 1f, 0);
-        box.radius = 1f;
-        box.height = 2.2f;
-        HitBoxEnemy hbe = hit.AddComponent<HitBoxEnemy>();
-        hbe.baseEnemy = boss;
-        hbe.damageToPlayer = true;
-        boss.hitBoxCollider = box;
-        boss.solidCollider = solid;
+        MegaBro boss = Body<MegaBro>("MegaBro", 30, 2f, 2f, 0.8f, 1f);
+        GameObject go = boss.gameObject;
+        go.GetComponent<Rigidbody>().mass = 10f;
         Radar(boss, 12f);
         MegaBroSounds sounds = Sfx(go.transform).gameObject.AddComponent<MegaBroSounds>();
         sounds.laughSounds = new[] { new AudioClip() };
         KillReward reward = go.AddComponent<KillReward>();
         reward.wallMask = Player.WallMask;
-        reward.killProps = bossRewards ?? new KillRewartProperties[0];
+        reward.killProps = bossRewards;
 
         MegaBroSkinController skin = global::Build.Add<MegaBroSkinController>("Skin", go.transform);
         Transform model = global::Build.Obj("Model", skin.transform).transform;
@@ -642,7 +567,7 @@ public static partial class GameScene
         // Added last, so its Awake (colliders off until the room activates) follows the boss's.
         RoomObj ro = go.AddComponent<RoomObj>();
         ro.type = RoomObjType.boss;
-        ro.cols = new Collider[] { box, solid };
+        ro.cols = new Collider[] { boss.hitBoxCollider, boss.solidCollider };
         return ro;
     }
 
@@ -654,7 +579,7 @@ public static partial class GameScene
         return s;
     }
 
-    /// <summary>The boss's animator: speed 0/1 idle and move, and the clips whose events drive its phases.</summary>
+    // The boss's animator: speed 0/1 idle and move, and the clips whose events drive its phases.
     static AnimatorController BossController()
     {
         var c = new AnimatorController { name = "MegaBro" };
@@ -699,7 +624,7 @@ public static partial class GameScene
         return c;
     }
 
-    /// <summary>The heal phase's totem: a still enemy the player must break to stop the healing.</summary>
+    // The heal phase's totem: a still enemy the player must break to stop the healing.
     static MegaBroTotem Totem()
     {
         MegaBroTotem t = Mob<MegaBroTotem>("MegaBroTotem", EnemyType.Boss_MegaBroTotem, 3, 0f, false);
@@ -711,8 +636,8 @@ public static partial class GameScene
         return t;
     }
 
-    /// <summary>The boss's life bar on the HUD: hidden until MegaBro finds the player.</summary>
-    public static BossLifesBar BossBar(Transform parent)
+    // The boss's life bar on the HUD: hidden until MegaBro finds the player.
+    static BossLifesBar BossBar(Transform parent)
     {
         BossLifesBar b = global::Build.Add<BossLifesBar>("BossLifesBar", parent);
         b.bar = global::Build.Obj("Bar", b.transform);

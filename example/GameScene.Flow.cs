@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public static partial class GameScene
 {
-    static partial void Flow(List<UiScreen> screens, GameScreen hud)
+    static void Flow(List<UiScreen> screens, GameScreen hud)
     {
         global::Build.Button(hud.transform, "PauseBtn", hud, "pauseBtnClick");
         global::Build.Button(hud.transform, "HudSettingsBtn", hud, "OnSettingsBtnClick");
@@ -32,39 +32,33 @@ public static partial class GameScene
 
     // ---- popups: each under its screen root a Panel (the screen shows and hides its children) ----
 
-    /// <summary>A popup with the screen controller in unscaled time (several open while time is stopped).</summary>
-    static T Popup<T>(string name, string title, out Transform panel) where T : UiScreen
-    {
-        T s = global::Build.Screen<T>(name);
-        s.anim.updateMode = AnimatorUpdateMode.UnscaledTime;
-        panel = global::Build.Obj("Panel", s.transform).transform;
-        global::Build.Text(panel, "Title", title);
-        return s;
-    }
-
     static UiScreen Defeat()
     {
-        DefeatPopUp s = Popup<DefeatPopUp>("DefeatPopUp", "You died", out Transform p);
+        DefeatPopUp s = global::Build.Popup<DefeatPopUp>("DefeatPopUp", "You died", out Transform p);
         s.lastChanceBtn = global::Build.Button(p, "LastChanceBtn", s, "lastChanceBtnClick");
         s.adsIcon = global::Build.Add<Image>("AdsIcon", s.lastChanceBtn.transform);
-        global::Build.Button(p, "DefeatHomeBtn", s, "homeBtnClick");
-        global::Build.Button(p, "DefeatMenuBtn", s, "mainMenuBtnClick");
-        global::Build.Button(p, "DefeatRestartBtn", s, "restartBtnClick");
+        EndButtons(p, s, "Defeat");
         return s;
     }
 
     static UiScreen GameOver()
     {
-        GameOverPopUp s = Popup<GameOverPopUp>("GameOverPopUp", "Game over", out Transform p);
-        global::Build.Button(p, "HomeBtn", s, "homeBtnClick");
-        global::Build.Button(p, "MenuBtn", s, "mainMenuBtnClick");
-        global::Build.Button(p, "RestartBtn", s, "restartBtnClick");
+        GameOverPopUp s = global::Build.Popup<GameOverPopUp>("GameOverPopUp", "Game over", out Transform p);
+        EndButtons(p, s, "");
         return s;
+    }
+
+    // Home, menu and restart: what the defeat and game over popups (GameOverPopUp) offer.
+    static void EndButtons(Transform p, GameOverPopUp s, string prefix)
+    {
+        global::Build.Button(p, prefix + "HomeBtn", s, "homeBtnClick");
+        global::Build.Button(p, prefix + "MenuBtn", s, "mainMenuBtnClick");
+        global::Build.Button(p, prefix + "RestartBtn", s, "restartBtnClick");
     }
 
     static UiScreen LastChance(SaveMeSystem saveMe)
     {
-        LastChanceScreen s = Popup<LastChanceScreen>("LastChanceScreen", "Last chance: hit an enemy", out Transform p);
+        LastChanceScreen s = global::Build.Popup<LastChanceScreen>("LastChanceScreen", "Last chance: hit an enemy", out Transform p);
         s.baseObject = p.gameObject;
         s.timerCircle = global::Build.Add<Image>("TimerCircle", p);
         s.duration = 5f;
@@ -74,7 +68,7 @@ public static partial class GameScene
 
     static UiScreen Pause()
     {
-        PausePopUp s = Popup<PausePopUp>("PausePopUp", "Pause", out Transform p);
+        PausePopUp s = global::Build.Popup<PausePopUp>("PausePopUp", "Pause", out Transform p);
         global::Build.Button(p, "ResumeBtn", s, "closePopUpBtnClick");
         global::Build.Button(p, "PauseSettingsBtn", s, "settingsBtnClick");
         Button sounds = global::Build.Button(p, "SoundsBtn", s, "soundsBtnClick");
@@ -88,7 +82,7 @@ public static partial class GameScene
 
     static UiScreen SaveProgress()
     {
-        SaveProgressPopUp s = Popup<SaveProgressPopUp>("SaveProgressPopUp", "Save a checkpoint?", out Transform p);
+        SaveProgressPopUp s = global::Build.Popup<SaveProgressPopUp>("SaveProgressPopUp", "Save a checkpoint?", out Transform p);
         s.saveProgress_Price = 100;
         global::Build.Text(p, "Price", s.saveProgress_Price + " KMF");
         global::Build.Button(p, "SaveForKmfBtn", s, "saveProgressForCouponsBtnClick");
@@ -99,14 +93,14 @@ public static partial class GameScene
 
     static UiScreen Checkpoint()
     {
-        SuccessfulCheckpointPopUP s = Popup<SuccessfulCheckpointPopUP>("SuccessfulCheckpointPopUP", "Checkpoint saved", out Transform p);
+        SuccessfulCheckpointPopUP s = global::Build.Popup<SuccessfulCheckpointPopUP>("SuccessfulCheckpointPopUP", "Checkpoint saved", out Transform p);
         global::Build.Button(p, "CheckpointOkBtn", s, "closePopUpBtnClick");
         return s;
     }
 
     static UiScreen Win()
     {
-        WinPopUp s = Popup<WinPopUp>("WinPopUp", "Level complete", out Transform p);
+        WinPopUp s = global::Build.Popup<WinPopUp>("WinPopUp", "Level complete", out Transform p);
         s.engWinImg = global::Build.Obj("WinImgEn", p);
         s.rusWinImg = global::Build.Obj("WinImgRu", p);
         s.kmfValue = global::Build.Text(p, "KMF");
@@ -122,7 +116,7 @@ public static partial class GameScene
 
     static UiScreen Pickup()
     {
-        PickupPopUp s = Popup<PickupPopUp>("PickupPopUp", "New bullet", out Transform p);
+        PickupPopUp s = global::Build.Popup<PickupPopUp>("PickupPopUp", "New bullet", out Transform p);
         s.productIcon = global::Build.Add<Image>("Icon", p);
         s.productName = global::Build.Text(p, "ProductName");
         global::Build.Button(p, "PickupOkBtn", s, "OnOkBtnClick");
@@ -132,7 +126,7 @@ public static partial class GameScene
 
     static UiScreen BankIn()
     {
-        BankInMethodPopUp s = Popup<BankInMethodPopUp>("BankInMethodPopUp", "Bank the money you found?", out Transform p);
+        BankInMethodPopUp s = global::Build.Popup<BankInMethodPopUp>("BankInMethodPopUp", "Bank the money you found?", out Transform p);
         global::Build.Button(p, "BankInAdBtn", s, "watchAdBtnClick");
         global::Build.Button(p, "TakeRiskBtn", s, "takeRiskBtnClick");
         return s;
@@ -140,7 +134,7 @@ public static partial class GameScene
 
     static UiScreen TakeRisk()
     {
-        TakeRiskPopUp s = Popup<TakeRiskPopUp>("TakeRiskPopUp", "Die and lose it all, or beat the boss and double it?", out Transform p);
+        TakeRiskPopUp s = global::Build.Popup<TakeRiskPopUp>("TakeRiskPopUp", "Die and lose it all, or beat the boss and double it?", out Transform p);
         global::Build.Button(p, "RiskYesBtn", s, "yesBtnClick");
         global::Build.Button(p, "RiskNoBtn", s, "noBtnClick");
         return s;
@@ -148,14 +142,14 @@ public static partial class GameScene
 
     static UiScreen BankedIn()
     {
-        SuccessfulBankInPopUp s = Popup<SuccessfulBankInPopUp>("SuccessfulBankInPopUp", "Money banked", out Transform p);
+        SuccessfulBankInPopUp s = global::Build.Popup<SuccessfulBankInPopUp>("SuccessfulBankInPopUp", "Money banked", out Transform p);
         global::Build.Button(p, "BankedOkBtn", s, "closePopUpBtnClick");
         return s;
     }
 
     // ---- the last chance: SaveMeSystem on the player, the grey screen on the camera ----
 
-    /// <summary>SaveMeSystem on the player: its arrow turns on the ground plane (the muzzle's right sweeps X-Z).</summary>
+    // SaveMeSystem on the player: its arrow turns on the ground plane (the muzzle's right sweeps X-Z).
     static SaveMeSystem SaveMe()
     {
         Control player = Object.FindObjectOfType<Control>();
@@ -166,7 +160,7 @@ public static partial class GameScene
         s.muzzleArrow = global::Build.Obj("Arrow", s.muzzle);
         s.rotateSpeed = 180f;
 
-        GameObject cam = GameObject.Find("Main Camera") ?? global::Build.Obj("Main Camera");
+        GameObject cam = GameObject.Find("Main Camera");
         cam.AddComponent<UnitySampleAssets.ImageEffects.ColorCorrectionCurves>();
         cam.AddComponent<CameraSaturationControl>();
         return s;
@@ -174,8 +168,8 @@ public static partial class GameScene
 
     // ---- kill rewards and boosters ----
 
-    /// <summary>What a kill drops: a mob one reward by its share of 100, the boss each reward by its own chance.</summary>
-    static partial void KillRewards(ref KillRewartProperties[] mob, ref KillRewartProperties[] boss)
+    // What a kill drops: a mob one reward by its share of 100, the boss each reward by its own chance; made once a scene build, before the enemies.
+    static void KillRewards()
     {
         RewardLooks();
         KillRewardPickUp kmf = Reward("RewardKMF", KillRewardType.KMF);
@@ -188,7 +182,7 @@ public static partial class GameScene
         KillRewardPickUp armor = Reward("RewardArmor", KillRewardType.Armor);
         armor.armorCount = 1;
         GameObject booster = BoosterDrop();
-        mob = new[]
+        mobRewards = new[]
         {
             Chance(kmf.gameObject, 35), Chance(nk.gameObject, 5), Chance(life.gameObject, 8), Chance(armor.gameObject, 8),
             Chance(Reward("RewardBullet", KillRewardType.Bullet).gameObject, 4), Chance(booster, 4),
@@ -203,7 +197,7 @@ public static partial class GameScene
         bossNk.NK = 5;
         KillRewardPickUp bossBullet = Reward("RewardBossBullet", KillRewardType.Bullet);
         bossBullet.fromBoss = true;
-        boss = new[] { Chance(bossKmf.gameObject, 100), Chance(bossNk.gameObject, 100), Chance(bossBullet.gameObject, 100), Chance(booster, 100) };
+        bossRewards = new[] { Chance(bossKmf.gameObject, 100), Chance(bossNk.gameObject, 100), Chance(bossBullet.gameObject, 100), Chance(booster, 100) };
     }
 
     static KillRewartProperties Chance(GameObject pref, float chance)
@@ -211,7 +205,7 @@ public static partial class GameScene
         return new KillRewartProperties { pref = pref, chance = chance };
     }
 
-    /// <summary>A drop thrown out of the kill (KillRewardController) that slides to rest on the floor.</summary>
+    // A drop thrown out of the kill (KillRewardController) that slides to rest on the floor.
     static GameObject Drop(GameObject go)
     {
         go.layer = LayerMask.NameToLayer("Ignore Raycast");
@@ -229,7 +223,7 @@ public static partial class GameScene
     static RewardClothes[] rewardClothes;
     static RewardWeapon[] rewardWeapons;
 
-    /// <summary>The looks a bullet, clothes or weapon drop shows for the type it rolls.</summary>
+    // The looks a bullet, clothes or weapon drop shows for the type it rolls.
     static void RewardLooks()
     {
         rewardBullets = System.Array.ConvertAll(new[] { BulletType.Poision, BulletType.Carbon, BulletType.Fraction, BulletType.Electric, BulletType.Fire, BulletType.Explosive, BulletType.Grenade },
@@ -255,7 +249,7 @@ public static partial class GameScene
         return p;
     }
 
-    /// <summary>A booster pickup (TalteLix.Booster) under the drop that it destroys when collected.</summary>
+    // A booster pickup (TalteLix.Booster) under the drop that it destroys when collected.
     static GameObject BoosterDrop()
     {
         GameObject drop = Drop(Engine.NewPrefab("BoosterDrop"));
@@ -272,8 +266,8 @@ public static partial class GameScene
 
     // ---- the boss floor's exit ----
 
-    /// <summary>WinGameExit in the boss room, below the boss: its sprite, its sucker and the zone where the player activates it.</summary>
-    static partial void BossExit(Room bossRoom)
+    // WinGameExit in the boss room, below the boss: its sprite, its sucker and the zone where the player activates it.
+    static void BossExit(Room bossRoom)
     {
         GameObject go = global::Build.Obj("WinGameExit", bossRoom.transform);
         go.transform.localPosition = new Vector3(0, 0, -6);
@@ -285,7 +279,7 @@ public static partial class GameScene
 
     // ---- the debug tools kept in the code ----
 
-    /// <summary>The developers' debug panel: bullet cycling, level loading, daily reward test, gamepad test, spline walker and decorator.</summary>
+    // The developers' debug panel: bullet cycling, level loading, daily reward test, gamepad test, spline walker and decorator.
     static void DebugTools()
     {
         Transform t = global::Build.Obj("DebugPanel").transform;

@@ -5,19 +5,11 @@ using UnityEngine.Tilemaps;
 
 public static partial class GameScene
 {
-    // Parts other files add: the enemies and the boss (GameScene.Enemies.cs), the popups and the run flow (GameScene.Flow.cs).
-    static partial void Enemies(List<RoomObj> prefabs);
-    static partial void BossRooms(List<Room> rooms);
-    static partial void Flow(List<UiScreen> screens, GameScreen hud);
-    static partial void BossExit(Room bossRoom);
-
+    // The enemies and the boss are in GameScene.Enemies.cs, the popups and the run flow in GameScene.Flow.cs.
     public static void Build()
     {
         wallTiles = null;
-        MenuScene.SoundAndLoading();
-        GameObject player = Player.Build();
-        Control control = player.GetComponent<Control>();
-        Managers.Build(player);
+        GameObject player = Managers.Build();
 
         VisualSetting visual = global::Build.Add<VisualSetting>("VisualSetting");
         foreach (var f in typeof(VisualSetting).GetFields())
@@ -25,10 +17,7 @@ public static partial class GameScene
 
         Generator();
 
-        InputControl input = global::Build.Add<InputControl>("InputControl");
-        input.controlType = ControlType.Android;
-
-        global::Build.FollowCamera(control, new Vector3(0, 14, -7), 63);
+        global::Build.Controls(player, new Vector3(0, 14, -7), 63);
 
         MinimapObj();
         Canvas();
@@ -36,7 +25,7 @@ public static partial class GameScene
 
     // ---- the floor: generator, rooms, their tiles and objects, tunnels ----
 
-    /// <summary>The enemy prefabs that the rooms' enemy tiles spawn.</summary>
+    // The enemy prefabs that the rooms' enemy tiles spawn.
     public static List<RoomObj> RoomEnemies;
 
     public static int WallLayer { get { return LayerMask.NameToLayer("RicochetElement"); } }
@@ -51,8 +40,7 @@ public static partial class GameScene
         RoomObj door = DoorPrefab();
         gen.roomObjInstances = new List<RoomObj> { WallPrefab(), door };
 
-        RoomEnemies = new List<RoomObj>();
-        Enemies(RoomEnemies);
+        RoomEnemies = Enemies();
         SpawnerTile enemyTile = Tile<SpawnerTile>("EnemyTile", WallFace.none, RoomEnemies.ToArray());
         enemyTile.spawnAreaSize = new Vector2(2, 2);
         PropTile crate = Tile<PropTile>("PropTile", WallFace.none, Prop("Crate"));
@@ -60,21 +48,18 @@ public static partial class GameScene
 
         gen.smallRoomsInsts = new List<Room>
         {
-            RoomPrefab<Room>("SmallRoom", 12, 12, Paint(enemyTile, 3, 3, enemyTile, 8, 8, crate, 8, 3, lamp, 3, 10)),
-            RoomPrefab<Room>("SmallRoom2", 12, 10, Paint(enemyTile, 8, 5, crate, 3, 3, crate, 3, 6, lamp, 9, 1)),
+            RoomPrefab("SmallRoom", 12, 12, Paint(enemyTile, 3, 3, enemyTile, 8, 8, crate, 8, 3, lamp, 3, 10)),
+            RoomPrefab("SmallRoom2", 12, 10, Paint(enemyTile, 8, 5, crate, 3, 3, crate, 3, 6, lamp, 9, 1)),
         };
         gen.mediumRoomsInsts = new List<Room>
         {
-            RoomPrefab<Room>("MediumRoom", 16, 12, Paint(enemyTile, 4, 4, enemyTile, 11, 7, crate, 7, 8, crate, 12, 3, lamp, 7, 10)),
+            RoomPrefab("MediumRoom", 16, 12, Paint(enemyTile, 4, 4, enemyTile, 11, 7, crate, 7, 8, crate, 12, 3, lamp, 7, 10)),
         };
         gen.bigRoomsInsts = new List<Room>
         {
-            RoomPrefab<Room>("BigRoom", 20, 16, Paint(enemyTile, 5, 5, enemyTile, 14, 5, enemyTile, 10, 11, crate, 9, 7, crate, 3, 12, lamp, 10, 14)),
+            RoomPrefab("BigRoom", 20, 16, Paint(enemyTile, 5, 5, enemyTile, 14, 5, enemyTile, 10, 11, crate, 9, 7, crate, 3, 12, lamp, 10, 14)),
         };
-        gen.bossRooms = new List<Room>();
-        BossRooms(gen.bossRooms);
-        if (gen.bossRooms.Count == 0) gen.bossRooms.Add(RoomPrefab<Room>("BossRoom", 20, 20, Paint(crate, 4, 4, crate, 15, 15)));
-        foreach (Room boss in gen.bossRooms) BossExit(boss);
+        gen.bossRooms = new List<Room> { BossRoom(crate) };
 
         gen.mainRoomInst = MainRoomPrefab(crate, lamp);
         gen.exitRoomInst = ExitRoomPrefab(lamp);
@@ -100,10 +85,10 @@ public static partial class GameScene
 
     static SpawnerTile[] wallTiles;
 
-    /// <summary>A room prefab of w x h tiles: walls painted round the edge (each facing in), then what paint adds.</summary>
-    public static T RoomPrefab<T>(string name, int w, int h, System.Action<Tilemap> paint) where T : Room
+    // A room prefab of w x h tiles: walls painted round the edge (each facing in), then what paint adds.
+    static Room RoomPrefab(string name, int w, int h, System.Action<Tilemap> paint)
     {
-        T room = global::Build.Prefab<T>(name);
+        Room room = global::Build.Prefab<Room>(name);
         GameObject go = room.gameObject;
         go.layer = LayerMask.NameToLayer("Room");
         room.collider = go.AddComponent<BoxCollider>();
@@ -139,7 +124,7 @@ public static partial class GameScene
             tm.SetTile(new Vector3Int(0, z, 0), wallTiles[2]);
             tm.SetTile(new Vector3Int(w - 1, z, 0), wallTiles[3]);
         }
-        paint?.Invoke(tm);
+        paint(tm);
         return room;
     }
 
@@ -175,7 +160,7 @@ public static partial class GameScene
 
     static Room MainRoomPrefab(PropTile crate, WallPropTile lamp)
     {
-        Room room = RoomPrefab<Room>("MainRoom", 12, 12, Paint(crate, 2, 2, lamp, 8, 10));
+        Room room = RoomPrefab("MainRoom", 12, 12, Paint(crate, 2, 2, lamp, 8, 10));
         MainRoom main = room.gameObject.AddComponent<MainRoom>();
         main.inSucker = global::Build.Sucker(room.transform);
         return room;
@@ -183,7 +168,7 @@ public static partial class GameScene
 
     static Room ExitRoomPrefab(WallPropTile lamp)
     {
-        Room room = RoomPrefab<Room>("ExitRoom", 12, 12, Paint(lamp, 3, 10));
+        Room room = RoomPrefab("ExitRoom", 12, 12, Paint(lamp, 3, 10));
         ExitRoom exit = room.gameObject.AddComponent<ExitRoom>();
         exit.outSucker = global::Build.Sucker(room.transform);
         exit.exitRoomBtn = room.gameObject.AddComponent<ExitRoomBtn>();

@@ -6,12 +6,8 @@ public static class HomeScene
 {
     public static void Build()
     {
-        MenuScene.SoundAndLoading();
-        GameObject player = Player.Build();
-        Managers.Build(player);
-        global::Build.Add<InputControl>("InputControl").controlType = ControlType.Android;
-
-        global::Build.FollowCamera(player.GetComponent<Control>(), new Vector3(0, 12, -8), 55);
+        GameObject player = Managers.Build();
+        global::Build.Controls(player, new Vector3(0, 12, -8), 55);
 
         Home home = global::Build.Add<Home>("Home");
         home.leftBottomCorner = At("LeftBottomCorner", home.transform, -4, -3);
@@ -28,6 +24,7 @@ public static class HomeScene
 
         GameplayCanvas canvas = global::Build.Add<GameplayCanvas>("GameplayCanvas");
         canvas.screensInsts = new UiScreen[] { GameScreen(), Shop(), Bank(), ChooseProduct(), DailyReward(), LevelScheme() };
+        foreach (UiScreen s in canvas.screensInsts) Prefabs.ToPrefab(s.gameObject);
         canvas.screenToOpenByDefault = 0;
     }
 
@@ -38,25 +35,16 @@ public static class HomeScene
         return t;
     }
 
-    /// <summary>An interactable with its activating zone: a trigger child that the player walks into.</summary>
+    // An interactable with its activating zone: a trigger child that the player walks into.
     static T Item<T>(string name, float x, float z, float radius = 1.2f) where T : ActivatedItemPaused
     {
         T item = global::Build.Add<T>(name);
         item.transform.position = new Vector3(x, 0.5f, z);
-        Zone(item.transform, "Zone", radius).AddComponent<ActivatedItemTrigger>();
+        global::Build.Trigger<ActivatedItemTrigger>("Zone", item.transform, radius);
         return item;
     }
 
-    static GameObject Zone(Transform parent, string name, float radius)
-    {
-        GameObject zone = global::Build.Obj(name, parent);
-        SphereCollider c = zone.AddComponent<SphereCollider>();
-        c.isTrigger = true;
-        c.radius = radius;
-        return zone;
-    }
-
-    /// <summary>The trader robot: its route, walk, the trader's zone that opens the shop and its speech bubble.</summary>
+    // The trader robot: its route, walk, the trader's zone that opens the shop and its speech bubble.
     static void Robot()
     {
         Transform route = global::Build.Obj("TraderRoute").transform;
@@ -81,15 +69,9 @@ public static class HomeScene
         rt.notes = global::Build.Add<RoboTraderNotes>("Notes", robot.transform);
         rt.highlightedTrigger = robot.transform.Find("Zone").gameObject.AddComponent<HighlightedItem>();
 
-        GameObject canvas = global::Build.Obj("RoboCanvas", robot.transform);
-        canvas.AddComponent<Canvas>();
-        RoboTraderSpeaker speaker = canvas.AddComponent<RoboTraderSpeaker>();
-        speaker.bubleCloud = global::Build.Obj("BubbleCloud", canvas.transform);
-        speaker.bubleCloudTextField = global::Build.Text(speaker.bubleCloud.transform, "BubbleText");
-        speaker.bubleCloud.SetActive(false);
-        speaker.duration = 5f;
+        global::Build.Speaker(robot.transform);
 
-        InteractableObject_Tutorial hello = Zone(robot.transform, "HelloZone", 3f).AddComponent<InteractableObject_Tutorial>();
+        InteractableObject_Tutorial hello = global::Build.Trigger<InteractableObject_Tutorial>("HelloZone", robot.transform, 3f);
         hello.prefKey = "HOME_TRADER_HELLO";
         hello.roboSpeechCode = "ID_TRADER_HELLO";
     }
@@ -104,19 +86,11 @@ public static class HomeScene
         return c;
     }
 
-    // ---- screens (prefabs that GameplayCanvas instantiates); each holds its content under one Window ----
-
-    static T Screen<T>(string name, out Transform window) where T : UiScreen
-    {
-        T s = global::Build.Screen<T>(name);
-        s.anim.updateMode = AnimatorUpdateMode.UnscaledTime;
-        window = global::Build.Obj("Window", s.transform).transform;
-        return s;
-    }
+    // ---- screens (prefabs that GameplayCanvas instantiates), popups with their content under one Panel ----
 
     static GameScreen GameScreen()
     {
-        GameScreen s = Screen<GameScreen>("GameScreen", out Transform w);
+        GameScreen s = global::Build.Popup<GameScreen>("GameScreen", null, out Transform w);
         s.healthText = global::Build.Text(w, "HealthText");
         s.armorText = global::Build.Text(w, "ArmorText");
         s.miniMapBtn = global::Build.Add<Button>("MiniMapBtn", w);
@@ -126,13 +100,12 @@ public static class HomeScene
         money.NKField = global::Build.Text(money.transform, "NKText");
         money.moneyBtn = global::Build.Button(money.transform, "MoneyBtn", money, "OnMoneyBtnCick");
         money.plusIcons = new[] { global::Build.Obj("PlusIcon", money.transform) };
-        Prefabs.ToPrefab(s.gameObject);
         return s;
     }
 
     static ShopPopUp Shop()
     {
-        ShopPopUp s = Screen<ShopPopUp>("ShopPopUp", out Transform w);
+        ShopPopUp s = global::Build.Popup<ShopPopUp>("ShopPopUp", null, out Transform w);
         s.categoriesHolder = global::Build.Obj("Categories", w).transform;
         foreach (ShopCategoryType type in new[] { ShopCategoryType.bullets, ShopCategoryType.clothes, ShopCategoryType.weapons, ShopCategoryType.pets })
         {
@@ -143,18 +116,13 @@ public static class HomeScene
         s.productsHolder = global::Build.Obj("Products", w).transform;
         s.productsParent = global::Build.Obj("Tiles", s.productsHolder).transform;
         s.shopProductPref = Tile<ShopProduct>("ShopTile");
-        s.productTitle = global::Build.Text(s.productsHolder, "ProductTitle");
-        s.productDescription = global::Build.Text(s.productsHolder, "ProductDescription");
-        s.buyBtn = global::Build.Button(s.productsHolder, "ShopBuyBtn", s, "OnBuyBtnClick").gameObject;
-        global::Build.Button(s.productsHolder, "ShopNextBtn", s, "SelectNext");
-        global::Build.Button(s.productsHolder, "ShopPrevBtn", s, "SelectPrevious");
+        Selection(s.productsHolder, s, "Shop", out s.productTitle, out s.productDescription, out s.buyBtn);
         global::Build.Button(s.productsHolder, "ShopBackBtn", s, "goToCategories");
         global::Build.Button(w, "ShopCloseBtn", s, "closePopUpBtnClick");
-        Prefabs.ToPrefab(s.gameObject);
         return s;
     }
 
-    /// <summary>A product tile prefab: icon, background, price, payment icons, rent info; its button selects it.</summary>
+    // A product tile prefab: icon, background, price, payment icons, rent info; its button selects it.
     static T Tile<T>(string name) where T : ShopProduct
     {
         T t = global::Build.Prefab<T>(name);
@@ -168,26 +136,31 @@ public static class HomeScene
         return t;
     }
 
+    // The shop's and the bank's selected product: title, description, buy, next and previous.
+    static void Selection(Transform parent, UiScreen s, string prefix, out Text title, out Text description, out GameObject buy)
+    {
+        title = global::Build.Text(parent, "ProductTitle");
+        description = global::Build.Text(parent, "ProductDescription");
+        buy = global::Build.Button(parent, prefix + "BuyBtn", s, "OnBuyBtnClick").gameObject;
+        global::Build.Button(parent, prefix + "NextBtn", s, "SelectNext");
+        global::Build.Button(parent, prefix + "PrevBtn", s, "SelectPrevious");
+    }
+
     static BankPopup Bank()
     {
-        BankPopup s = Screen<BankPopup>("BankPopup", out Transform w);
+        BankPopup s = global::Build.Popup<BankPopup>("BankPopup", null, out Transform w);
         s.productsParent = global::Build.Obj("Tiles", w).transform;
         BankProduct tile = Tile<BankProduct>("BankTile");
         tile.countText = global::Build.Text(tile.transform, "Count");
         s.shopProductPref = tile;
-        s.productTitle = global::Build.Text(w, "ProductTitle");
-        s.productDescription = global::Build.Text(w, "ProductDescription");
-        s.buyBtn = global::Build.Button(w, "BankBuyBtn", s, "OnBuyBtnClick").gameObject;
-        global::Build.Button(w, "BankNextBtn", s, "SelectNext");
-        global::Build.Button(w, "BankPrevBtn", s, "SelectPrevious");
+        Selection(w, s, "Bank", out s.productTitle, out s.productDescription, out s.buyBtn);
         global::Build.Button(w, "BankCloseBtn", s, "closePopUpBtnClick");
-        Prefabs.ToPrefab(s.gameObject);
         return s;
     }
 
     static ChooseProductPopUp ChooseProduct()
     {
-        ChooseProductPopUp s = Screen<ChooseProductPopUp>("ChooseProductPopUp", out Transform w);
+        ChooseProductPopUp s = global::Build.Popup<ChooseProductPopUp>("ChooseProductPopUp", null, out Transform w);
         RentTimerUI timer = s.gameObject.AddComponent<RentTimerUI>();
         s.prodIcon = global::Build.Add<Image>("ProductIcon", w);
         s.prodTitle = global::Build.Text(w, "ProductTitle");
@@ -198,12 +171,11 @@ public static class HomeScene
         global::Build.Button(w, "ChoosePrevBtn", s, "prevProductBtnClick");
         global::Build.Button(w, "ChooseBtn", s, "chooseBtnClick");
         global::Build.Button(w, "ChooseCloseBtn", s, "closePopUpBtnClick");
-        Prefabs.ToPrefab(s.gameObject);
         return s;
     }
 
-    /// <summary>The seven days: day 1 and 7 rent a bullet, 3 clothes, 5 a gun, each with money when all is owned.</summary>
-    public static ScrOb_DailyReward[] DailyRewards()
+    // The seven days: day 1 and 7 rent a bullet, 3 clothes, 5 a gun, each with money when all is owned.
+    static ScrOb_DailyReward[] DailyRewards()
     {
         var days = new ScrOb_DailyReward[7];
         int[] kmf = { 100, 200, 0, 300, 0, 0, 500 };
@@ -226,7 +198,7 @@ public static class HomeScene
 
     static DailyRewardPopup DailyReward()
     {
-        DailyRewardPopup s = Screen<DailyRewardPopup>("DailyRewardPopup", out Transform w);
+        DailyRewardPopup s = global::Build.Popup<DailyRewardPopup>("DailyRewardPopup", null, out Transform w);
         s.dayRewards = DailyRewards();
         s.dayItems = new DayRewardItem[7];
         for (int i = 0; i < 7; i++)
@@ -245,13 +217,12 @@ public static class HomeScene
             s.dayItems[i] = day;
         }
         global::Build.Button(w, "DailyOkBtn", s, "closePopUpBtnClick");
-        Prefabs.ToPrefab(s.gameObject);
         return s;
     }
 
     static LevelSchemePopup LevelScheme()
     {
-        LevelSchemePopup s = Screen<LevelSchemePopup>("LevelSchemePopup", out Transform w);
+        LevelSchemePopup s = global::Build.Popup<LevelSchemePopup>("LevelSchemePopup", null, out Transform w);
         s.levelField = global::Build.Text(w, "LevelText");
         GameObject scroll = global::Build.Obj("Scroll", w);
         scroll.AddComponent<RectTransform>().sizeDelta = new Vector2(1600, 300);
@@ -282,7 +253,6 @@ public static class HomeScene
 
         global::Build.Button(w, "ContinueBtn", s, "OnContinueBtnClick");
         global::Build.Button(w, "SchemeCloseBtn", s, "closePopUpBtnClick");
-        Prefabs.ToPrefab(s.gameObject);
         return s;
     }
 }

@@ -29,7 +29,7 @@ public static class Host
 
     static System.Collections.Generic.Dictionary<FieldInfo, object> firstStatics;
 
-    /// <summary>The game's statics (singletons, events, flags) outlive Engine.Reset; a new start puts back the values of the first start, as a new process would.</summary>
+    // The game's statics (singletons, events, flags) outlive Engine.Reset; a new start puts back the values of the first start, as a new process would.
     static void ResetGameStatics()
     {
         const BindingFlags all = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -47,7 +47,7 @@ public static class Host
         foreach (var field in firstStatics) field.Key.SetValue(null, field.Value);
     }
 
-    /// <summary>Runs one command line; false when the program should end.</summary>
+    // Runs one command line; false when the program should end.
     public static bool Command(string line)
     {
         string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -59,7 +59,9 @@ public static class Host
             case "slider": Console.WriteLine(SetSlider(w[1], float.Parse(w[2], CultureInfo.InvariantCulture)) ? "set " + w[1] : "no active slider " + w[1]); Engine.Frames(1); break;
             case "axis": Engine.SetAxis(w[1], float.Parse(w[2], CultureInfo.InvariantCulture)); break;
             case "button": Engine.SetButton(w[1], w.Length < 3 || w[2] != "0"); break;
-            case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1])); Engine.Frames(1); break;
+            case "key":
+                if (!Enum.TryParse(w[1], out KeyCode key)) { Console.WriteLine("keys the game reads: " + string.Join(" ", Enum.GetNames(typeof(KeyCode)))); break; }
+                Engine.PressKey(key); Engine.Frames(1); break;
             case "look": Console.Write(Look()); break;
             case "quit": return false;
             default: Console.WriteLine("commands: frames N | click BUTTON | slider NAME VALUE | axis NAME VALUE | button NAME [0|1] | key KEYCODE | look | quit"); break;
@@ -83,7 +85,7 @@ public static class Host
         return true;
     }
 
-    /// <summary>The scene, the shown screens with their texts and buttons.</summary>
+    // The scene, the shown screens with their texts and buttons.
     public static string Look()
     {
         var sb = new StringBuilder("scene " + SceneManager.GetActiveScene().name + "\n");

@@ -4,17 +4,10 @@ using UnityEngine;
 
 public static class Levels
 {
-    /// <summary>The level and floor keeper; it lives on between scenes, so a second one removes itself.</summary>
-    public static LevelConfigMan Build()
+    // The level and floor keeper; it lives on between scenes, so a second one removes itself.
+    public static void Build()
     {
-        LevelConfigMan man = global::Build.Add<LevelConfigMan>("LevelConfigMan");
-        man.levelConfigs = Configs();
-        return man;
-    }
-
-    public static List<LevelScrObj> Configs()
-    {
-        return new List<LevelScrObj>
+        global::Build.Add<LevelConfigMan>("LevelConfigMan").levelConfigs = new List<LevelScrObj>
         {
             Config(1, true, true, false,
                 Floor(2, Enemy(EnemyType.slowboat, 1), Enemy(EnemyType.angrybrain, 1)),

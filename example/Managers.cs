@@ -1,13 +1,26 @@
 // The host's part: the managers that the menu, home, tutorial and game scenes each hold, with the shop's assets.
 using System;
-using System.Reflection;
 using UnityEngine;
 
 public static class Managers
 {
-    /// <summary>Makes the shared managers (LevelConfigMan too); with a player, which carries the skin managers, none are made here.</summary>
-    public static GameManager Build(GameObject player = null)
+    // What every scene holds: the sound managers, its loading screen, the player (which carries the skin managers)
+    // and the shared managers (LevelConfigMan too); returns the player.
+    public static GameObject Build()
     {
+        GameObject sound = global::Build.Obj("SoundManager");
+        SoundManager sm = sound.AddComponent<SoundManager>();
+        Prefabs.Set(sm, "sourceSFX", global::Build.Obj("SFX", sound.transform).AddComponent<AudioSource>());
+        Prefabs.Set(sm, "sourceMusic", global::Build.Obj("Music", sound.transform).AddComponent<AudioSource>());
+
+        GameObject sfx = global::Build.Obj("SFXManager");
+        sfx.AddComponent<AudioSource>();
+        sfx.AddComponent<SFXManager>();
+
+        LoadingScreen loading = global::Build.Add<LoadingScreen>("LoadingScreen");
+        global::Build.Text(loading.transform, "LoadingText", "Loading...");
+
+        GameObject player = Player.Build();
         GameManager gm = global::Build.Add<GameManager>("GameManager");
         Prefabs.Set(gm, "m_gameVersion", GameVersion.Trial);
         gm.player = player;
@@ -36,7 +49,6 @@ public static class Managers
         ADSManager ads = global::Build.Add<ADSManager>("ADSManager");
         ads.mode = ADSManagerWorkMode.ADS_TestMode;
         ads.testID = 1000001;
-        ads.workID = 1000002;
 
         GameObject rents = global::Build.Obj("RentManagers");
         BulletRentManager bulletRents = rents.AddComponent<BulletRentManager>();
@@ -46,29 +58,12 @@ public static class Managers
         WeaponRentManager weaponRents = rents.AddComponent<WeaponRentManager>();
         weaponRents.rentedWeapons = Array.ConvertAll(new[] { WeaponSkinType.Crone, WeaponSkinType.GoldenRush }, t => new WeaponRentManager.WeaponRentInfo { weaponType = t, prefsKey = "RENT_WEAPON_" + t });
 
-        if (player == null) SkinManagers();
-
         DailyRewardLoader daily = global::Build.Add<DailyRewardLoader>("DailyRewardLoader");
         daily.url = Host.TimeUrl;
         daily.timeToBreak = 5f;
         daily.isDebug = true;
 
-        return gm;
-    }
-
-    static void SkinManagers()
-    {
-        GameObject skins = global::Build.Obj("SkinManagers");
-        SkinManager_Weapon weaponSkin = skins.AddComponent<SkinManager_Weapon>();
-        weaponSkin.gunSpriteRender = global::Build.Add<SpriteRenderer>("Gun", skins.transform);
-        SkinManager_Character characterSkin = skins.AddComponent<SkinManager_Character>();
-        characterSkin.weaponSkinManager = weaponSkin;
-        characterSkin.container = skins.transform;
-        characterSkin.body = new BodyParts();
-        foreach (FieldInfo part in typeof(BodyParts).GetFields())
-            part.SetValue(characterSkin.body, global::Build.Add<SpriteRenderer>(part.Name, skins.transform));
-        foreach (FieldInfo f in typeof(SkinManager_Character).GetFields())
-            if (f.FieldType == typeof(SkinParts)) f.SetValue(characterSkin, new SkinParts());
+        return player;
     }
 
     static WeaponBoosterProperties WeaponBooster(WeaponSkinType type, float autoAim, float magnetRange)
@@ -78,8 +73,8 @@ public static class Managers
 
     static readonly BulletType[] RentableBullets = { BulletType.Fire, BulletType.Poision, BulletType.Electric, BulletType.Water, BulletType.Fraction, BulletType.Explosive, BulletType.Grenade };
 
-    /// <summary>The ScrOb_ShopItem assets of each shop category.</summary>
-    public static ShopCategoryContent[] ShopItems()
+    // The ScrOb_ShopItem assets of each shop category.
+    static ShopCategoryContent[] ShopItems()
     {
         return new[]
         {
@@ -101,8 +96,8 @@ public static class Managers
                 Weapon(WeaponSkinType.Crone, "CRONE", PaymentType.KMF, 1500, null),
                 Weapon(WeaponSkinType.GoldenRush, "GOLDENRUSH", PaymentType.Real, 1, "weapon_goldenrush")),
             Category(ShopCategoryType.pets,
-                Pet(PetType.DefaultDog, "DOG", PaymentType.KMF, 0),
-                Pet(PetType.Cat, "CAT", PaymentType.NK, 25)),
+                Pet("DOG", PaymentType.KMF, 0),
+                Pet("CAT", PaymentType.NK, 25)),
             Category(ShopCategoryType.KMF,
                 Kmf(1000, PaymentType.NK, 10, null),
                 Kmf(5000, PaymentType.Real, 1, "kmf_pack_5000")),
@@ -154,11 +149,9 @@ public static class Managers
         return item;
     }
 
-    static ScrOb_ShopItem Pet(PetType type, string id, PaymentType payment, int price)
+    static ScrOb_ShopItem Pet(string id, PaymentType payment, int price)
     {
-        var item = Item<ScrOb_ShopItem_Pet>("SHOP_PET_" + id, "ID_PET_" + id, payment, price, null);
-        item.petType = type;
-        return item;
+        return Item<ScrOb_ShopItem_Pet>("SHOP_PET_" + id, "ID_PET_" + id, payment, price, null);
     }
 
     static ScrOb_ShopItem Kmf(int count, PaymentType payment, int price, string inAppCode)

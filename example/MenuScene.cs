@@ -1,15 +1,12 @@
 // The host's part: the "menu" scene as the scene file would hold it, made in code.
 using UnityEngine;
-using UnityEngine.UI;
 
 public static class MenuScene
 {
     public static void Build()
     {
-        SoundAndLoading();
         // The showcase character (no input) and the managers that settings' reset everything touches.
-        GameObject player = Player.Build();
-        Managers.Build(player);
+        Managers.Build();
 
         MainMenuScreen main = global::Build.Screen<MainMenuScreen>("MainMenuScreen");
         Transform m = main.transform;
@@ -40,21 +37,5 @@ public static class MenuScene
         canvas.screensInsts = new UiScreen[] { main, settings, exit };
         canvas.screenToOpenByDefault = 0;
         canvas.gdprPref = gdpr;
-    }
-
-    /// <summary>What every scene holds: the sound managers and its loading screen.</summary>
-    public static void SoundAndLoading()
-    {
-        GameObject sound = global::Build.Obj("SoundManager");
-        SoundManager sm = sound.AddComponent<SoundManager>();
-        Prefabs.Set(sm, "sourceSFX", global::Build.Obj("SFX", sound.transform).AddComponent<AudioSource>());
-        Prefabs.Set(sm, "sourceMusic", global::Build.Obj("Music", sound.transform).AddComponent<AudioSource>());
-
-        GameObject sfx = global::Build.Obj("SFXManager");
-        sfx.AddComponent<AudioSource>();
-        sfx.AddComponent<SFXManager>();
-
-        LoadingScreen loading = global::Build.Add<LoadingScreen>("LoadingScreen");
-        global::Build.Text(loading.transform, "LoadingText", "Loading...");
     }
 }

@@ -8,18 +8,18 @@ public static class Player
     public static int WallMask { get { return LayerMask.GetMask("RicochetElement"); } }
     public static int EnemyMask { get { return LayerMask.GetMask("Enemy"); } }
 
-    /// <summary>The project's layers beyond the engine's table.</summary>
-    public static void Layers()
+    // The project's layers beyond the engine's table.
+    static void Layers()
     {
         LayerMask.Internal_Define(10, "Enemy");
         LayerMask.Internal_Define(11, "Room");
     }
 
-    /// <summary>The player (tag and layer "Player") with its control, gun, bullets, zones and skins.</summary>
-    public static GameObject Build(Transform parent = null)
+    // The player (tag and layer "Player") with its control, gun, bullets, zones and skins.
+    public static GameObject Build()
     {
         Layers();
-        GameObject go = global::Build.Obj("Player", parent);
+        GameObject go = global::Build.Obj("Player");
         go.tag = "Player";
         go.layer = LayerMask.NameToLayer("Player");
         go.transform.position = new Vector3(0, 0.5f, 0);
@@ -42,9 +42,9 @@ public static class Player
         pelvis.body = body.transform;
         Transform muzzle = global::Build.Obj("Muzzle", tBase).transform;
 
-        AutoAimZone aim = Zone<AutoAimZone>("AutoAimZone", go.transform, 7f);
+        AutoAimZone aim = global::Build.Trigger<AutoAimZone>("AutoAimZone", go.transform, 7f);
         aim.wallMask = WallMask;
-        MagnetBulletZone magnet = Zone<MagnetBulletZone>("MagnetBulletZone", go.transform, 3f);
+        MagnetBulletZone magnet = global::Build.Trigger<MagnetBulletZone>("MagnetBulletZone", go.transform, 3f);
         magnet.radius = 3f;
 
         HandGun gun = global::Build.Add<HandGun>("Hand", tBase);
@@ -75,31 +75,17 @@ public static class Player
         bullets.bulletPrefsKey = BulletPrefsKey;
         bullets.properties = BulletAssets();
 
-        Skins(go, control, gun, barrel);
+        Skins(go);
         return go;
     }
 
-    static T Zone<T>(string name, Transform parent, float radius) where T : Component
-    {
-        GameObject z = global::Build.Obj(name, parent);
-        z.layer = LayerMask.NameToLayer("Ignore Raycast");
-        SphereCollider s = z.AddComponent<SphereCollider>();
-        s.isTrigger = true;
-        s.radius = radius;
-        return z.AddComponent<T>();
-    }
-
-    static void Skins(GameObject go, Control control, HandGun gun, DoubleBarrel barrel)
+    static void Skins(GameObject go)
     {
         Transform skin = global::Build.Obj("Skin", go.transform).transform;
         SkinManager_Weapon weapon = global::Build.Add<SkinManager_Weapon>("WeaponSkin", skin);
         weapon.gunSpriteRender = weapon.gameObject.AddComponent<SpriteRenderer>();
         SkinManager_Character character = skin.gameObject.AddComponent<SkinManager_Character>();
         character.container = skin;
-        character.weaponSkinManager = weapon;
-        character.doubleBarrel = barrel;
-        character.handGun = gun;
-        character.playerControl = control;
         var b = new BodyParts();
         foreach (var f in typeof(BodyParts).GetFields())
             f.SetValue(b, global::Build.Add<SpriteRenderer>(f.Name, skin));
@@ -110,8 +96,8 @@ public static class Player
 
     // ---- bullets: one asset a type, each with its prefab ----
 
-    /// <summary>The bullet assets, one a type; made once a scene build (prefabs live with the scene).</summary>
-    public static BulletPropertiesScrOb[] BulletAssets()
+    // The bullet assets, one a type; made once a scene build (prefabs live with the scene).
+    static BulletPropertiesScrOb[] BulletAssets()
     {
         return new[]
         {
@@ -126,7 +112,7 @@ public static class Player
         };
     }
 
-    public static BulletPropertiesScrOb Asset(BulletType type, Bullet pref, bool ricochet, int damage)
+    static BulletPropertiesScrOb Asset(BulletType type, Bullet pref, bool ricochet, int damage)
     {
         var a = ScriptableObject.CreateInstance<BulletPropertiesScrOb>();
         a.name = "Bullet" + type;
@@ -144,13 +130,7 @@ public static class Player
     {
         T b = global::Build.Prefab<T>(name);
         GameObject go = b.gameObject;
-        Rigidbody rb = go.AddComponent<Rigidbody>();
-        rb.isKinematic = true;
-        rb.useGravity = false;
-        rb.drag = 4f;
-        SphereCollider c = go.AddComponent<SphereCollider>();
-        c.isTrigger = true;
-        c.radius = 0.3f;
+        global::Build.Projectile(go, 0.3f).drag = 4f;
         MagnetBulletWorker magnet = go.AddComponent<MagnetBulletWorker>();
         magnet.speed = 8f;
         go.AddComponent<Animator>();
@@ -181,17 +161,17 @@ public static class Player
     static Bullet Fraction()
     {
         BulletFraction b = Bullet<BulletFraction>("BulletFraction");
-        b.sBullet1 = Small(b.transform, "Small1", false);
-        b.sBullet2 = Small(b.transform, "Small2", false);
+        b.sBullet1 = Small(b.transform, "Small1");
+        b.sBullet2 = Small(b.transform, "Small2");
         return b;
     }
 
     static Bullet Explosive()
     {
         BulletExplosive b = Bullet<BulletExplosive>("BulletExplosive");
-        b.sBullet1 = Small(b.transform, "Small1", false);
-        b.sBullet2 = Small(b.transform, "Small2", false);
-        b.sBullet3 = Small(b.transform, "Small3", false);
+        b.sBullet1 = Small(b.transform, "Small1");
+        b.sBullet2 = Small(b.transform, "Small2");
+        b.sBullet3 = Small(b.transform, "Small3");
         b.explosiveFX = Engine.NewPrefab("ExplosiveFX");
         return b;
     }
@@ -204,23 +184,15 @@ public static class Player
         return b;
     }
 
-    static SmallBullet Small(Transform parent, string name, bool explode)
+    static SmallBullet Small(Transform parent, string name)
     {
         SmallBullet s = global::Build.Add<SmallBullet>(name, parent);
-        Rigidbody rb = s.gameObject.AddComponent<Rigidbody>();
-        rb.isKinematic = true;
-        rb.useGravity = false;
-        SphereCollider c = s.gameObject.AddComponent<SphereCollider>();
-        c.isTrigger = true;
-        c.radius = 0.2f;
+        global::Build.Projectile(s.gameObject, 0.2f);
         s.wallMask = WallMask;
         s.enemyMask = EnemyMask;
         s.speed = 12f;
         s.distance = 6f;
         s.damage = 1;
-        s.explode = explode;
-        s.explosionRadius = 2f;
-        s.explosionFX = Engine.NewPrefab("SmallExplosionFX");
         return s;
     }
 }

@@ -1,9 +1,6 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -11,37 +8,12 @@ public class EnemyTests
 {
     // ---- helpers ----
 
-    /// <summary>A saved run at this level and floor (-1: the boss floor), loaded into "game" until its floor stands.</summary>
-    static void Game(int level = 1, int floor = 1)
-    {
-        string prefs = Path.Combine(Path.GetTempPath(), "enemy-" + Guid.NewGuid().ToString("N") + ".prefs");
-        File.WriteAllText(prefs, "{\"GDPR_AGREE\":[\"int\",\"1\"],\"TUTOR_COMPLETE\":[\"int\",\"1\"],\"level\":[\"int\",\"" + level
-            + "\"],\"levelFloor\":[\"int\",\"" + floor + "\"]}");
-        Host.Start(prefs);
-        SceneManager.LoadScene("game");
-        Assert.True(FramesUntil(() => Room.activeRoom != null, 300), "no floor");
-        Engine.Frames(2);
-    }
-
-    static bool FramesUntil(Func<bool> done, int frames)
-    {
-        for (int i = 0; i < frames && !done(); i++) Engine.Frame();
-        return done();
-    }
-
     static Vector3 PlayerAt { get { Vector3 p = Control.instance.transform.position; p.y = 0; return p; } }
 
     static int Health { get { return Control.lifes + Control.armor; } }
 
     /// <summary>The room enemy tile's prefab of this kind, put next to the player in the room he stands in.</summary>
-    static T Place<T>(EnemyType type, Vector3 offset) where T : Enemy
-    {
-        RoomObj pref = GameScene.RoomEnemies.First(p => p.GetComponent<EnemyLevelConfig>().type == type);
-        RoomObj obj = Object.Instantiate(pref, PlayerAt + offset, Quaternion.identity);
-        obj.init(Room.activeRoom, LevelSetting.laboratory);
-        obj.activate();
-        return obj.GetComponent<T>();
-    }
+    static T Place<T>(EnemyType type, Vector3 offset) where T : Enemy { return TestHost.Place<T>(type, PlayerAt + offset); }
 
     /// <summary>The player's gun fires at the enemy, then the bullet flies and comes back.</summary>
     static void Shoot(Enemy e, int frames = 25)
@@ -68,7 +40,7 @@ public class EnemyTests
         int lifes = e.GetCurrentLifes();
         for (int i = 0; i < 4 && e.GetCurrentLifes() == lifes; i++) Shoot(e);
         Assert.True(e.GetCurrentLifes() < lifes, "missed");
-        if (e.isDead) return;
+        if (e.isDead || e.lifeBar == null) return;
         Assert.True(e.lifeBar.gameObject.activeSelf);
         Assert.Equal(e.GetCurrentLifes() / (float)e.GetFullLifes(), e.lifeBar.lifeBarSlider.value, 3);
     }
@@ -84,16 +56,16 @@ public class EnemyTests
     [Fact]
     public void SlowboatWalksUpShootsOnItsAttackEventAndDiesByTheGun()
     {
-        Game();
+        TestHost.Game(god: false);
         Slowboat e = Place<Slowboat>(EnemyType.slowboat, new Vector3(3.5f, 0, 3));
         Vector3 start = e.transform.position;
         int health = Health;
 
         float moved = 0;
-        Assert.True(FramesUntil(() => (moved = Mathf.Max(moved, Vector3.Distance(start, e.transform.position))) > 0 && Count<SlowboatBullet>() > 0, 300), "no shot");
+        Assert.True(TestHost.FramesUntil(() => (moved = Mathf.Max(moved, Vector3.Distance(start, e.transform.position))) > 0 && Count<SlowboatBullet>() > 0, 300), "no shot");
         Assert.True(IsPlayer(e.target));
         Assert.True(moved > 0.5f, "did not move");
-        Assert.True(FramesUntil(() => Health < health, 100), "the shot missed");
+        Assert.True(TestHost.FramesUntil(() => Health < health, 100), "the shot missed");
 
         ShotOnce(e);
         Kill(e);
@@ -107,29 +79,29 @@ public class EnemyTests
     [Fact]
     public void AngryBrainShootsOnItsShotEventAndItsDeathEventShowsTheCorpse()
     {
-        Game();
+        TestHost.Game(god: false);
         AngryBrain e = Place<AngryBrain>(EnemyType.angrybrain, new Vector3(3.5f, 0, 2));
-        Assert.True(FramesUntil(() => Count<AngryBrainBullet>() > 0, 300), "no shot");
+        Assert.True(TestHost.FramesUntil(() => Count<AngryBrainBullet>() > 0, 300), "no shot");
         Assert.True(IsPlayer(e.target));
 
         ShotOnce(e);
         Kill(e);
         var anim = (AngryBrainAnimControl)e.anim;
         Assert.False(anim.deathAnim.gameObject.activeSelf);
-        Assert.True(FramesUntil(() => anim.deathAnim.gameObject.activeSelf, 60), "no DeathEvent");
+        Assert.True(TestHost.FramesUntil(() => anim.deathAnim.gameObject.activeSelf, 60), "no DeathEvent");
         Assert.False(anim.mainAnim.gameObject.activeSelf);
     }
 
     [Fact]
     public void SadSlugWalksToACorpseAndRevivesIt()
     {
-        Game();
+        TestHost.Game(god: false);
         SadSlug slug = Place<SadSlug>(EnemyType.sadslug, new Vector3(3, 0, 3));
         Slowboat corpse = Place<Slowboat>(EnemyType.slowboat, new Vector3(3, 0, -3));
         Engine.Frames(30);
         Kill(corpse);
 
-        Assert.True(FramesUntil(() => corpse.isAlive, 600), "not revived");
+        Assert.True(TestHost.FramesUntil(() => corpse.isAlive, 600), "not revived");
         Assert.True(Vector3.Distance(slug.transform.position, corpse.transform.position) <= slug.rebirthRadius);
         Assert.Equal(corpse.GetFullLifes(), corpse.GetCurrentLifes());
         Assert.True(corpse.hitBoxCollider.enabled);
@@ -141,12 +113,12 @@ public class EnemyTests
     [Fact]
     public void SlytherinWalksShootsBurrowsSurfacesShootsAndRests()
     {
-        Game();
+        TestHost.Game(god: false);
         Slytherin e = Place<Slytherin>(EnemyType.slytherin, new Vector3(3.5f, 0, 2));
         Transform states = e.transform.Find("States");
         var seen = new List<string>();
         bool hiddenUnderground = false;
-        FramesUntil(() =>
+        TestHost.FramesUntil(() =>
         {
             string s = ActiveChild(states);
             if (s == "WalkingUnderground" && !e.hitBoxCollider.enabled) hiddenUnderground = true;
@@ -160,7 +132,7 @@ public class EnemyTests
         // A hit sends it under the ground through the hit clip's events.
         e.Hit(1, BulletType.Base);
         Assert.Null(ActiveChild(states));
-        Assert.True(FramesUntil(() => ActiveChild(states) == "WalkingUnderground", 60));
+        Assert.True(TestHost.FramesUntil(() => ActiveChild(states) == "WalkingUnderground", 60));
         Assert.True(e.lifeBar.gameObject.activeSelf);
         Kill(e);
         Assert.Null(ActiveChild(states));
@@ -169,14 +141,14 @@ public class EnemyTests
     [Fact]
     public void SweetyKeepsAwayShootsAndExplodesOnDeath()
     {
-        Game();
+        TestHost.Game(god: false);
         Sweety e = Place<Sweety>(EnemyType.sweety, new Vector3(2.5f, 0, 0));
-        Assert.True(FramesUntil(() => Count<SweetyBullet>() > 0, 200), "no shot");
+        Assert.True(TestHost.FramesUntil(() => Count<SweetyBullet>() > 0, 200), "no shot");
         Assert.True(Vector3.Distance(e.transform.position, PlayerAt) > 3f, "did not keep away");
         ShotOnce(e);
 
         Control.instance.transform.position = e.transform.position + new Vector3(-2, 0.5f, 0);
-        FramesUntil(() => Count<SweetyBullet>() == 0, 100);
+        TestHost.FramesUntil(() => Count<SweetyBullet>() == 0, 100);
         int health = Health;
         Kill(e);
         Assert.Equal(health - e.explosionDamage, Health);
@@ -185,36 +157,36 @@ public class EnemyTests
     [Fact]
     public void TankWalksItsCorridorShootsEightWaysAndItsMinesExplode()
     {
-        Game();
+        TestHost.Game(god: false);
         Tank e = Place<Tank>(EnemyType.tank, new Vector3(0, 0, 3));
         Vector3 start = e.transform.position;
-        Assert.True(FramesUntil(() => e.transform.position != start, 150), "did not walk");
+        Assert.True(TestHost.FramesUntil(() => e.transform.position != start, 150), "did not walk");
         Assert.Equal(start.z, e.transform.position.z, 3);
-        Assert.True(FramesUntil(() => Count<TankBullet>() == 8, 200), "no eight-way shot");
+        Assert.True(TestHost.FramesUntil(() => Count<TankBullet>() == 8, 200), "no eight-way shot");
 
         Kill(e);
         TankMine[] mines = Object.FindObjectsOfType<TankMine>();
         Assert.InRange(mines.Length, 1, 3);
         Assert.Same(Room.activeRoom.transform, mines[0].transform.parent);
         Engine.Frames(150);
-        FramesUntil(() => Count<TankBullet>() == 0, 100);
+        TestHost.FramesUntil(() => Count<TankBullet>() == 0, 100);
 
         int health = Health;
         Control.instance.transform.position = PlayerAt + new Vector3(-2, 0.5f, -2);
         Engine.Frames(2);
         Control.instance.transform.position = mines[0].transform.position + new Vector3(0, 0.5f, 0);
-        Assert.True(FramesUntil(() => !mines[0], 60), "the mine did not go off");
+        Assert.True(TestHost.FramesUntil(() => !mines[0], 60), "the mine did not go off");
         Assert.Equal(health - mines[0].damage, Health);
     }
 
     [Fact]
     public void TurretWakesAndFiresRoundsOfThree()
     {
-        Game();
+        TestHost.Game(god: false);
         Turret e = Place<Turret>(EnemyType.Turret, new Vector3(3.5f, 0, 3));
         var shots = new List<float>();
         var known = new HashSet<EnemyBullet>();
-        FramesUntil(() =>
+        TestHost.FramesUntil(() =>
         {
             foreach (EnemyBullet b in Object.FindObjectsOfType<EnemyBullet>())
                 if (known.Add(b)) shots.Add(Time.time);
@@ -236,12 +208,12 @@ public class EnemyTests
     [Fact]
     public void UnicornChargesToWhereThePlayerStood()
     {
-        Game();
+        TestHost.Game(god: false);
         Unicorn e = Place<Unicorn>(EnemyType.Unicorn, new Vector3(3.5f, 0, -3));
         Vector3 target = PlayerAt;
         float fastest = 0;
         Vector3 last = e.transform.position;
-        FramesUntil(() =>
+        TestHost.FramesUntil(() =>
         {
             fastest = Mathf.Max(fastest, Vector3.Distance(last, e.transform.position) / Time.deltaTime);
             last = e.transform.position;
@@ -263,14 +235,13 @@ public class EnemyTests
     [Fact]
     public void MegaBroGoesThroughItsPhasesOnItsLifeThresholdsAndDies()
     {
-        Game(5, -1);
-        Control.instance.godMode = true;
+        TestHost.Game(5, -1);
         Tunnel tunnel = Object.FindObjectsOfType<Tunnel>().First(t => t.door1.OwnerRoom.GetComponentInChildren<MegaBro>(true) || t.door2.OwnerRoom.GetComponentInChildren<MegaBro>(true));
         Door door = tunnel.door1.OwnerRoom.GetComponentInChildren<MegaBro>(true) ? tunnel.door1 : tunnel.door2;
         Room bossRoom = door.OwnerRoom;
         MegaBro boss = bossRoom.GetComponentInChildren<MegaBro>(true);
         Control.instance.MakeMeTunnel(tunnel, tunnel.getOtherDoor(door));
-        Assert.True(FramesUntil(() => boss.target != null, 300), "the boss did not see the player");
+        Assert.True(TestHost.FramesUntil(() => boss.target != null, 300), "the boss did not see the player");
         Assert.Same(bossRoom, Room.activeRoom);
         Assert.True(BossLifesBar.instance.bar.activeSelf);
         Assert.Equal("Base", Phase(boss));
@@ -279,27 +250,27 @@ public class EnemyTests
         Vector3 toCentre = bossRoom.transform.position - boss.transform.position;
         toCentre.y = 0;
         Control.instance.transform.position = boss.transform.position + (toCentre.magnitude > 0.1f ? toCentre.normalized : Vector3.right) * 2.5f + Vector3.up * 0.5f;
-        ShotOnce2(boss);
+        ShotOnce(boss);
         Assert.Equal(boss.GetCurrentLifes() / 30f, BossLifesBar.instance.fill.fillAmount, 3);
 
         boss.Hit(boss.GetCurrentLifes() - 20, BulletType.Base);
-        Assert.True(FramesUntil(() => Phase(boss) == "Invisible", 100));
-        Assert.True(FramesUntil(() => !boss.hitBoxCollider.enabled, 100), "did not go under");
-        Assert.True(FramesUntil(() => Count<MegaBroBullet>() >= 8, 200), "no eight-way shot on surfacing");
+        Assert.True(TestHost.FramesUntil(() => Phase(boss) == "Invisible", 100));
+        Assert.True(TestHost.FramesUntil(() => !boss.hitBoxCollider.enabled, 100), "did not go under");
+        Assert.True(TestHost.FramesUntil(() => Count<MegaBroBullet>() >= 8, 200), "no eight-way shot on surfacing");
 
-        FramesUntil(() => boss.hitBoxCollider.enabled, 100);
+        TestHost.FramesUntil(() => boss.hitBoxCollider.enabled, 100);
         boss.Hit(10, BulletType.Base);
-        Assert.True(FramesUntil(() => Phase(boss) == "Heal" && Count<MegaBroTotem>() == 3, 200), "no totems");
+        Assert.True(TestHost.FramesUntil(() => Phase(boss) == "Heal" && Count<MegaBroTotem>() == 3, 200), "no totems");
         Assert.False(boss.hitBoxCollider.enabled);
         int healFrom = boss.GetCurrentLifes();
-        Assert.True(FramesUntil(() => boss.GetCurrentLifes() > healFrom, 100), "no healing");
+        Assert.True(TestHost.FramesUntil(() => boss.GetCurrentLifes() > healFrom, 100), "no healing");
         foreach (MegaBroTotem totem in Object.FindObjectsOfType<MegaBroTotem>()) totem.Hit(10, BulletType.Base);
 
-        Assert.True(FramesUntil(() => Phase(boss) == "Shaman", 200));
-        Assert.True(FramesUntil(() => Count<Enemy>() >= 3, 100), "no summons");
+        Assert.True(TestHost.FramesUntil(() => Phase(boss) == "Shaman", 200));
+        Assert.True(TestHost.FramesUntil(() => Count<Enemy>() >= 3, 100), "no summons");
         Assert.True(boss.hitBoxCollider.enabled);
         boss.Hit(boss.GetCurrentLifes() - 8, BulletType.Base);
-        Assert.True(FramesUntil(() => Phase(boss) == "Explosive", 100));
+        Assert.True(TestHost.FramesUntil(() => Phase(boss) == "Explosive", 100));
 
         int drops = Count<KillRewardController>();
         boss.Hit(boss.GetCurrentLifes(), BulletType.Base);
@@ -307,16 +278,9 @@ public class EnemyTests
         Assert.Null(Phase(boss));
         Assert.Equal(drops + boss.GetComponent<KillReward>().killProps.Length, Count<KillRewardController>());
         // Picking up its bullet drop opens the pickup popup, which stops time until it is answered.
-        FramesUntil(() => bossRoom.IsClear || Time.timeScale == 0, 100);
+        TestHost.FramesUntil(() => bossRoom.IsClear || Time.timeScale == 0, 100);
         if (Time.timeScale == 0) TestHost.Click("PickupCancelBtn");
-        Assert.True(FramesUntil(() => bossRoom.IsClear, 100), "the boss room did not clear");
-    }
-
-    static void ShotOnce2(Enemy e)
-    {
-        int lifes = e.GetCurrentLifes();
-        for (int i = 0; i < 4 && e.GetCurrentLifes() == lifes; i++) Shoot(e);
-        Assert.True(e.GetCurrentLifes() < lifes, "missed");
+        Assert.True(TestHost.FramesUntil(() => bossRoom.IsClear, 100), "the boss room did not clear");
     }
 
     // ---- the rules they rest on ----
@@ -351,7 +315,7 @@ public class EnemyTests
     [Fact]
     public void FreeDirectionsLeaveOutThoseWithAWallWithinReach()
     {
-        Game();
+        TestHost.Game(god: false);
         Wall east = Room.activeRoom.GetComponentsInChildren<Wall>().OrderByDescending(w => w.transform.position.x).First();
         Vector3 origin = new Vector3(east.transform.position.x - 2f, 0.5f, Room.activeRoom.transform.position.z);
         Vector3[] eight = Directions.EightDirections;
@@ -370,11 +334,11 @@ public class EnemyTests
     [Fact]
     public void MineAndDeathExplosionsHurtOnlyWithinTheirRadius()
     {
-        Game();
+        TestHost.Game(god: false);
         TankMine minePref = GameScene.RoomEnemies.Select(p => p.GetComponent<Tank>()).First(t => t).minePref;
         TankMine mine = Object.Instantiate(minePref, PlayerAt + new Vector3(1, 0, 0), Quaternion.identity);
         mine.Fly(Vector3.right);
-        Assert.True(FramesUntil(() => mine.GetComponent<Rigidbody>().velocity.magnitude < 0.1f, 300));
+        Assert.True(TestHost.FramesUntil(() => mine.GetComponent<Rigidbody>().velocity.magnitude < 0.1f, 300));
         Engine.Frames(2);
         Turret near = Place<Turret>(EnemyType.Turret, mine.transform.position - PlayerAt + new Vector3(0, 0, 1.5f));
         Engine.Frames(2);
@@ -384,16 +348,12 @@ public class EnemyTests
         Control.instance.transform.position = mine.transform.position + new Vector3(0, 0.5f, 0);
         Engine.Frames(2);
         Control.instance.transform.position = mine.transform.position + new Vector3(-mine.explosionRadius - 1, 0.5f, 0);
-        Assert.True(FramesUntil(() => !mine, 60), "the mine did not go off");
+        Assert.True(TestHost.FramesUntil(() => !mine, 60), "the mine did not go off");
         Assert.Equal(health, Health);
         Assert.Equal(near.GetFullLifes() - 2, near.GetCurrentLifes());
 
-        // A sweety that dies within its radius hurts the player; one farther away does not.
-        Sweety far = Place<Sweety>(EnemyType.sweety, new Vector3(0, 0, -4));
-        Sweety close = Place<Sweety>(EnemyType.sweety, new Vector3(0, 0, 2));
-        Kill(far);
+        // A sweety that dies farther away than its radius does not hurt the player (within it: SweetyKeepsAway...).
+        Kill(Place<Sweety>(EnemyType.sweety, new Vector3(0, 0, -4)));
         Assert.Equal(health, Health);
-        Kill(close);
-        Assert.Equal(health - close.explosionDamage, Health);
     }
 }

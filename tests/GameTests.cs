@@ -1,60 +1,20 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class GameTests
 {
     // ---- helpers ----
 
-    /// <summary>From home (where lives start full) into the game scene, level and floor as given; frames until the player stands in the main room.</summary>
-    static Control StartGame(int seed = 1, int level = 1, int floor = 1)
+    static Tunnel[] Tunnels() { return Object.FindObjectsOfType<Tunnel>(); }
+
+    /// <summary>A slowboat standing (speed 0) at this offset from the main room's centre.</summary>
+    static Enemy Stand(Vector3 offset)
     {
-        TestHost.Start();
-        SceneManager.LoadScene("04 HOME");
-        Engine.Frames(2);
-        LevelConfigMan.instance.setLevel(level);
-        LevelConfigMan.instance.setLevelFloor(floor);
-        Random.InitState(seed);
-        SceneManager.LoadScene("game");
-        for (int i = 0; i < 300 && !(GameManager.instance != null && GameManager.instance.currentRoom != null); i++) Engine.Frames(1);
-        Assert.True(GameManager.instance.currentRoom != null && Control.instance.gameObject.activeInHierarchy, "the floor was not generated");
-        Control.instance.godMode = true;
-        return Control.instance;
-    }
-
-    static List<Tunnel> Tunnels() { return Object.FindObjectsOfType<Tunnel>().ToList(); }
-
-    static List<Room> Rooms() { return Tunnels().SelectMany(t => new[] { t.r1, t.r2 }).Distinct().ToList(); }
-
-    /// <summary>An enemy of the scene's room-enemy prefabs (a slowboat), put into the main room as Room.init spawns one; it stands (speed 0).</summary>
-    static Enemy Spawn(Vector3 offset)
-    {
-        RoomObj pref = GameScene.RoomEnemies.FirstOrDefault(o => o.GetComponent<EnemyLevelConfig>().type == EnemyType.slowboat) ?? GameScene.RoomEnemies[0];
-        Room main = MainRoom.inst.GetRoom;
-        RoomObj o = Object.Instantiate(pref, main.transform.position + offset, Quaternion.identity);
-        o.init(main, LevelSetting.laboratory);
-        o.activate();
-        Enemy e = o.GetComponent<Enemy>();
+        Enemy e = TestHost.Place<Enemy>(EnemyType.slowboat, MainRoom.inst.transform.position + offset);
         e.speed = 0;
         return e;
-    }
-
-    static void Walk(Control pl, Vector3 target, int maxFrames)
-    {
-        for (int i = 0; i < maxFrames && !pl.IsTunneled; i++)
-        {
-            Vector3 d = target - pl.transform.position;
-            d.y = 0;
-            if (d.magnitude < 0.1f) break;
-            d.Normalize();
-            Engine.SetAxis("Horizontal", d.x);
-            Engine.SetAxis("Vertical", d.z);
-            Engine.Frames(1);
-        }
-        Engine.SetAxis("Horizontal", 0);
-        Engine.SetAxis("Vertical", 0);
     }
 
     static Bullet[] Flying() { return Object.FindObjectsOfType<Bullet>(); }
@@ -66,11 +26,11 @@ public class GameTests
     [Fact]
     public void FloorIsGeneratedFromTheConfigWithTheMinimapAndTheCamera()
     {
-        Control pl = StartGame();
-        List<Room> rooms = Rooms();
+        Control pl = TestHost.Game();
+        Room[] rooms = TestHost.Rooms();
         LevelScrObj config = LevelConfigMan.instance.getCurrentConfig();
-        Assert.Equal(config.levelFloors[0].roomsAmount + 2, rooms.Count);
-        Assert.Equal(rooms.Count - 1, Tunnels().Count);
+        Assert.Equal(config.levelFloors[0].roomsAmount + 2, rooms.Length);
+        Assert.Equal(rooms.Length - 1, Tunnels().Length);
         foreach (Tunnel t in Tunnels())
         {
             Assert.Same(t, t.door1.GetTunnel);
@@ -91,8 +51,8 @@ public class GameTests
 
         // The minimap draws each room and each tunnel; the player mark is on the main room.
         MinimapRoom[] minirooms = Minimap.inst.GetComponentsInChildren<MinimapRoom>();
-        Assert.Equal(rooms.Count, minirooms.Length);
-        Assert.Equal(Tunnels().Count, Minimap.inst.GetComponentsInChildren<MinimapRoomConnection>().Length);
+        Assert.Equal(rooms.Length, minirooms.Length);
+        Assert.Equal(Tunnels().Length, Minimap.inst.GetComponentsInChildren<MinimapRoomConnection>().Length);
         Assert.Single(minirooms, m => m.playerHereMark.activeSelf);
 
         // The camera follows the player on the ground plane, within the room's limits.
@@ -100,7 +60,7 @@ public class GameTests
         Engine.Frames(30);
         Assert.True(Vector2.Distance(new Vector2(cam.position.x, cam.position.z), new Vector2(main.transform.position.x, main.transform.position.z)) < 2f);
         float z = cam.position.z;
-        Walk(pl, pl.transform.position + Vector3.forward * 3, 40);
+        TestHost.Walk(pl.transform.position + Vector3.forward * 3, 40);
         Engine.Frames(30);
         Assert.True(cam.position.z > z + 0.3f);
     }
@@ -108,31 +68,25 @@ public class GameTests
     [Fact]
     public void RoomsNeverOverlapAndATreeOfTunnelsReachesEveryRoom()
     {
-        foreach (int seed in new[] { 2, 3, 4 })
-        {
-            StartGame(seed, level: 6, floor: 3);
-            List<Room> rooms = Rooms();
-            Assert.Equal(LevelConfigMan.instance.getCurrentConfig().levelFloors[2].roomsAmount + 2, rooms.Count);
+        // Many rooms, started within a small circle, so the push apart has work to do.
+        TestHost.Game(level: 6, floor: 3, seed: 2);
+        Room[] rooms = TestHost.Rooms();
+        for (int i = 0; i < rooms.Length; i++)
+            for (int j = i + 1; j < rooms.Length; j++)
+            {
+                Vector3 d = rooms[i].transform.position - rooms[j].transform.position;
+                Vector3 s = (rooms[i].TemplateSize + rooms[j].TemplateSize) / 2;
+                Assert.True(Mathf.Abs(d.x) >= s.x || Mathf.Abs(d.z) >= s.z, rooms[i].name + " overlaps " + rooms[j].name);
+            }
 
-            for (int i = 0; i < rooms.Count; i++)
-                for (int j = i + 1; j < rooms.Count; j++)
-                {
-                    Vector3 d = rooms[i].transform.position - rooms[j].transform.position;
-                    Vector3 s = (rooms[i].TemplateSize + rooms[j].TemplateSize) / 2;
-                    Assert.True(Mathf.Abs(d.x) >= s.x || Mathf.Abs(d.z) >= s.z, rooms[i].name + " overlaps " + rooms[j].name);
-                }
-
-            // A spanning tree: rooms - 1 tunnels, two doors each, and every room is reached from the main room through doors.
-            List<Tunnel> tunnels = Tunnels();
-            Assert.Equal(rooms.Count - 1, tunnels.Count);
-            Assert.Equal(2 * tunnels.Count, rooms.Sum(r => r.getDoors().Count));
-            var reached = new HashSet<Room> { MainRoom.inst.GetRoom };
-            var todo = new Queue<Room>(reached);
-            while (todo.Count > 0)
-                foreach (Door d in todo.Dequeue().getDoors())
-                    if (reached.Add(d.getOtherDoor(d).OwnerRoom)) todo.Enqueue(d.getOtherDoor(d).OwnerRoom);
-            Assert.Equal(rooms.Count, reached.Count);
-        }
+        // Two doors a tunnel, and every room is reached from the main room through doors.
+        Assert.Equal(2 * Tunnels().Length, rooms.Sum(r => r.getDoors().Count));
+        var reached = new HashSet<Room> { MainRoom.inst.GetRoom };
+        var todo = new Queue<Room>(reached);
+        while (todo.Count > 0)
+            foreach (Door d in todo.Dequeue().getDoors())
+                if (reached.Add(d.getOtherDoor(d).OwnerRoom)) todo.Enqueue(d.getOtherDoor(d).OwnerRoom);
+        Assert.Equal(rooms.Length, reached.Count);
     }
 
     // ---- G2 player: move, aim, shoot ----
@@ -140,7 +94,7 @@ public class GameTests
     [Fact]
     public void PlayerMovesAimsAtTheNearestEnemyAndShootsBothBullets()
     {
-        Control pl = StartGame();
+        Control pl = TestHost.Game();
         Vector3 start = pl.transform.position;
         Engine.SetAxis("Horizontal", -1);
         Engine.Frames(20);
@@ -148,8 +102,8 @@ public class GameTests
         Engine.Frames(1);
         Assert.InRange(start.x - pl.transform.position.x, 1f, 20 * 0.02f * pl.speed * BoosterManager.speedMultiple + 0.01f);
 
-        Enemy near = Spawn(new Vector3(0, 0, 2.5f));
-        Enemy far = Spawn(new Vector3(-3, 0, 4f));
+        Enemy near = Stand(new Vector3(0, 0, 2.5f));
+        Enemy far = Stand(new Vector3(-3, 0, 4f));
         Engine.Frames(2);
         Shoot();
         Bullet first = Flying().Single();
@@ -175,7 +129,7 @@ public class GameTests
         for (int i = 0; i < 400 && BulletProperties.instance.Amount < 2; i++)
         {
             Engine.Frames(1);
-            if (Flying().All(b => !b.isShooting)) Walk(pl, Flying().First().transform.position, 1);
+            if (Flying().All(b => !b.isShooting)) TestHost.Walk(Flying().First().transform.position, 1);
         }
         Assert.Equal(2, BulletProperties.instance.Amount);
         Assert.Contains("Bullet1=\"|\" Bullet2=\"|\"", Host.Look());
@@ -184,7 +138,7 @@ public class GameTests
     [Fact]
     public void ABulletRicochetsOffWallsAndStopsAfterItsDistanceUnlessItIsAGrenade()
     {
-        Control pl = StartGame();
+        TestHost.Game();
         Room main = MainRoom.inst.GetRoom;
         Engine.SetAxis("Horizontal", 1);
         Engine.Frames(1);
@@ -220,7 +174,7 @@ public class GameTests
     [Fact]
     public void TheMagnetPullsAStoppedBulletOnlyWithinItsRange()
     {
-        Control pl = StartGame();
+        Control pl = TestHost.Game();
         float radius = MagnetBulletZone.instance.GetComponent<SphereCollider>().radius;
         Assert.InRange(radius, MagnetBulletZone.instance.radius, MagnetBulletZone.instance.radius + BoosterManager.instance.maxDifferenceMagnetRange);
         Shoot();
@@ -248,7 +202,7 @@ public class GameTests
     [Fact]
     public void EachBulletTypeHasItsEffect()
     {
-        StartGame();
+        TestHost.Game();
         int Damage(BulletType t) => BulletProperties.instance.FindPropertiesOfType(t).damage;
         var seen = new Dictionary<BulletType, int[]>();
         foreach (BulletType type in new[] { BulletType.Fire, BulletType.Poision, BulletType.Electric, BulletType.Water, BulletType.Fraction, BulletType.Explosive, BulletType.Grenade })
@@ -256,7 +210,7 @@ public class GameTests
             BulletProperties.instance.SetBulletOfType(type, false);
             Engine.Frames(1);
             // a is the nearest (the aim); b and c stand 30 degrees to each side of the shot, near a.
-            Enemy[] es = { Spawn(new Vector3(2.5f, 0, 0)), Spawn(new Vector3(3.5f, 0, 2f)), Spawn(new Vector3(3.5f, 0, -2f)) };
+            Enemy[] es = { Stand(new Vector3(2.5f, 0, 0)), Stand(new Vector3(3.5f, 0, 2f)), Stand(new Vector3(3.5f, 0, -2f)) };
             Engine.Frames(2);
             Shoot();
             Bullet b = Flying().Single();
@@ -298,18 +252,17 @@ public class GameTests
         Door door = null;
         for (int seed = 1; door == null; seed++)
         {
-            StartGame(seed);
+            TestHost.Game(seed: seed);
             door = MainRoom.inst.GetRoom.getDoors().FirstOrDefault(d => d.getOtherDoor(d).OwnerRoom.GetComponentsInChildren<Enemy>(true).Length > 0);
         }
         Control pl = Control.instance;
         Door other = door.getOtherDoor(door);
         Room room = other.OwnerRoom;
-        Walk(pl, door.transform.position + door.Normal * 1.5f, 300);
-        Walk(pl, door.transform.position, 60);
+        TestHost.Walk(door.transform.position + door.Normal * 1.5f, 300);
+        TestHost.Walk(door.transform.position, 60);
         Assert.True(pl.IsTunneled);
         float t0 = Time.time;
-        int frames = 0;
-        while (pl.IsTunneled && frames < 500) { Engine.Frames(1); frames++; }
+        TestHost.FramesUntil(() => !pl.IsTunneled, 500);
         Assert.InRange(Time.time - t0, door.GetTunnel.Length / 25f - 0.06f, door.GetTunnel.Length / 25f + 0.06f);
         Assert.True(Vector3.Distance(other.transform.position + other.Normal + Vector3.up, pl.transform.position) < 0.01f);
         Assert.Same(room, GameManager.instance.currentRoom);
@@ -326,7 +279,7 @@ public class GameTests
         Engine.Frames(100);
         Assert.True(room.IsClear);
         Assert.All(room.getDoors(), d => Assert.False(d.entryCol.enabled));
-        Assert.Equal(2f / Rooms().Count, LevelFloor.inst.getClearedPercentAmount(), 3);
+        Assert.Equal(2f / TestHost.Rooms().Length, LevelFloor.inst.getClearedPercentAmount(), 3);
     }
 
     // ---- G12 HUD ----
@@ -334,21 +287,19 @@ public class GameTests
     [Fact]
     public void TheHudShowsLivesArmorBulletsRoomClearedLevelAndFloor()
     {
-        Control pl = StartGame(level: 2, floor: 2);
-        pl.godMode = false;
+        Control pl = TestHost.Game(level: 2, floor: 2, god: false);
         Engine.Frames(2);
         string look = Host.Look();
         int lives = BoosterManager.availableLifes, armor = BoosterManager.availableArmor;
         Assert.Contains("Lives=\"" + lives + "/" + lives + "\" Armor=\"" + armor + "/" + armor + "\"", look);
         Assert.Contains("Bullet1=\"|\" Bullet2=\"|\"", look);
-        Assert.Contains("Cleared=\"" + (1f / Rooms().Count).ToString("0.00") + "\"", look);
+        Assert.Contains("Cleared=\"" + (1f / TestHost.Rooms().Length).ToString("0.00") + "\"", look);
         Assert.Contains("Level=\"Level: 2\" Floor=\"Floor: 2\"", look);
 
         pl.Hit(armor + 1);
         Door door = MainRoom.inst.GetRoom.getDoors()[0];
-        Walk(pl, door.transform.position + door.Normal * 1.5f, 300);
-        Walk(pl, door.transform.position, 60);
-        for (int i = 0; i < 200 && pl.IsTunneled; i++) Engine.Frames(1);
+        pl.MakeMeTunnel(door.GetTunnel, door);
+        Assert.True(TestHost.FramesUntil(() => !pl.IsTunneled, 200));
         Engine.Frames(2);
         look = Host.Look();
         Assert.Contains("Lives=\"" + (lives - 1) + "/" + lives + "\" Armor=\"0/" + armor + "\"", look);

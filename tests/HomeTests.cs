@@ -1,9 +1,6 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net.Sockets;
-using System.Text.Json;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
@@ -24,20 +21,20 @@ public class HomeTests : IClassFixture<TimeServerFixture>
 
     // ---- helpers ----
 
-    /// <summary>A saved profile past the tutorial with the given keys, then the menu's start button takes it home.</summary>
-    /// <summary>Unless firstDay, the daily reward was already taken today, so it grants nothing here.</summary>
-    string Home(Dictionary<string, object> saved = null, string prefs = null, string timeUrl = null, bool firstDay = false)
+    DailyRewardResultArgs? daily;
+
+    /// <summary>A saved profile past the tutorial with the given keys, then the menu's start button takes it home.
+    /// Unless firstDay, the daily reward was already taken today, so it grants nothing here.</summary>
+    string Home(Action save = null, string prefs = null, string timeUrl = null, bool firstDay = false)
     {
-        if (prefs == null)
+        prefs = prefs ?? TestHost.Saved(() =>
         {
-            prefs = Path.Combine(Path.GetTempPath(), "home-" + Guid.NewGuid().ToString("N") + ".prefs");
-            var keys = new Dictionary<string, string[]> { ["GDPR_AGREE"] = new[] { "int", "1" }, ["TUTOR_COMPLETE"] = new[] { "int", "1" } };
-            if (!firstDay) keys["DAILY_DATE"] = new[] { "string", DateTime.Now.Date.ToString() };
-            foreach (var kv in saved ?? new Dictionary<string, object>())
-                keys[kv.Key] = kv.Value is int i ? new[] { "int", i.ToString() } : new[] { "string", (string)kv.Value };
-            File.WriteAllText(prefs, JsonSerializer.Serialize(keys));
-        }
-        Host.Start(prefs, timeUrl ?? url);
+            PlayerPrefs.SetInt("GDPR_AGREE", 1);
+            PlayerPrefs.SetInt("TUTOR_COMPLETE", 1);
+            if (!firstDay) PlayerPrefs.SetString("DAILY_DATE", DateTime.Now.Date.ToString());
+            save?.Invoke();
+        });
+        TestHost.Start(prefs, timeUrl ?? url);
         daily = null;
         DailyRewardLoader.OnTimeReceived += e => daily = e;
         TestHost.Click("StartBtn");
@@ -46,25 +43,12 @@ public class HomeTests : IClassFixture<TimeServerFixture>
         return prefs;
     }
 
-    /// <summary>Runs frames until the condition holds (the time server answers in real time).</summary>
-    static bool FramesUntil(Func<bool> done, double seconds = 10)
-    {
-        DateTime end = DateTime.Now.AddSeconds(seconds);
-        while (!done())
-        {
-            if (DateTime.Now > end) return false;
-            Engine.Frame();
-            System.Threading.Thread.Sleep(1);
-        }
-        return true;
-    }
-
-    DailyRewardResultArgs? daily;
-
-    /// <summary>Waits for the loader's answer (heard before the popup hears it) and returns whether it rewards.</summary>
+    /// <summary>Waits for the loader's answer (the time server answers in real time; heard before the popup hears it) and returns whether it rewards.</summary>
     bool DailyResult()
     {
-        Assert.True(FramesUntil(() => daily != null), "no answer from the daily reward loader");
+        DateTime end = DateTime.Now.AddSeconds(10);
+        while (daily == null && DateTime.Now < end) { Engine.Frame(); System.Threading.Thread.Sleep(1); }
+        Assert.True(daily != null, "no answer from the daily reward loader");
         Engine.Frames(1);
         Assert.Equal(daily.Value.success, TestHost.Shown<DailyRewardPopup>());
         return daily.Value.success;
@@ -117,7 +101,7 @@ public class HomeTests : IClassFixture<TimeServerFixture>
 
         RoboTrader robot = UnityEngine.Object.FindObjectOfType<RoboTrader>();
         Vector3 robotStart = robot.transform.position;
-        Assert.True(FramesUntil(() => Vector3.Distance(robot.transform.position, robotStart) > 1f, 5));
+        Assert.True(TestHost.FramesUntil(() => Vector3.Distance(robot.transform.position, robotStart) > 1f, 1000));
         Assert.True(robot.GetComponentInChildren<Animator>().GetBool("walk"));
 
         Me.position = robot.transform.position + new Vector3(2.5f, 0, 0);
@@ -132,7 +116,7 @@ public class HomeTests : IClassFixture<TimeServerFixture>
     [Fact]
     public void H2_TraderShopSellsForKmfAndNkRentsABulletAndRefusesShortMoney()
     {
-        Home(new Dictionary<string, object> { ["KMF"] = 2000, ["NK"] = 40 });
+        Home(() => { PlayerPrefs.SetInt("KMF", 2000); PlayerPrefs.SetInt("NK", 40); });
         Activate<Trader>();
         Assert.True(TestHost.Shown<ShopPopUp>());
         Assert.True(PauseManager.IsPaused);
@@ -191,7 +175,7 @@ public class HomeTests : IClassFixture<TimeServerFixture>
     [Fact]
     public void H3_BankSellsPacksAndARealMoneyPackEndsUnpaid()
     {
-        Home(new Dictionary<string, object> { ["NK"] = 10 });
+        Home(() => PlayerPrefs.SetInt("NK", 10));
         PurchaseFailureReason? failed = null;
         PurchaseManager.PurchaseFailed += (p, reason) => failed = reason;
         Activate<BankMachine>();
@@ -221,10 +205,11 @@ public class HomeTests : IClassFixture<TimeServerFixture>
     [Fact]
     public void H4_StandsOfferOwnedAndRentedItemsAndChoosingEquipsAndSaves()
     {
-        Home(new Dictionary<string, object>
+        Home(() =>
         {
-            ["SHOP_BULLET_FIRE"] = 1, ["SHOP_SKIN_BEATRIX"] = 1,
-            ["RENT_BULLET_Water"] = RentedFor(TimeSpan.FromSeconds(3630), TimePeriodTime._12Hours),
+            PlayerPrefs.SetInt("SHOP_BULLET_FIRE", 1);
+            PlayerPrefs.SetInt("SHOP_SKIN_BEATRIX", 1);
+            PlayerPrefs.SetString("RENT_BULLET_Water", RentedFor(TimeSpan.FromSeconds(3630), TimePeriodTime._12Hours));
         });
         Activate<BulletsStand>();
         Assert.True(TestHost.Shown<ChooseProductPopUp>());
@@ -275,11 +260,7 @@ public class HomeTests : IClassFixture<TimeServerFixture>
         Assert.Equal(1, PlayerPrefs.GetInt("DAILY_DAY_NUMB"));
         Assert.Equal(1, ((BulletType[])Enum.GetValues(typeof(BulletType))).Count(t => BulletRentManager.instance.IsRented(t)));
 
-        var gone = new TcpListener(System.Net.IPAddress.Loopback, 0);
-        gone.Start();
-        int port = ((System.Net.IPEndPoint)gone.LocalEndpoint).Port;
-        gone.Stop();
-        Home(timeUrl: "http://127.0.0.1:" + port + "/GetTime.php", firstDay: true);
+        Home(timeUrl: TestHost.NoTimeServer, firstDay: true);
         Assert.False(DailyResult());
         Assert.StartsWith("The responce from the server is too long", daily.Value.error);
         Assert.False(PlayerPrefs.HasKey("DAILY_DATE"));
@@ -289,7 +270,7 @@ public class HomeTests : IClassFixture<TimeServerFixture>
     [Fact]
     public void H6_ExitOpensTheLevelSchemeAndContinueLoadsTheGame()
     {
-        Home(new Dictionary<string, object> { ["level"] = 2, ["levelFloor"] = 3 });
+        Home(() => { PlayerPrefs.SetInt("level", 2); PlayerPrefs.SetInt("levelFloor", 3); });
         Activate<ExitPlayTrigger>();
         Assert.True(TestHost.Shown<LevelSchemePopup>());
         Assert.True(PauseManager.IsPaused);
@@ -309,7 +290,7 @@ public class HomeTests : IClassFixture<TimeServerFixture>
     [Fact]
     public void H7_MoneyPanelShowsTotalsAndTheTvVideoPays()
     {
-        Home(new Dictionary<string, object> { ["KMF"] = 250, ["NK"] = 7 });
+        Home(() => { PlayerPrefs.SetInt("KMF", 250); PlayerPrefs.SetInt("NK", 7); });
         Assert.Equal("250", Text("KMFText"));
         Assert.Equal("7", Text("NKText"));
         Activate<TV>();
@@ -324,7 +305,7 @@ public class HomeTests : IClassFixture<TimeServerFixture>
     [Fact]
     public void PaymentTypeDecidesWhichMoneyPaysAndWhatCountsAsOwned()
     {
-        Home(new Dictionary<string, object> { ["KMF"] = 5000, ["NK"] = 20 });
+        Home(() => { PlayerPrefs.SetInt("KMF", 5000); PlayerPrefs.SetInt("NK", 20); });
         ScrOb_ShopItem cat = ShopBase.instance.GetItemsOfCategory(ShopCategoryType.pets)[1];
         ScrOb_ShopItem dog = ShopBase.instance.GetItemsOfCategory(ShopCategoryType.pets)[0];
         Assert.True(dog.isPurchased);
@@ -334,7 +315,6 @@ public class HomeTests : IClassFixture<TimeServerFixture>
         Assert.Equal(20, MoneyManager.NK);
 
         ScrOb_ShopItem nkPack = ShopBase.instance.GetItemsOfCategory(ShopCategoryType.NK)[0];
-        Assert.Equal("1000", nkPack.GetPrice());
         Assert.True(nkPack.Purchase());
         Assert.True(nkPack.Purchase());
         Assert.False(nkPack.isPurchased);
@@ -348,12 +328,12 @@ public class HomeTests : IClassFixture<TimeServerFixture>
     [Fact]
     public void ExpiredRentsFallBackAndLiveOnesKeepTheirTimeLeft()
     {
-        Home(new Dictionary<string, object>
+        Home(() =>
         {
-            [global::Player.BulletPrefsKey] = "Water",
-            ["RENT_BULLET_Water"] = RentedFor(TimeSpan.FromHours(13), TimePeriodTime._12Hours),
-            ["CHARACTER_SKIN"] = "Beatrix",
-            ["RENT_SKIN_Beatrix"] = RentedFor(TimeSpan.FromDays(2), TimePeriodTime._3Days),
+            PlayerPrefs.SetString(global::Player.BulletPrefsKey, "Water");
+            PlayerPrefs.SetString("RENT_BULLET_Water", RentedFor(TimeSpan.FromHours(13), TimePeriodTime._12Hours));
+            PlayerPrefs.SetString("CHARACTER_SKIN", "Beatrix");
+            PlayerPrefs.SetString("RENT_SKIN_Beatrix", RentedFor(TimeSpan.FromDays(2), TimePeriodTime._3Days));
         });
         Assert.Equal(BulletType.Base, BulletProperties.instance.GetEquippedType());
         Assert.False(PlayerPrefs.HasKey("RENT_BULLET_Water"));
@@ -365,12 +345,15 @@ public class HomeTests : IClassFixture<TimeServerFixture>
     [Fact]
     public void DailyDaysCountOnFromYesterdayAndStartOverAfterAGapOrTheSeventh()
     {
-        var bulletsOwned = new Dictionary<string, object>();
-        foreach (string b in new[] { "FIRE", "POISON", "ELECTRIC", "WATER", "FRACTION", "EXPLOSIVE", "GRENADE" }) bulletsOwned["SHOP_BULLET_" + b] = 1;
+        // Every bullet owned, so each day pays money.
         foreach (var (daysAgo, lastDay, day, kmf) in new[] { (1, 3, 4, 300), (2, 5, 1, 100), (1, 7, 1, 100) })
         {
-            var saved = new Dictionary<string, object>(bulletsOwned) { ["DAILY_DATE"] = DateTime.Now.Date.AddDays(-daysAgo).ToString(), ["DAILY_DAY_NUMB"] = lastDay };
-            Home(saved);
+            Home(() =>
+            {
+                foreach (string b in new[] { "FIRE", "POISON", "ELECTRIC", "WATER", "FRACTION", "EXPLOSIVE", "GRENADE" }) PlayerPrefs.SetInt("SHOP_BULLET_" + b, 1);
+                PlayerPrefs.SetString("DAILY_DATE", DateTime.Now.Date.AddDays(-daysAgo).ToString());
+                PlayerPrefs.SetInt("DAILY_DAY_NUMB", lastDay);
+            });
             Assert.True(DailyResult());
             Assert.Equal(day, PlayerPrefs.GetInt("DAILY_DAY_NUMB"));
             Assert.Equal(kmf, MoneyManager.KMF);

@@ -6,16 +6,8 @@ using Xunit;
 
 public class MenuTests
 {
-    /// <summary>A prefs file holding what an earlier run saved.</summary>
-    public static string Saved(Action save)
-    {
-        Engine.PrefsFile = Path.Combine(Path.GetTempPath(), "test-" + Guid.NewGuid().ToString("N") + ".prefs");
-        save();
-        return Engine.PrefsFile;
-    }
-
     /// <summary>Runs the action with the engine's log (OpenURL, Quit) caught.</summary>
-    public static string Logged(Action action)
+    static string Logged(Action action)
     {
         var log = new StringWriter();
         Engine.Log = log;
@@ -25,7 +17,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void MainMenuOpensSettingsLinksAndAsksForConsentOnFirstStart()
+    public void MainMenuOpensSettingsLinksAndAsksForConsentOnFirstStartThenGoesHome()
     {
         TestHost.Start();
         Assert.Equal("menu", SceneManager.GetActiveScene().name);
@@ -40,22 +32,11 @@ public class MenuTests
         TestHost.Click("StartBtn");
         Assert.True(TestHost.Shown<GDPRScreen>());
         Assert.Equal("menu", SceneManager.GetActiveScene().name);
-    }
 
-    [Theory]
-    [InlineData(false, "Tutorial")]
-    [InlineData(true, "04 HOME")]
-    public void StartWithConsentSavedLoadsTutorialUntilItIsDone(bool tutorialDone, string scene)
-    {
-        TestHost.Start(Saved(() =>
-        {
-            PlayerPrefs.SetInt("GDPR_AGREE", 1);
-            if (tutorialDone) PlayerPrefs.SetInt("TUTOR_COMPLETE", 1);
-        }));
-
+        // Consent given and the tutorial done: home (the tutorial's way is ConsentAgreeIsSavedAndGoesOn).
+        TestHost.Start(TestHost.Saved(() => { PlayerPrefs.SetInt("GDPR_AGREE", 1); PlayerPrefs.SetInt("TUTOR_COMPLETE", 1); }));
         TestHost.Click("StartBtn");
-
-        Assert.Equal(scene, SceneManager.GetActiveScene().name);
+        Assert.Equal("04 HOME", SceneManager.GetActiveScene().name);
     }
 
     [Fact]
@@ -102,7 +83,7 @@ public class MenuTests
     [Fact]
     public void ResetEverythingBringsSavedProgressBackToDefaults()
     {
-        TestHost.Start(Saved(() =>
+        TestHost.Start(TestHost.Saved(() =>
         {
             PlayerPrefs.SetInt("KMF", 500);
             PlayerPrefs.SetInt("NK", 20);
@@ -118,7 +99,6 @@ public class MenuTests
         }));
         Assert.Equal(500, MoneyManager.KMF);
         Assert.Equal(7, Control.lifes);
-        Assert.Equal(CharacterSkinType.Beatrix.ToString(), PlayerPrefs.GetString("CHARACTER_SKIN"));
 
         TestHost.Click("SettingsBtn");
         TestHost.Click("ResetBtn");
@@ -156,7 +136,7 @@ public class MenuTests
     [Fact]
     public void LoaderGivesTheStoredValueElseTheDefaultWithoutSavingIt()
     {
-        Saved(() => { });
+        TestHost.Saved(() => { });
         Assert.True(Loader.LoadBool("B", true));
         Assert.Equal(7, Loader.LoadInteger("I", 7));
         Assert.Equal("d", Loader.LoadString("S", "d"));

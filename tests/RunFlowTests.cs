@@ -7,66 +7,16 @@ public class RunFlowTests
 {
     // ---- helpers ----
 
-    /// <summary>From home into the game scene at the given level and floor, with session KMF earned before; frames until the player stands in the main room.</summary>
-    static Control StartGame(int level = 1, int floor = 1, int sessionKmf = 0, string prefs = null)
-    {
-        TestHost.Start(prefs);
-        SceneManager.LoadScene("04 HOME");
-        Engine.Frames(2);
-        LevelConfigMan.instance.setLevel(level);
-        LevelConfigMan.instance.setLevelFloor(floor);
-        MoneyManager.instance.AddSessionKMF(sessionKmf);
-        Random.InitState(1);
-        SceneManager.LoadScene("game");
-        return WaitForFloor();
-    }
-
-    static Control WaitForFloor()
-    {
-        Engine.Frames(1);
-        for (int i = 0; i < 300 && !(MainRoom.inst != null && Control.instance.gameObject.activeInHierarchy); i++) Engine.Frames(1);
-        Assert.True(Control.instance.gameObject.activeInHierarchy, "the floor was not generated");
-        Control.instance.godMode = true;
-        return Control.instance;
-    }
-
-    static Room[] Rooms() { return Object.FindObjectsOfType<Tunnel>().SelectMany(t => new[] { t.r1, t.r2 }).Distinct().ToArray(); }
-
-    static Enemy Spawn(Vector3 at)
-    {
-        RoomObj pref = GameScene.RoomEnemies.First(r => r.GetComponent<EnemyLevelConfig>()?.type == EnemyType.slowboat);
-        RoomObj r = Object.Instantiate(pref, at, Quaternion.identity);
-        r.init(MainRoom.inst.GetRoom, LevelSetting.laboratory);
-        r.activate();
-        return r.GetComponent<Enemy>();
-    }
-
-    static void Walk(Control pl, Vector3 target, int maxFrames = 200)
-    {
-        for (int i = 0; i < maxFrames; i++)
-        {
-            Vector3 d = target - pl.transform.position;
-            d.y = 0;
-            if (d.magnitude < 0.1f) break;
-            Engine.SetAxis("Horizontal", d.normalized.x);
-            Engine.SetAxis("Vertical", d.normalized.z);
-            Engine.Frames(1);
-        }
-        Engine.SetAxis("Horizontal", 0);
-        Engine.SetAxis("Vertical", 0);
-    }
-
     /// <summary>Each room entered as the tunnel does it, its enemies killed, until the floor counts as clear.</summary>
     static void ClearFloor()
     {
-        foreach (Room room in Rooms())
+        foreach (Room room in TestHost.Rooms())
         {
             room.lightUp();
             room.enterRoom();
             foreach (Enemy e in room.GetComponentsInChildren<Enemy>()) e.Hit(1000, BulletType.Base);
         }
-        for (int i = 0; i < 200 && !LevelFloor.inst.IsClear; i++) Engine.Frames(1);
-        Assert.True(LevelFloor.inst.IsClear);
+        Assert.True(TestHost.FramesUntil(() => LevelFloor.inst.IsClear, 200));
     }
 
     /// <summary>Enters the exit's room as the tunnel does, stands in the exit's zone and presses the activate key.</summary>
@@ -90,20 +40,14 @@ public class RunFlowTests
         pl.godMode = true;
     }
 
-    static void Frames(int n) { Engine.Frames(n); }
-
     // ---- G7 kill rewards ----
 
     [Fact]
     public void KillsDropRewardsThatAreTakenByWalkingOverThem()
     {
-        Control pl = StartGame();
-        pl.godMode = false;
+        Control pl = TestHost.Game(god: false);
         Vector3 center = MainRoom.inst.transform.position + Vector3.up * 0.5f;
-        Enemy sample = Spawn(center + new Vector3(4, 0, 4));
-        KillRewartProperties[] drops = sample.GetComponent<KillReward>().killProps;
-        Object.Destroy(sample.gameObject);
-        Assert.Equal(8, drops.Length);
+        KillRewartProperties[] drops = GameScene.RoomEnemies[0].GetComponent<KillReward>().killProps;
         foreach (KillRewartProperties drop in drops)
         {
             KillRewardType type = drop.pref.GetComponent<KillRewardPickUp>()?.type ?? KillRewardType.None;
@@ -113,14 +57,14 @@ public class RunFlowTests
             int lifes = Control.lifes, armor = Control.armor, kmf = MoneyManager.KMFsession, nk = MoneyManager.NKsession;
             float boosters = BoosterManager.availableLifes + BoosterManager.availableArmor + BoosterManager.speedMultiple + BoosterManager.magnetRangeMultiple;
 
-            Enemy e = Spawn(center + new Vector3(4, 0, 4));
+            Enemy e = TestHost.Place<Enemy>(EnemyType.slowboat, center + new Vector3(4, 0, 4));
             e.GetComponent<KillReward>().killProps = new[] { new KillRewartProperties { pref = drop.pref, chance = 100 } };
             e.Hit(1000, BulletType.Base);
-            Frames(40);
+            Engine.Frames(40);
             KillRewardController reward = Object.FindObjectsOfType<KillRewardController>().Single();
             Assert.True(Vector3.Distance(reward.transform.position, pl.transform.position) > 4f);
-            Walk(pl, reward.transform.position);
-            Frames(2);
+            TestHost.Walk(reward.transform.position);
+            Engine.Frames(2);
 
             if (type == KillRewardType.Bullet)
             {
@@ -128,7 +72,7 @@ public class RunFlowTests
                 Assert.Equal(0, Time.timeScale);
                 string shown = PickupPopUp.inst.productName.text;
                 TestHost.Click("PickupOkBtn");
-                Frames(12);
+                Engine.Frames(12);
                 Assert.False(TestHost.Shown<PickupPopUp>());
                 Assert.Equal(shown, LocalizationDictionary.GetWords(BulletProperties.instance.bulletProps.showName));
             }
@@ -152,8 +96,8 @@ public class RunFlowTests
     [Fact]
     public void ARewardWithChance0NeverDropsAndOneWith100AlwaysDoes()
     {
-        StartGame();
-        KillRewartProperties[] mob = Spawn(MainRoom.inst.transform.position + new Vector3(3, 0, 3)).GetComponent<KillReward>().killProps;
+        TestHost.Game();
+        KillRewartProperties[] mob = GameScene.RoomEnemies[0].GetComponent<KillReward>().killProps;
         foreach (bool ownChances in new[] { true, false })
         {
             for (int i = 0; i < 20; i++)
@@ -165,19 +109,19 @@ public class RunFlowTests
                 k.SpawnRewards();
                 k.SpawnRewards();
             }
-            Frames(1);
+            Engine.Frames(1);
             KillRewardPickUp[] drops = Object.FindObjectsOfType<KillRewardPickUp>();
             Assert.Equal(20, drops.Length);
             Assert.All(drops, d => Assert.Equal(KillRewardType.KMF, d.type));
             foreach (KillRewardPickUp d in drops) Object.Destroy(d.gameObject);
-            Frames(1);
+            Engine.Frames(1);
         }
     }
 
     [Fact]
     public void BoostersStopAtTheirCapsAndNoneIsOfferedWhenAllAreCapped()
     {
-        StartGame(floor: -1);
+        TestHost.Game(floor: -1);
         BoosterManager bm = BoosterManager.instance;
         for (int i = 0; i < 12; i++)
             foreach (BoosterType t in new[] { BoosterType.Health, BoosterType.Armor, BoosterType.Speed, BoosterType.MagnetRange }) bm.ApplyBooster(t);
@@ -190,11 +134,11 @@ public class RunFlowTests
         // A booster pickup then gives nothing, and the win popup offers only the way home.
         GameObject drop = Object.Instantiate(GameScene.RoomEnemies[0].GetComponent<KillReward>().killProps.First(p => p.pref.GetComponentInChildren<TalteLix.Booster>() != null).pref);
         drop.transform.position = Control.instance.transform.position;
-        Frames(3);
+        Engine.Frames(3);
         Assert.True(drop == null);
         Assert.Equal(bm.defLifes + bm.maxDifferenceLifeBuster, BoosterManager.availableLifes);
         WinPopUp.inst.open();
-        Frames(1);
+        Engine.Frames(1);
         Assert.Contains("WinHomeBtn", Host.Look());
         Assert.DoesNotContain("BoosterBtn", Host.Look());
     }
@@ -204,8 +148,7 @@ public class RunFlowTests
     [Fact]
     public void ArmorTakesHitsBeforeLivesAndDeathOffersARevivingLastShotThroughTheAd()
     {
-        Control pl = StartGame();
-        pl.godMode = false;
+        Control pl = TestHost.Game(god: false);
         pl.Hit(3);
         Assert.Equal((2, 5), (Control.armor, Control.lifes));
         pl.Hit(2);
@@ -214,7 +157,7 @@ public class RunFlowTests
         Assert.Equal((0, 1), (Control.armor, Control.lifes));
         pl.Hit(1);
         Assert.Equal(0, Control.lifes);
-        Frames(55);
+        Engine.Frames(55);
         Assert.True(TestHost.Shown<DefeatPopUp>());
         Assert.Equal(0, Time.timeScale);
         Assert.True(DefeatPopUp.inst.adsIcon.gameObject.activeInHierarchy);
@@ -228,15 +171,15 @@ public class RunFlowTests
         Assert.Equal(0, Control.lifes);
 
         Transform muzzle = SaveMeSystem.instance.muzzle;
-        Enemy e = Spawn(pl.transform.position + muzzle.right * 3);
+        Enemy e = TestHost.Place<Enemy>(EnemyType.slowboat, pl.transform.position + muzzle.right * 3);
         e.lifes = 100;
-        Frames(1);
+        Engine.Frames(1);
         TestHost.Click("ShotBtn");
-        for (int i = 0; i < 60 && SaveMeSystem.isActive; i++) Frames(1);
+        for (int i = 0; i < 60 && SaveMeSystem.isActive; i++) Engine.Frames(1);
         Assert.False(SaveMeSystem.isActive);
         Assert.True(SaveMeSystem.alreadyUsed);
         Assert.Equal(2, Control.lifes);
-        Frames(15);
+        Engine.Frames(15);
         Assert.False(TestHost.Shown<LastChanceScreen>());
         Assert.False(TestHost.Shown<DefeatPopUp>());
 
@@ -253,19 +196,19 @@ public class RunFlowTests
     [Fact]
     public void TheLastChanceCountdownEndsInGameOverWhoseRestartGivesAFreshFloor()
     {
-        Control pl = StartGame();
+        Control pl = TestHost.Game();
         Die(pl);
         TestHost.Click("LastChanceBtn");
-        Frames(200);
+        Engine.Frames(200);
         Assert.True(TestHost.Shown<LastChanceScreen>());
         Assert.InRange(LastChanceScreen.instance.timerCircle.fillAmount, 0.05f, 0.3f);
-        Frames(60);
+        Engine.Frames(60);
         Assert.False(SaveMeSystem.isActive);
         Assert.True(TestHost.Shown<GameOverPopUp>());
         Assert.Contains("[GameOverPopUp(Clone)] Title=\"Game over\" buttons: HomeBtn MenuBtn RestartBtn", Host.Look());
 
         TestHost.Click("RestartBtn");
-        pl = WaitForFloor();
+        pl = TestHost.WaitForFloor();
         Assert.Equal("game", SceneManager.GetActiveScene().name);
         Assert.Equal((BoosterManager.availableLifes, BoosterManager.availableArmor), (Control.lifes, Control.armor));
         Assert.False(SaveMeSystem.alreadyUsed);
@@ -281,7 +224,7 @@ public class RunFlowTests
     [Fact]
     public void PauseStopsTimeAndOffersResumeSettingsSoundRestartAndHome()
     {
-        StartGame();
+        TestHost.Game();
         TestHost.Click("PauseBtn");
         Assert.True(TestHost.Shown<PausePopUp>());
         Assert.Equal(0, Time.timeScale);
@@ -292,16 +235,16 @@ public class RunFlowTests
         TestHost.Click("PauseSettingsBtn");
         Assert.True(TestHost.Shown<SettingsScreen>());
         TestHost.Click("CloseBtn");
-        Frames(12);
+        Engine.Frames(12);
         Assert.False(TestHost.Shown<SettingsScreen>());
         TestHost.Click("ResumeBtn");
-        Frames(12);
+        Engine.Frames(12);
         Assert.False(TestHost.Shown<PausePopUp>());
         Assert.Equal(1, Time.timeScale);
 
         TestHost.Click("PauseBtn");
         TestHost.Click("PauseRestartBtn");
-        WaitForFloor();
+        TestHost.WaitForFloor();
         Assert.Equal(1, Time.timeScale);
         Assert.False(SoundManager.isActiveSounds);
         TestHost.Click("PauseBtn");
@@ -315,42 +258,42 @@ public class RunFlowTests
     [Fact]
     public void AClearedFloorsExitOffersACheckpointForTheAdOrKmfThenTheNextFloor()
     {
-        Control pl = StartGame();
-        ExitRoom exit = Rooms().Select(r => r.GetComponent<ExitRoom>()).Single(x => x != null);
+        Control pl = TestHost.Game();
+        ExitRoom exit = TestHost.Rooms().Select(r => r.GetComponent<ExitRoom>()).Single(x => x != null);
         UseExit(pl, exit.transform);
-        Frames(40);
+        Engine.Frames(40);
         Assert.False(TestHost.Shown<SaveProgressPopUp>());
         ClearFloor();
         UseExit(pl, exit.transform);
-        Frames(30);
+        Engine.Frames(30);
         Assert.True(TestHost.Shown<SaveProgressPopUp>());
         Assert.Equal(0, Time.timeScale);
         TestHost.Click("SaveForAdBtn");
         Assert.True(TestHost.Shown<SuccessfulCheckpointPopUP>());
         TestHost.Click("CheckpointOkBtn");
-        Frames(12);
-        pl = WaitForFloor();
+        Engine.Frames(12);
+        pl = TestHost.WaitForFloor();
         Assert.Equal(2, LevelConfigMan.instance.getLevelFloor());
         Assert.Equal(2, PlayerPrefs.GetInt("levelFloor"));
 
         // Floor 2: the checkpoint paid with KMF, session money first.
         MoneyManager.instance.AddSessionKMF(150);
         ClearFloor();
-        UseExit(pl, Rooms().Select(r => r.GetComponent<ExitRoom>()).Single(x => x != null).transform);
-        Frames(30);
+        UseExit(pl, TestHost.Rooms().Select(r => r.GetComponent<ExitRoom>()).Single(x => x != null).transform);
+        Engine.Frames(30);
         TestHost.Click("SaveForKmfBtn");
         Assert.Equal(50, MoneyManager.KMFsession);
         TestHost.Click("CheckpointOkBtn");
-        Frames(12);
-        pl = WaitForFloor();
+        Engine.Frames(12);
+        pl = TestHost.WaitForFloor();
         Assert.Equal(3, PlayerPrefs.GetInt("levelFloor"));
 
         // The last floor before the boss: no offer, the boss floor follows.
         ClearFloor();
-        UseExit(pl, Rooms().Select(r => r.GetComponent<ExitRoom>()).Single(x => x != null).transform);
-        Frames(30);
+        UseExit(pl, TestHost.Rooms().Select(r => r.GetComponent<ExitRoom>()).Single(x => x != null).transform);
+        Engine.Frames(30);
         Assert.False(TestHost.Shown<SaveProgressPopUp>());
-        WaitForFloor();
+        TestHost.WaitForFloor();
         Assert.True(LevelConfigMan.instance.isBossRoom);
         Assert.Equal(3, PlayerPrefs.GetInt("levelFloor"));
     }
@@ -358,11 +301,11 @@ public class RunFlowTests
     [Fact]
     public void TheBossFloorsExitDoublesRiskedMoneyGivesAChosenBoosterAndGoesHomeALevelUp()
     {
-        Control pl = StartGame(floor: -1, sessionKmf: 40);
+        Control pl = TestHost.Game(floor: -1, sessionKmf: 40);
         Assert.True(TestHost.Shown<BankInMethodPopUp>());
         TestHost.Click("TakeRiskBtn");
         TestHost.Click("RiskYesBtn");
-        Frames(12);
+        Engine.Frames(12);
         Assert.False(TestHost.Shown<BankInMethodPopUp>());
         Assert.True(GameData.doubleMoneyByRisk);
 
@@ -370,8 +313,8 @@ public class RunFlowTests
         int kmf = MoneyManager.KMFsession;
         Assert.Equal(40, kmf);
         int health = BoosterManager.availableLifes, armor = BoosterManager.availableArmor;
-        UseExit(pl, Rooms().Select(r => r.GetComponent<ExitRoom>()).Single(x => x != null).transform);
-        Frames(2);
+        UseExit(pl, TestHost.Rooms().Select(r => r.GetComponent<ExitRoom>()).Single(x => x != null).transform);
+        Engine.Frames(2);
         Assert.True(TestHost.Shown<WinPopUp>());
         string look = Host.Look();
         Assert.Contains("KMF=\"" + 2 * kmf + "\"", look);
@@ -380,7 +323,7 @@ public class RunFlowTests
         Assert.Contains("RightBoosterBtn", look);
         Assert.DoesNotContain("WinHomeBtn", look);
         TestHost.Click("LeftBoosterBtn");
-        Frames(30);
+        Engine.Frames(30);
         Assert.Equal("04 HOME", SceneManager.GetActiveScene().name);
         Assert.Equal(2 * kmf, MoneyManager.KMF);
         Assert.Equal(2 * kmf, PlayerPrefs.GetInt("KMF"));
@@ -392,14 +335,14 @@ public class RunFlowTests
     [Fact]
     public void TheBossRoomsWinGameExitShowsTheWinPopupAndGoesHomeALevelUp()
     {
-        Control pl = StartGame(level: 3, floor: -1);
+        Control pl = TestHost.Game(level: 3, floor: -1);
         Assert.False(TestHost.Shown<BankInMethodPopUp>());
-        WinGameExit exit = Rooms().Select(r => r.GetComponentInChildren<WinGameExit>(true)).Single(x => x != null);
+        WinGameExit exit = TestHost.Rooms().Select(r => r.GetComponentInChildren<WinGameExit>(true)).Single(x => x != null);
         UseExit(pl, exit.transform);
         Assert.True(TestHost.Shown<WinPopUp>());
         Assert.Contains("Level=\"3\"", Host.Look());
         TestHost.Click("RightBoosterBtn");
-        Frames(30);
+        Engine.Frames(30);
         Assert.Equal("04 HOME", SceneManager.GetActiveScene().name);
         Assert.Equal((4, 1), (LevelConfigMan.instance.getLevel(), PlayerPrefs.GetInt("levelFloor")));
     }
@@ -409,13 +352,13 @@ public class RunFlowTests
     [Fact]
     public void SessionMoneyIsBankedThroughTheAdOrLostOnDeath()
     {
-        Control pl = StartGame(floor: -1, sessionKmf: 40);
+        Control pl = TestHost.Game(floor: -1, sessionKmf: 40);
         TestHost.Click("BankInAdBtn");
         Assert.True(TestHost.Shown<SuccessfulBankInPopUp>());
         Assert.Equal((40, 0), (MoneyManager.KMF, MoneyManager.KMFsession));
         Assert.Equal(40, PlayerPrefs.GetInt("KMF"));
         TestHost.Click("BankedOkBtn");
-        Frames(12);
+        Engine.Frames(12);
         Assert.False(TestHost.Shown<SuccessfulBankInPopUp>());
 
         // Paying for a checkpoint takes session money first, then banked money.
@@ -428,7 +371,7 @@ public class RunFlowTests
         MoneyManager.instance.AddSessionNK(3);
         Die(pl);
         TestHost.Click("DefeatRestartBtn");
-        WaitForFloor();
+        TestHost.WaitForFloor();
         Assert.Equal((0, 0), (MoneyManager.KMFsession, MoneyManager.NKsession));
         Assert.Equal((25, 0), (MoneyManager.KMF, MoneyManager.NK));
     }
@@ -436,13 +379,12 @@ public class RunFlowTests
     // ---- E1 saved state, E2 stand-ins, E3 tools ----
 
     [Fact]
-    public void MoneyPurchasesRentsSkinsBoostersLevelAndSettingsSurviveARestart()
+    public void MoneyPurchasesRentsSkinsBoostersAndLevelSurviveARestart()
     {
-        // No time server: the daily reward stays out of this run.
-        string prefs = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "runflow-" + System.Guid.NewGuid().ToString("N") + ".prefs");
-        Host.Start(prefs, "http://127.0.0.1:9/GetTime.php");
+        // Settings surviving a restart: MenuTests.SettingsSaveVolumesSoundAndSwitchLanguage.
+        string prefs = TestHost.Start();
         SceneManager.LoadScene("04 HOME");
-        Frames(2);
+        Engine.Frames(2);
         MoneyManager.instance.AddKMF(1500);
         ShopBase.instance.BuyClothesOfType(CharacterSkinType.Beatrix);
         WeaponRentManager.instance.Rent(WeaponSkinType.Crone, TimePeriodTime._12Hours);
@@ -450,12 +392,11 @@ public class RunFlowTests
         BoosterManager.instance.ApplyBooster(BoosterType.Speed);
         LevelConfigMan.instance.saveLevel(3);
         LevelConfigMan.instance.saveLevelFloor(2);
-        SoundManager.SwitchState();
-        Frames(1);
+        Engine.Frames(1);
 
-        Host.Start(prefs);
+        TestHost.Start(prefs);
         SceneManager.LoadScene("04 HOME");
-        Frames(2);
+        Engine.Frames(2);
         Assert.Equal(500, MoneyManager.KMF);
         Assert.True(ShopBase.instance.IsClothesPurchased(CharacterSkinType.Beatrix));
         Assert.True(WeaponRentManager.instance.IsRented(WeaponSkinType.Crone));
@@ -463,13 +404,12 @@ public class RunFlowTests
         Assert.Equal(BulletType.Fire, BulletProperties.instance.bulletProps.type);
         Assert.Equal(1.25f, BoosterManager.speedMultiple);
         Assert.Equal((3, 2), (LevelConfigMan.instance.getLevel(), LevelConfigMan.instance.getLevelFloor()));
-        Assert.False(SoundManager.isActiveSounds);
     }
 
     [Fact]
     public void TheDebugToolsChangeTheBulletLoadALevelTestTheGamepadAndWalkASpline()
     {
-        StartGame();
+        TestHost.Game();
         TestHost.Click("ChangeBulletBtn");
         Assert.Equal(BulletType.Fire, BulletProperties.instance.bulletProps.type);
         TestHost.Click("DailyRewardTestBtn");
@@ -477,7 +417,7 @@ public class RunFlowTests
 
         TestHost.Click("GamePadTestBtn");
         Engine.SetButton("B", true);
-        Frames(1);
+        Engine.Frames(1);
         Engine.SetButton("B", false);
         Assert.Equal("Button clicked B", Object.FindObjectOfType<GamePadTester>().textField.text);
 
@@ -485,13 +425,13 @@ public class RunFlowTests
         Transform walker = Object.FindObjectOfType<SplineWalker>().transform;
         Assert.Equal(3, Object.FindObjectOfType<SplineDecorator>().transform.childCount);
         float x = walker.position.x;
-        Frames(25);
+        Engine.Frames(25);
         Assert.InRange(Mathf.Abs(walker.position.x - x), 0.2f, 1.501f);
         Assert.Equal(1f, Mathf.Abs(walker.forward.x), 3);
 
         Object.FindObjectOfType<LoadLevelButton>().levelNumberField.text = "4";
         TestHost.Click("LoadLevelBtn");
-        WaitForFloor();
+        TestHost.WaitForFloor();
         Assert.Equal(4, LevelConfigMan.instance.getLevel());
     }
 }

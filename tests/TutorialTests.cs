@@ -9,7 +9,7 @@ public class TutorialTests
     /// <summary>From the menu, with consent given and the tutorial not done, into the "Tutorial" scene.</summary>
     static void StartTutorial(Action save = null)
     {
-        TestHost.Start(MenuTests.Saved(() =>
+        TestHost.Start(TestHost.Saved(() =>
         {
             PlayerPrefs.SetInt("GDPR_AGREE", 1);
             save?.Invoke();

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     internal static class Cloner
     {
-        internal static Object Instantiate(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+        internal static Object Instantiate(Object original, Transform parent, Vector3? position, Quaternion? rotation)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
             if (original is ScriptableObject so)
@@ -32,12 +32,8 @@ namespace UnityEngine
                     }
                 clone.name = srcGo.name + "(Clone)";
                 Transform t = clone.m_Transform;
-                if (parent != null)
-                {
-                    if (position.HasValue) { t.SetParent(parent, false); t.position = position.Value; t.rotation = rotation.Value; }
-                    else t.SetParent(parent, worldSpace);
-                }
-                else if (position.HasValue) { t.position = position.Value; t.rotation = rotation.Value; }
+                if (parent != null) t.SetParent(parent, false);
+                if (position.HasValue) { t.position = position.Value; t.rotation = rotation.Value; }
             }
             finally { Engine.s_Suppress--; }
             Engine.UpdateActive(clone);

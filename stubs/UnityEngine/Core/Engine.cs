@@ -24,7 +24,8 @@ namespace UnityEngine
         internal static string s_PendingScene;
 
         internal static double s_Time, s_UnscaledTime;
-        internal static float s_DeltaTime, s_UnscaledDeltaTime, s_TimeScale = 1f, s_FixedDeltaTime = 0.02f;
+        internal const float FixedDeltaTime = 0.02f;
+        internal static float s_DeltaTime, s_UnscaledDeltaTime, s_TimeScale = 1f;
         internal static int s_FrameCount;
 
         public static TextWriter Log = Console.Out;
@@ -66,7 +67,6 @@ namespace UnityEngine
             s_Time = s_UnscaledTime = 0;
             s_DeltaTime = s_UnscaledDeltaTime = 0;
             s_TimeScale = 1f;
-            s_FixedDeltaTime = 0.02f;
             s_FrameCount = 0;
             Coroutines.s_FixedSteps = 0;
             Input.Reset();
@@ -85,8 +85,8 @@ namespace UnityEngine
             try
             {
                 s_FrameCount++;
-                s_UnscaledDeltaTime = 0.02f;
-                s_DeltaTime = 0.02f * s_TimeScale;
+                s_UnscaledDeltaTime = FixedDeltaTime;
+                s_DeltaTime = FixedDeltaTime * s_TimeScale;
                 s_UnscaledTime += 0.02;
                 s_Time += s_DeltaTime;
                 Input.NewFrame();
@@ -94,7 +94,7 @@ namespace UnityEngine
                 if (s_DeltaTime > 0)
                 {
                     Broadcast("FixedUpdate");
-                    if (Physics.autoSimulation) Physics.Internal_Step(s_FixedDeltaTime);
+                    if (Physics.autoSimulation) Physics.Internal_Step(FixedDeltaTime);
                     Coroutines.s_FixedSteps++;
                     Coroutines.RunPhase(Coroutines.Phase.Fixed);
                 }
@@ -226,8 +226,6 @@ namespace UnityEngine
             s_Methods[(type, name)] = found;
             return found;
         }
-
-        internal static bool HasMethod(object target, string name) { return Methods(target.GetType(), name).Length > 0; }
 
         internal static object Call(object target, string name, object arg, bool hasArg)
         {

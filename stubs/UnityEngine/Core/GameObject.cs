@@ -16,7 +16,6 @@ namespace UnityEngine
         string m_Tag = "Untagged";
         int m_Layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, null) { }
         public GameObject(string name, params Type[] components)
         {
@@ -82,12 +81,8 @@ namespace UnityEngine
                 Engine.s_Version++;
                 return nt;
             }
-            foreach (object a in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                var r = (RequireComponent)a;
-                foreach (Type req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
-            }
+            foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.m_GameObject = this;
             m_Components.Add(c);
@@ -111,7 +106,6 @@ namespace UnityEngine
                 if (!c.m_Destroyed && c is T t) list.Add(t);
             return list.ToArray();
         }
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive)
@@ -119,7 +113,6 @@ namespace UnityEngine
             T[] all = GetComponentsInChildren<T>(includeInactive);
             return all.Length > 0 ? all[0] : default(T);
         }
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<T>();
@@ -134,12 +127,11 @@ namespace UnityEngine
             foreach (Transform ch in t.m_Children) Collect(ch, includeInactive, list);
         }
 
-        public T GetComponentInParent<T>() { return GetComponentInParent<T>(false); }
-        public T GetComponentInParent<T>(bool includeInactive)
+        public T GetComponentInParent<T>()
         {
             for (Transform t = m_Transform; t != null; t = t.m_Parent)
             {
-                if (!includeInactive && !t.m_GameObject.activeInHierarchy) continue;
+                if (!t.m_GameObject.activeInHierarchy) continue;
                 T c = t.m_GameObject.GetComponent<T>();
                 if (c != null) return c;
             }

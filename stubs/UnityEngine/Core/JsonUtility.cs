@@ -11,29 +11,23 @@ namespace UnityEngine
 {
     public static class JsonUtility
     {
-        public static string ToJson(object obj) { return ToJson(obj, false); }
-        public static string ToJson(object obj, bool prettyPrint)
+        public static string ToJson(object obj)
         {
             if (obj == null) return "";
             using (var ms = new MemoryStream())
             {
-                using (var w = new Utf8JsonWriter(ms, new JsonWriterOptions { Indented = prettyPrint }))
+                using (var w = new Utf8JsonWriter(ms))
                     WriteObject(w, obj);
                 return Encoding.UTF8.GetString(ms.ToArray());
             }
         }
 
-        public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
         public static object FromJson(string json, Type type)
         {
             if (string.IsNullOrEmpty(json)) return null;
             object obj = Serialization.NewInstance(type);
             using (JsonDocument doc = JsonDocument.Parse(json)) obj = ReadObject(doc.RootElement, obj);
             return obj;
-        }
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            using (JsonDocument doc = JsonDocument.Parse(json)) ReadObject(doc.RootElement, objectToOverwrite);
         }
 
         static FieldInfo[] Fields(Type t) { return Serialization.Fields(t, false); }

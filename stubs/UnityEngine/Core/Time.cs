@@ -5,9 +5,8 @@ namespace UnityEngine
     {
         public static float deltaTime { get { return Engine.s_DeltaTime; } }
         public static float unscaledDeltaTime { get { return Engine.s_UnscaledDeltaTime; } }
-        public static float fixedDeltaTime { get { return Engine.s_FixedDeltaTime; } set { Engine.s_FixedDeltaTime = value; } }
+        public static float fixedDeltaTime { get { return Engine.FixedDeltaTime; } }
         public static float time { get { return (float)Engine.s_Time; } }
-        public static float unscaledTime { get { return (float)Engine.s_UnscaledTime; } }
         public static float realtimeSinceStartup { get { return (float)Engine.s_UnscaledTime; } }
         public static int frameCount { get { return Engine.s_FrameCount; } }
         public static float timeScale

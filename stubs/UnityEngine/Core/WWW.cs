@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         volatile bool m_Done;
@@ -33,6 +33,5 @@ namespace UnityEngine
         public string text { get { return m_Done ? m_Text : ""; } }
         public string error { get { return m_Done ? m_Error : null; } }
         public override bool keepWaiting { get { return !m_Done; } }
-        public void Dispose() { }
     }
 }

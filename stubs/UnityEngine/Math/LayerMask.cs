@@ -9,19 +9,16 @@ namespace UnityEngine
     {
         int m_Mask;
 
-        // Unity's built-in layers, then the names the game asks for; the host may add more.
+        // The layers the game asks for by name (Unity's numbers for the built-in ones); the host adds more.
         static readonly Dictionary<int, string> layers = new Dictionary<int, string>
         {
             { 0, "Default" },
-            { 1, "TransparentFX" },
             { 2, "Ignore Raycast" },
-            { 4, "Water" },
-            { 5, "UI" },
             { 8, "Player" },
             { 9, "RicochetElement" },
         };
 
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
+        public int value { get { return m_Mask; } }
 
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 
@@ -32,24 +29,7 @@ namespace UnityEngine
             return mask;
         }
 
-        public static void Internal_Define(int layer, string name)
-        {
-            if (layer < 0 || layer > 31)
-                throw new ArgumentOutOfRangeException("layer");
-            foreach (KeyValuePair<int, string> pair in new List<KeyValuePair<int, string>>(layers))
-                if (pair.Value == name && pair.Key != layer)
-                    layers.Remove(pair.Key);
-            if (string.IsNullOrEmpty(name))
-                layers.Remove(layer);
-            else
-                layers[layer] = name;
-        }
-
-        public static string LayerToName(int layer)
-        {
-            string name;
-            return layers.TryGetValue(layer, out name) ? name : "";
-        }
+        public static void Internal_Define(int layer, string name) { layers[layer] = name; }
 
         public static int NameToLayer(string layerName)
         {
@@ -61,8 +41,6 @@ namespace UnityEngine
 
         public static int GetMask(params string[] layerNames)
         {
-            if (layerNames == null)
-                throw new ArgumentNullException("layerNames");
             int mask = 0;
             foreach (string name in layerNames)
             {

@@ -26,18 +26,6 @@ namespace UnityEngine
             return minInclusive;
         }
 
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector2 p = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-                    if (p.sqrMagnitude <= 1f) return p;
-                }
-            }
-        }
-
         public static Vector3 insideUnitSphere
         {
             get
@@ -46,18 +34,6 @@ namespace UnityEngine
                 {
                     Vector3 p = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
                     if (p.sqrMagnitude <= 1f) return p;
-                }
-            }
-        }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector3 p = insideUnitSphere;
-                    if (p.sqrMagnitude > 1e-6f) return p.normalized;
                 }
             }
         }

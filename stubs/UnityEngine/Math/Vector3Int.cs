@@ -15,19 +15,10 @@ namespace UnityEngine
         public static Vector3Int zero { get { return new Vector3Int(0, 0, 0); } }
         public static Vector3Int one { get { return new Vector3Int(1, 1, 1); } }
 
-        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
-        public int sqrMagnitude { get { return x * x + y * y + z * z; } }
-
-        public void Set(int newX, int newY, int newZ) { x = newX; y = newY; z = newZ; }
-
         public static Vector3Int operator +(Vector3Int a, Vector3Int b) { return new Vector3Int(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3Int operator -(Vector3Int a, Vector3Int b) { return new Vector3Int(a.x - b.x, a.y - b.y, a.z - b.z); }
-        public static Vector3Int operator -(Vector3Int a) { return new Vector3Int(-a.x, -a.y, -a.z); }
-        public static Vector3Int operator *(Vector3Int a, int d) { return new Vector3Int(a.x * d, a.y * d, a.z * d); }
         public static bool operator ==(Vector3Int a, Vector3Int b) { return a.x == b.x && a.y == b.y && a.z == b.z; }
         public static bool operator !=(Vector3Int a, Vector3Int b) { return !(a == b); }
-
-        public static implicit operator Vector3(Vector3Int v) { return new Vector3(v.x, v.y, v.z); }
 
         public bool Equals(Vector3Int other) { return this == other; }
         public override bool Equals(object other) { return other is Vector3Int && this == (Vector3Int)other; }

@@ -17,19 +17,6 @@ namespace UnityEngine
             }
         }
 
-        public Rigidbody attachedRigidbody
-        {
-            get
-            {
-                for (Transform t = transform; t != null; t = t.parent)
-                {
-                    Rigidbody rb = t.GetComponent<Rigidbody>();
-                    if (rb != null) return rb;
-                }
-                return null;
-            }
-        }
-
         internal virtual Shape World() { return Shape.Capsule(transform.position, transform.position, 0f); }
 
         internal static Vector3 AbsScale(Transform t)

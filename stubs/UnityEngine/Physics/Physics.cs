@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
-
     public struct RaycastHit
     {
         internal Collider m_Collider;
@@ -14,20 +12,13 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get { return m_Collider; } }
-        public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-        public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
     }
 
     public class Collision
     {
         internal Collider m_Collider;
-        internal Rigidbody m_Rigidbody;
 
         public Collider collider { get { return m_Collider; } }
-        public Rigidbody rigidbody { get { return m_Rigidbody; } }
-        public GameObject gameObject { get { return m_Collider.gameObject; } }
-        public Transform transform { get { return m_Collider.transform; } }
-        public Vector3 relativeVelocity { get; internal set; }
     }
 
     public static class Physics
@@ -37,7 +28,6 @@ namespace UnityEngine
         public const int AllLayers = ~0;
 
         public static bool autoSimulation = true;
-        public static bool queriesHitTriggers = true;
 
         static readonly int[] s_LayerIgnore = new int[32];
 
@@ -58,70 +48,70 @@ namespace UnityEngine
 
         static Dictionary<long, Pair> s_Contacts = new Dictionary<long, Pair>();
 
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        public static void IgnoreLayerCollision(int layer1, int layer2)
         {
-            if (ignore) { s_LayerIgnore[layer1] |= 1 << layer2; s_LayerIgnore[layer2] |= 1 << layer1; }
-            else { s_LayerIgnore[layer1] &= ~(1 << layer2); s_LayerIgnore[layer2] &= ~(1 << layer1); }
+            s_LayerIgnore[layer1] |= 1 << layer2;
+            s_LayerIgnore[layer2] |= 1 << layer1;
         }
 
         public static void Simulate(float step) { Internal_Step(step); }
 
         internal static void Internal_Reset()
         {
-            autoSimulation = queriesHitTriggers = true;
+            autoSimulation = true;
             Array.Clear(s_LayerIgnore, 0, 32);
             s_Contacts.Clear();
         }
 
         // ---- queries ----
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
-            return Cast(origin, direction, 0f, out RaycastHit hit, maxDistance, layerMask, queryTriggerInteraction);
+            return Cast(origin, direction, 0f, out RaycastHit hit, maxDistance, layerMask);
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
-            return Cast(origin, direction, 0f, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
+            return Cast(origin, direction, 0f, out hitInfo, maxDistance, layerMask);
         }
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
-            return Cast(ray.origin, ray.direction, 0f, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
+            return Cast(ray.origin, ray.direction, 0f, out hitInfo, maxDistance, layerMask);
         }
 
-        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
-            return Cast(origin, direction, Math.Max(radius, 0f), out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
+            return Cast(origin, direction, Math.Max(radius, 0f), out hitInfo, maxDistance, layerMask);
         }
 
-        public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
-            return Cast(ray.origin, ray.direction, Math.Max(radius, 0f), out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
+            return Cast(ray.origin, ray.direction, Math.Max(radius, 0f), out hitInfo, maxDistance, layerMask);
         }
 
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
         {
-            return Overlap(Shape.Capsule(position, position, radius), layerMask, queryTriggerInteraction);
+            return Overlap(Shape.Capsule(position, position, radius), layerMask);
         }
 
-        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask = AllLayers)
         {
-            return Overlap(Shape.Box(center, halfExtents, orientation), layerMask, queryTriggerInteraction);
+            return Overlap(Shape.Box(center, halfExtents, orientation), layerMask);
         }
 
-        static bool Queried(Collider c, int layerMask, QueryTriggerInteraction q)
+        // Triggers are hit too (Unity's default, queriesHitTriggers).
+        static bool Queried(Collider c, int layerMask)
         {
-            if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) return false;
-            return !c.isTrigger || q == QueryTriggerInteraction.Collide || (q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
+            return c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0;
         }
 
-        static Collider[] Overlap(Shape query, int layerMask, QueryTriggerInteraction q)
+        static Collider[] Overlap(Shape query, int layerMask)
         {
             List<Collider> found = new List<Collider>();
             foreach (Collider c in Engine.Live<Collider>())
             {
-                if (!Queried(c, layerMask, q)) continue;
+                if (!Queried(c, layerMask)) continue;
                 Shape s = c.World();
                 if (s.BoundsTouch(query, 0f) && s.Contact(query, out Vector3 n, out float depth) && depth > Shape.Slop)
                     found.Add(c);
@@ -129,7 +119,7 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        static bool Cast(Vector3 origin, Vector3 direction, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction q)
+        static bool Cast(Vector3 origin, Vector3 direction, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = new RaycastHit();
             float len = direction.magnitude;
@@ -139,7 +129,7 @@ namespace UnityEngine
             bool found = false;
             foreach (Collider c in Engine.Live<Collider>())
             {
-                if (!Queried(c, layerMask, q)) continue;
+                if (!Queried(c, layerMask)) continue;
                 Shape s = c.World();
                 if (!s.RayBounds(origin, d, radius, best)) continue;
                 if (!s.Cast(origin, d, radius, out float t, out Vector3 n) || t > best) continue;
@@ -222,7 +212,7 @@ namespace UnityEngine
                 }
                 else if (!stay)
                 {
-                    messages.Add(() => { Send(p.a, "OnCollisionEnter", Hit(p.a, p.b)); Send(p.b, "OnCollisionEnter", Hit(p.b, p.a)); });
+                    messages.Add(() => { Send(p.a, "OnCollisionEnter", new Collision { m_Collider = p.b.col }); Send(p.b, "OnCollisionEnter", new Collision { m_Collider = p.a.col }); });
                 }
             }
             foreach (KeyValuePair<long, Pair> kv in s_Contacts)
@@ -251,13 +241,6 @@ namespace UnityEngine
         {
             foreach (Item i in items)
                 if (i.body == body) i.shape = i.col.World();
-        }
-
-        static Collision Hit(Item self, Item other)
-        {
-            Vector3 vs = self.body != null ? self.body.velocity : Vector3.zero;
-            Vector3 vo = other.body != null ? other.body.velocity : Vector3.zero;
-            return new Collision { m_Collider = other.col, m_Rigidbody = other.body, relativeVelocity = vo - vs };
         }
 
         static void Send(Item self, string method, object arg)

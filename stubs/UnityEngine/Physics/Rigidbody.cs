@@ -3,15 +3,14 @@ using System;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-    public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2, ContinuousSpeculative = 3 }
+    public enum ForceMode { Force = 0, Impulse = 1, Acceleration = 5 }
+    public enum CollisionDetectionMode { Discrete = 0, ContinuousDynamic = 2 }
 
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        None = 0, FreezePositionY = 4, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
+        FreezeRotation = 112, FreezeAll = 126
     }
 
     public class Rigidbody : Component
@@ -30,7 +29,7 @@ namespace UnityEngine
         [NonSerialized] internal bool m_Pushed;
 
         public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
-        public Vector3 angularVelocity { get { return m_AngularVelocity; } set { m_AngularVelocity = value; } }
+        public Vector3 angularVelocity { get { return m_AngularVelocity; } }
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 
         public void MovePosition(Vector3 position)
@@ -70,7 +69,6 @@ namespace UnityEngine
                 case ForceMode.Force: acc += f / m; break;
                 case ForceMode.Acceleration: acc += f; break;
                 case ForceMode.Impulse: vel += f / m; break;
-                case ForceMode.VelocityChange: vel += f; break;
             }
         }
 

@@ -4,20 +4,16 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
+    public enum AnimatorUpdateMode { Normal = 0, UnscaledTime = 2 }
 
     public class AnimationClip : Object
     {
         public float length;
     }
 
-    public class RuntimeAnimatorController : Object
-    {
-    }
-
     // The controller the host describes in code: states with a clip length and events, the state that
     // follows a non-looping state, and transitions started by triggers or by bool/int parameters.
-    public class AnimatorController : RuntimeAnimatorController
+    public class AnimatorController : Object
     {
         public class State
         {
@@ -32,8 +28,6 @@ namespace UnityEngine
         {
             public float time;
             public string method;
-            public object arg;
-            public bool hasArg;
         }
 
         public class Transition
@@ -65,16 +59,8 @@ namespace UnityEngine
 
         public void AddEvent(string state, float time, string method)
         {
-            AddEvent(GetState(state), new StateEvent { time = time, method = method });
-        }
-
-        public void AddEvent(string state, float time, string method, object arg)
-        {
-            AddEvent(GetState(state), new StateEvent { time = time, method = method, arg = arg, hasArg = true });
-        }
-
-        private static void AddEvent(State s, StateEvent e)
-        {
+            State s = GetState(state);
+            StateEvent e = new StateEvent { time = time, method = method };
             int i = s.events.Count;
             while (i > 0 && s.events[i - 1].time > e.time) i--;
             s.events.Insert(i, e);
@@ -100,9 +86,7 @@ namespace UnityEngine
 
         public State GetState(string name)
         {
-            foreach (State s in states)
-                if (s.name == name) return s;
-            throw new ArgumentException("AnimatorController " + this.name + " has no state " + name);
+            return FindState(name) ?? throw new ArgumentException("AnimatorController " + this.name + " has no state " + name);
         }
 
         internal State FindState(string name)
@@ -115,7 +99,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        public RuntimeAnimatorController runtimeAnimatorController;
+        public AnimatorController runtimeAnimatorController;
         public float speed = 1f;
         public AnimatorUpdateMode updateMode;
 
@@ -128,11 +112,6 @@ namespace UnityEngine
         [NonSerialized] private bool wasLive;
 
         private static List<Animator> lastLive = new List<Animator>();
-
-        private AnimatorController Controller
-        {
-            get { return runtimeAnimatorController as AnimatorController; }
-        }
 
         // Unity drops parameter changes on an inactive Animator and starts over (default state,
         // default parameters) when it is enabled again.
@@ -149,7 +128,7 @@ namespace UnityEngine
                 bools.Clear();
                 ints.Clear();
                 triggers.Clear();
-                AnimatorController c = Controller;
+                AnimatorController c = runtimeAnimatorController;
                 Enter(c == null ? null : c.FindState(c.defaultState), 0f);
             }
             return true;
@@ -188,27 +167,11 @@ namespace UnityEngine
             return value;
         }
 
-        public void Play(string stateName)
-        {
-            Play(stateName, -1, float.NegativeInfinity);
-        }
-
-        public void Play(string stateName, int layer)
-        {
-            Play(stateName, layer, float.NegativeInfinity);
-        }
-
         public void Play(string stateName, int layer, float normalizedTime)
         {
-            if (!Wake() || Controller == null) return;
-            AnimatorController.State s = Controller.FindState(stateName);
-            if (s == null) return;
-            if (float.IsNegativeInfinity(normalizedTime))
-            {
-                if (s == state) return;
-                normalizedTime = 0f;
-            }
-            Enter(s, normalizedTime * s.clip.length);
+            if (!Wake() || runtimeAnimatorController == null) return;
+            AnimatorController.State s = runtimeAnimatorController.FindState(stateName);
+            if (s != null) Enter(s, normalizedTime * s.clip.length);
         }
 
         private void Enter(AnimatorController.State s, float time)
@@ -234,7 +197,7 @@ namespace UnityEngine
 
         private void Step(float dt)
         {
-            AnimatorController c = Controller;
+            AnimatorController c = runtimeAnimatorController;
             if (c == null) return;
             TakeTransition(c);
             Advance(c, dt * speed);
@@ -301,7 +264,7 @@ namespace UnityEngine
             foreach (AnimatorController.StateEvent e in s.events.ToArray())
             {
                 if (e.time < from || e.time > to || (e.time == to && !toInclusive)) continue;
-                gameObject.Internal_SendMessage(e.method, e.hasArg ? e.arg : null);
+                gameObject.Internal_SendMessage(e.method, null);
                 if (serial != stateSerial || !this || !enabled || !gameObject.activeInHierarchy) return false;
             }
             return true;

@@ -7,17 +7,12 @@ namespace UnityEngine
     {
         public float fieldOfView = 60f;
         public float orthographicSize = 5f;
-        [SerializeField] private float m_Aspect = -1f;
 
-        // Width over height of the screen unless set.
-        public float aspect
-        {
-            get { return m_Aspect > 0f ? m_Aspect : (float)Screen.width / Screen.height; }
-            set { m_Aspect = value; }
-        }
+        // Width over height of the screen.
+        public float aspect { get { return (float)Screen.width / Screen.height; } }
     }
 
-    public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
+    public enum AudioRolloffMode { Logarithmic = 0, Linear = 1 }
 
     public class AudioClip : Object
     {
@@ -43,7 +38,7 @@ namespace UnityEngine
             get
             {
                 if (!m_Playing || clip == null || !isActiveAndEnabled) return false;
-                return loop || clip.length <= 0f || Time.unscaledTime - m_StartTime < clip.length;
+                return loop || clip.length <= 0f || Time.realtimeSinceStartup - m_StartTime < clip.length;
             }
         }
 
@@ -55,7 +50,7 @@ namespace UnityEngine
                 return;
             }
             m_Playing = true;
-            m_StartTime = Time.unscaledTime;
+            m_StartTime = Time.realtimeSinceStartup;
         }
 
         public void Stop()
@@ -72,22 +67,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        [NonSerialized] private bool m_Playing;
-
-        public bool isPlaying
-        {
-            get { return m_Playing; }
-        }
-
-        public void Play()
-        {
-            m_Playing = true;
-        }
-
-        public void Stop()
-        {
-            m_Playing = false;
-        }
+        public void Play() { }
     }
 
     public class Canvas : Behaviour
@@ -102,8 +82,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         [SerializeField] private string m_Text;
-
-        public TextAsset() : this("") { }
 
         public TextAsset(string text)
         {

@@ -5,7 +5,6 @@ using System.Reflection;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
     // A listener wired as the scene would (target, method name, optional fixed argument).
@@ -31,11 +30,6 @@ namespace UnityEngine.Events
         public void AddPersistentListener(Object target, string methodName, object argument)
         {
             persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument, hasArgument = true });
-        }
-
-        public int GetPersistentEventCount()
-        {
-            return persistentCalls.Count;
         }
 
         protected void InvokePersistent(object[] dynamicArgs)
@@ -67,29 +61,9 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
-        [NonSerialized] private List<UnityAction> listeners;
-
-        public void AddListener(UnityAction call)
-        {
-            if (listeners == null) listeners = new List<UnityAction>();
-            listeners.Add(call);
-        }
-
-        public void RemoveListener(UnityAction call)
-        {
-            if (listeners != null) listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            listeners = null;
-        }
-
         public void Invoke()
         {
             InvokePersistent(new object[0]);
-            if (listeners == null) return;
-            foreach (UnityAction call in listeners.ToArray()) call();
         }
     }
 
@@ -107,11 +81,6 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction<T0> call)
         {
             if (listeners != null) listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            listeners = null;
         }
 
         public void Invoke(T0 arg0)

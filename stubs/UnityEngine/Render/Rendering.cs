@@ -65,19 +65,12 @@ namespace UnityEngine
 
         public Color color
         {
-            get { return GetColor("_Color"); }
             set { SetColor("_Color", value); }
         }
 
         public void SetColor(string name, Color value)
         {
             colors[name] = value;
-        }
-
-        public Color GetColor(string name)
-        {
-            Color value;
-            return colors.TryGetValue(name, out value) ? value : Color.white;
         }
 
         public void SetFloat(string name, float value)
@@ -98,7 +91,6 @@ namespace UnityEngine
         private Vector4[] m_Tangents = new Vector4[0];
         private Vector2[] m_UV = new Vector2[0];
         private List<int[]> m_SubMeshes = new List<int[]> { new int[0] };
-        private Bounds m_Bounds;
 
         internal Mesh Copy()
         {
@@ -109,7 +101,6 @@ namespace UnityEngine
             copy.m_Tangents = m_Tangents;
             copy.m_UV = m_UV;
             copy.m_SubMeshes = new List<int[]>(m_SubMeshes);
-            copy.m_Bounds = m_Bounds;
             return copy;
         }
 
@@ -127,7 +118,6 @@ namespace UnityEngine
 
         public Vector4[] tangents
         {
-            get { return (Vector4[])m_Tangents.Clone(); }
             set { m_Tangents = (Vector4[])value.Clone(); }
         }
 
@@ -154,7 +144,6 @@ namespace UnityEngine
                         return;
                     }
                 m_SubMeshes = new List<int[]> { (int[])value.Clone() };
-                RecalculateBounds();
             }
         }
 
@@ -173,11 +162,6 @@ namespace UnityEngine
             m_SubMeshes[submesh] = (int[])triangles.Clone();
         }
 
-        public Bounds bounds
-        {
-            get { return m_Bounds; }
-        }
-
         public void Clear()
         {
             m_Vertices = new Vector3[0];
@@ -185,25 +169,10 @@ namespace UnityEngine
             m_Tangents = new Vector4[0];
             m_UV = new Vector2[0];
             m_SubMeshes = new List<int[]> { new int[0] };
-            m_Bounds = new Bounds();
         }
 
-        public void RecalculateBounds()
-        {
-            if (m_Vertices.Length == 0)
-            {
-                m_Bounds = new Bounds();
-                return;
-            }
-            Vector3 min = m_Vertices[0];
-            Vector3 max = m_Vertices[0];
-            foreach (Vector3 v in m_Vertices)
-            {
-                min = Vector3.Min(min, v);
-                max = Vector3.Max(max, v);
-            }
-            m_Bounds = new Bounds((min + max) * 0.5f, max - min);
-        }
+        // Nothing reads a mesh's bounds here.
+        public void RecalculateBounds() { }
     }
 
     public class MeshFilter : Component
@@ -234,15 +203,8 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        [SerializeField] private bool m_Enabled = true;
         public Material[] sharedMaterials = new Material[0];
         [NonSerialized] private Material instanced;
-
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set { m_Enabled = value; }
-        }
 
         public Material sharedMaterial
         {
@@ -282,7 +244,6 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
-        public Mesh sharedMesh;
     }
 
     public class SpriteRenderer : Renderer
@@ -297,12 +258,6 @@ namespace UnityEngine
     {
         [SerializeField] private Vector3[] m_Positions = new Vector3[2];
 
-        public int positionCount
-        {
-            get { return m_Positions.Length; }
-            set { Array.Resize(ref m_Positions, value); }
-        }
-
         public void SetPosition(int index, Vector3 position)
         {
             if (index < 0 || index >= m_Positions.Length)
@@ -311,11 +266,6 @@ namespace UnityEngine
                 return;
             }
             m_Positions[index] = position;
-        }
-
-        public Vector3 GetPosition(int index)
-        {
-            return m_Positions[index];
         }
     }
 }

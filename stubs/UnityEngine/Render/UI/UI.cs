@@ -1,25 +1,20 @@
 // Engine stand-in: UnityEngine.UI (Graphic, Text, Image, Selectable, Button, Slider, InputField).
 using System;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Graphic : UIBehaviour
+    public class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
     }
 
-    public class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
         [SerializeField] private float m_FillAmount = 1f;
@@ -31,7 +26,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Selectable : UIBehaviour
+    public class Selectable : MonoBehaviour
     {
         public bool interactable = true;
 
@@ -41,20 +36,12 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
 
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-
-        // A left click on an active, interactable button invokes onClick (what the host's "click" does).
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (eventData != null && eventData.button != PointerEventData.InputButton.Left) return;
-            if (!IsActive() || !IsInteractable()) return;
-            onClick.Invoke();
-        }
     }
 
     public class Slider : Selectable
@@ -62,20 +49,16 @@ namespace UnityEngine.UI
         [Serializable]
         public class SliderEvent : UnityEvent<float> { }
 
-        public float minValue = 0f;
-        public float maxValue = 1f;
-        public bool wholeNumbers;
         [SerializeField] private float m_Value;
         public SliderEvent onValueChanged = new SliderEvent();
 
-        // Clamped to [minValue, maxValue] (rounded when wholeNumbers); onValueChanged only on a change.
+        // Clamped to [0, 1], Unity's default range; onValueChanged only on a change.
         public float value
         {
-            get { return wholeNumbers ? Mathf.Round(m_Value) : m_Value; }
+            get { return m_Value; }
             set
             {
-                float v = Mathf.Clamp(value, minValue, maxValue);
-                if (wholeNumbers) v = Mathf.Round(v);
+                float v = Mathf.Clamp01(value);
                 if (m_Value == v) return;
                 m_Value = v;
                 onValueChanged.Invoke(v);
