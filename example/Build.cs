@@ -115,6 +115,26 @@ public static class Build
         return s;
     }
 
+    // A room's four walls (layer RicochetElement, bullets ricochet off them) round the rectangle between the corners.
+    public static void Walls(float minX, float minZ, float maxX, float maxZ)
+    {
+        Transform walls = Obj("Walls").transform;
+        float w = maxX - minX, d = maxZ - minZ;
+        Vector3 c = new Vector3((minX + maxX) / 2, 1, (minZ + maxZ) / 2);
+        Wall(walls, c + new Vector3(0, 0, d / 2), new Vector3(w + 1, 2, 1));
+        Wall(walls, c - new Vector3(0, 0, d / 2), new Vector3(w + 1, 2, 1));
+        Wall(walls, c + new Vector3(w / 2, 0, 0), new Vector3(1, 2, d + 1));
+        Wall(walls, c - new Vector3(w / 2, 0, 0), new Vector3(1, 2, d + 1));
+    }
+
+    static void Wall(Transform parent, Vector3 position, Vector3 size)
+    {
+        GameObject wall = Obj("Wall", parent);
+        wall.layer = LayerMask.NameToLayer("RicochetElement");
+        wall.transform.position = position;
+        wall.AddComponent<BoxCollider>().size = size;
+    }
+
     // The trigger zone where the player activates an exit with the activate key.
     public static void ActivationZone(Transform parent, Vector3 localPosition)
     {

@@ -8,9 +8,11 @@ public static partial class GameScene
 {
     public const int EnemyBulletLayer = 12;
 
-    // The project's layer for enemy shots; they meet only the player and the walls.
+    // The project's layers for enemy bodies (the hit boxes alone are on "Enemy", so a blast counts each enemy once)
+    // and enemy shots, which meet only the player and the walls.
     static void EnemyLayers()
     {
+        LayerMask.Internal_Define(13, "EnemyBody");
         LayerMask.Internal_Define(EnemyBulletLayer, "EnemyBullet");
         for (int i = 0; i < 32; i++)
             if (i != LayerMask.NameToLayer("Player") && i != LayerMask.NameToLayer("RicochetElement"))
@@ -31,13 +33,11 @@ public static partial class GameScene
         return new List<RoomObj>(System.Array.ConvertAll(kinds, e => e.GetComponent<RoomObj>()));
     }
 
-    // The boss floor's room: MegaBro in the middle, two crates for cover, and its exit.
+    // The boss floor's room: MegaBro in the middle and two crates for cover.
     static Room BossRoom(PropTile crate)
     {
         SpawnerTile boss = Tile<SpawnerTile>("BossTile", WallFace.none, BossPrefab());
-        Room room = RoomPrefab("BossRoom", 20, 20, Paint(boss, 10, 12, crate, 5, 5, crate, 14, 5));
-        BossExit(room);
-        return room;
+        return RoomPrefab("BossRoom", 20, 20, Paint(boss, 10, 12, crate, 5, 5, crate, 14, 5));
     }
 
     // ---- the parts every enemy has ----
@@ -62,11 +62,12 @@ public static partial class GameScene
         return e;
     }
 
-    // An enemy's body (mobs and the boss): a Rigidbody on the floor, a solid collider and a hit box (tag Enemy) a little larger.
+    // An enemy's body (mobs and the boss) on its own layer, which the doors' clearing leaves alone: a Rigidbody on the floor, a solid collider and a hit box (tag Enemy) a little larger.
     static T Body<T>(string name, int lifes, float speed, float height, float radius, float hitRadius) where T : Enemy
     {
         T e = global::Build.Prefab<T>(name);
         GameObject go = e.gameObject;
+        go.layer = LayerMask.NameToLayer("EnemyBody");
         e.lifes = lifes;
         e.speed = speed;
         e.bodyDamage = 1;

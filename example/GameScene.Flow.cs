@@ -1,4 +1,4 @@
-// The host's part: the "game" scene's run flow (popups, SaveMeSystem, kill rewards, boosters, WinGameExit, debug tools).
+// The host's part: the "game" scene's run flow (popups, SaveMeSystem, kill rewards, boosters, debug tools).
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -7,8 +7,7 @@ public static partial class GameScene
 {
     static void Flow(List<UiScreen> screens, GameScreen hud)
     {
-        global::Build.Button(hud.transform, "PauseBtn", hud, "pauseBtnClick");
-        global::Build.Button(hud.transform, "HudSettingsBtn", hud, "OnSettingsBtnClick");
+        Prefabs.Hud(hud, hud.transform);
 
         SettingsScreen settings = Prefabs.Settings();
         settings.anim.updateMode = AnimatorUpdateMode.UnscaledTime;
@@ -262,19 +261,6 @@ public static partial class GameScene
         b.busterBase = System.Array.ConvertAll(new[] { BoosterType.Health, BoosterType.MagnetRange, BoosterType.Speed, BoosterType.Armor },
             t => new TalteLix.Booster.BoosterBase { busterType = t });
         return drop;
-    }
-
-    // ---- the boss floor's exit ----
-
-    // WinGameExit in the boss room, below the boss: its sprite, its sucker and the zone where the player activates it.
-    static void BossExit(Room bossRoom)
-    {
-        GameObject go = global::Build.Obj("WinGameExit", bossRoom.transform);
-        go.transform.localPosition = new Vector3(0, 0, -6);
-        global::Build.Add<SpriteRenderer>("Portal", go.transform);
-        WinGameExit exit = go.AddComponent<WinGameExit>();
-        exit.outSucker = global::Build.Sucker(go.transform);
-        global::Build.ActivationZone(go.transform, new Vector3(0, 0.5f, 0));
     }
 
     // ---- the debug tools kept in the code ----

@@ -41,28 +41,39 @@ public static partial class GameScene
         gen.roomObjInstances = new List<RoomObj> { WallPrefab(), door };
 
         RoomEnemies = Enemies();
-        SpawnerTile enemyTile = Tile<SpawnerTile>("EnemyTile", WallFace.none, RoomEnemies.ToArray());
-        enemyTile.spawnAreaSize = new Vector2(2, 2);
+        enemyTiles = RoomEnemies.ConvertAll(e => Tile<SpawnerTile>("EnemyTile" + e.name, WallFace.none, e));
+        foreach (SpawnerTile t in enemyTiles) t.spawnAreaSize = new Vector2(2, 2);
         PropTile crate = Tile<PropTile>("PropTile", WallFace.none, Prop("Crate"));
         WallPropTile lamp = Tile<WallPropTile>("WallPropTile", WallFace.none, Prop("Lamp"));
 
         gen.smallRoomsInsts = new List<Room>
         {
-            RoomPrefab("SmallRoom", 12, 12, Paint(enemyTile, 3, 3, enemyTile, 8, 8, crate, 8, 3, lamp, 3, 10)),
-            RoomPrefab("SmallRoom2", 12, 10, Paint(enemyTile, 8, 5, crate, 3, 3, crate, 3, 6, lamp, 9, 1)),
+            RoomPrefab("SmallRoom", 12, 12, Paint(EnemySpots(3, 5, crate, 8, 3, lamp, 3, 10))),
+            RoomPrefab("SmallRoom2", 12, 10, Paint(EnemySpots(3, 4, crate, 2, 2, crate, 9, 2, lamp, 9, 1))),
         };
         gen.mediumRoomsInsts = new List<Room>
         {
-            RoomPrefab("MediumRoom", 16, 12, Paint(enemyTile, 4, 4, enemyTile, 11, 7, crate, 7, 8, crate, 12, 3, lamp, 7, 10)),
+            RoomPrefab("MediumRoom", 16, 12, Paint(EnemySpots(5, 5, crate, 7, 8, crate, 12, 3, lamp, 7, 10))),
         };
         gen.bigRoomsInsts = new List<Room>
         {
-            RoomPrefab("BigRoom", 20, 16, Paint(enemyTile, 5, 5, enemyTile, 14, 5, enemyTile, 10, 11, crate, 9, 7, crate, 3, 12, lamp, 10, 14)),
+            RoomPrefab("BigRoom", 20, 16, Paint(EnemySpots(7, 7, crate, 9, 4, crate, 3, 12, lamp, 10, 14))),
         };
         gen.bossRooms = new List<Room> { BossRoom(crate) };
 
         gen.mainRoomInst = MainRoomPrefab(crate, lamp);
         gen.exitRoomInst = ExitRoomPrefab(lamp);
+    }
+
+    // One enemy tile a kind, so every kind a floor lists spawns in the room (as many as its config says).
+    static List<SpawnerTile> enemyTiles;
+
+    // The room's enemy spots: the kinds' tiles in two rows of four from (x, z), then the other tiles given.
+    static object[] EnemySpots(int x, int z, params object[] tileXZ)
+    {
+        var spots = new List<object>(tileXZ);
+        for (int i = 0; i < enemyTiles.Count; i++) spots.AddRange(new object[] { enemyTiles[i], x + 2 * (i % 4), z + 2 * (i / 4) });
+        return spots.ToArray();
     }
 
     static System.Action<Tilemap> Paint(params object[] tileXZ)

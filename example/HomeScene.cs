@@ -12,6 +12,7 @@ public static class HomeScene
         Home home = global::Build.Add<Home>("Home");
         home.leftBottomCorner = At("LeftBottomCorner", home.transform, -4, -3);
         home.rightTopCorner = At("RightTopCorner", home.transform, 4, 3);
+        global::Build.Walls(-11, -6, 11, 6);
 
         Robot();
         Item<BankMachine>("BankMachine", 7, 4);
@@ -23,7 +24,7 @@ public static class HomeScene
         Item<ExitPlayTrigger>("ExitPlayTrigger", 9, 0).sceneName = "game";
 
         GameplayCanvas canvas = global::Build.Add<GameplayCanvas>("GameplayCanvas");
-        canvas.screensInsts = new UiScreen[] { GameScreen(), Shop(), Bank(), ChooseProduct(), DailyReward(), LevelScheme() };
+        canvas.screensInsts = new UiScreen[] { GameScreen(), Shop(), Bank(), ChooseProduct(), DailyReward(), LevelScheme(), Prefabs.Settings() };
         foreach (UiScreen s in canvas.screensInsts) Prefabs.ToPrefab(s.gameObject);
         canvas.screenToOpenByDefault = 0;
     }
@@ -95,11 +96,7 @@ public static class HomeScene
         s.armorText = global::Build.Text(w, "ArmorText");
         s.miniMapBtn = global::Build.Add<Button>("MiniMapBtn", w);
         s.minimapMap = global::Build.Obj("MinimapMap", w);
-        MoneyPanel money = global::Build.Add<MoneyPanel>("MoneyPanel", w);
-        money.KMFField = global::Build.Text(money.transform, "KMFText");
-        money.NKField = global::Build.Text(money.transform, "NKText");
-        money.moneyBtn = global::Build.Button(money.transform, "MoneyBtn", money, "OnMoneyBtnCick");
-        money.plusIcons = new[] { global::Build.Obj("PlusIcon", money.transform) };
+        Prefabs.Hud(s, w);
         return s;
     }
 

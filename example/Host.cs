@@ -62,9 +62,10 @@ public static class Host
             case "key":
                 if (!Enum.TryParse(w[1], out KeyCode key)) { Console.WriteLine("keys the game reads: " + string.Join(" ", Enum.GetNames(typeof(KeyCode)))); break; }
                 Engine.PressKey(key); Engine.Frames(1); break;
+            case "type": Console.WriteLine(TypeText(w[1], string.Join(" ", w.Skip(2))) ? "typed into " + w[1] : "no active input field " + w[1]); Engine.Frames(1); break;
             case "look": Console.Write(Look()); break;
             case "quit": return false;
-            default: Console.WriteLine("commands: frames N | click BUTTON | slider NAME VALUE | axis NAME VALUE | button NAME [0|1] | key KEYCODE | look | quit"); break;
+            default: Console.WriteLine("commands: frames N | click BUTTON | slider NAME VALUE | type FIELD TEXT | axis NAME VALUE | button NAME [0|1] | key KEYCODE | look | quit"); break;
         }
         return !Engine.QuitRequested;
     }
@@ -82,6 +83,14 @@ public static class Host
         Slider s = UnityEngine.Object.FindObjectsOfType<Slider>().FirstOrDefault(x => x.name == name);
         if (s == null) return false;
         s.value = value;
+        return true;
+    }
+
+    public static bool TypeText(string name, string text)
+    {
+        InputField f = UnityEngine.Object.FindObjectsOfType<InputField>().FirstOrDefault(x => x.name == name && x.IsInteractable());
+        if (f == null) return false;
+        f.text = text;
         return true;
     }
 
@@ -103,6 +112,31 @@ public static class Host
             var texts = canvas.GetComponentsInChildren<Text>().Select(t => t.name + "=\"" + t.text + "\"");
             if (texts.Any()) sb.Append("[" + canvas.name + "] " + string.Join(" ", texts) + "\n");
         }
+        World(sb);
         return sb.ToString();
+    }
+
+    // The world as the screen shows it: the player and its room, that room's live enemies and doors, the boss bar, exits, drops, boosters, the two bullets.
+    static void World(StringBuilder sb)
+    {
+        Room room = Room.activeRoom;
+        if (Control.instance != null) sb.Append("player " + Pos(Control.instance) + (room != null ? " in " + room.name + " #" + room.Index + (room.IsClear ? " cleared" : " not cleared") : "") + "\n");
+        foreach (Enemy e in UnityEngine.Object.FindObjectsOfType<Enemy>())
+            if (e.isAlive && (room == null || e.GetComponentInParent<Room>() == room)) sb.Append("enemy " + e.GetType().Name + " lives " + e.GetCurrentLifes() + "/" + e.GetFullLifes() + " " + Pos(e) + "\n");
+        if (BossLifesBar.instance != null && BossLifesBar.instance.bar.activeInHierarchy) sb.Append("boss bar " + BossLifesBar.instance.fill.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) + "\n");
+        if (room != null) foreach (Door d in room.getDoors()) sb.Append("door " + Pos(d) + (d.entryCol.enabled ? " closed" : " open") + "\n");
+        foreach (ActivatedItemPaused x in UnityEngine.Object.FindObjectsOfType<ActivatedItemPaused>())
+            if (x is ExitRoom || x is ExitPlayTrigger) sb.Append("exit " + x.GetType().Name + " " + Pos(x) + (x is ExitRoom && LevelFloor.inst != null ? (LevelFloor.inst.IsClear ? " floor clear" : " floor not clear") : "") + "\n");
+        foreach (KillRewardPickUp p in UnityEngine.Object.FindObjectsOfType<KillRewardPickUp>()) sb.Append("drop " + p.type + " " + Pos(p) + "\n");
+        FieldInfo boosterType = typeof(TalteLix.Booster).GetField("type", BindingFlags.NonPublic | BindingFlags.Instance);
+        foreach (TalteLix.Booster b in UnityEngine.Object.FindObjectsOfType<TalteLix.Booster>()) sb.Append("booster " + boosterType.GetValue(b) + " " + Pos(b) + "\n");
+        if (room != null && BulletProperties.instance != null) sb.Append("bullets held " + BulletProperties.instance.Amount + "\n");
+        foreach (Bullet b in UnityEngine.Object.FindObjectsOfType<Bullet>()) sb.Append("bullet " + (b.isShooting ? "flying " : "lying ") + Pos(b) + "\n");
+    }
+
+    static string Pos(Component c)
+    {
+        Vector3 p = c.transform.position;
+        return "(" + p.x.ToString("0.0", CultureInfo.InvariantCulture) + ", " + p.z.ToString("0.0", CultureInfo.InvariantCulture) + ")";
     }
 }

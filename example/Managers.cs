@@ -61,7 +61,6 @@ public static class Managers
         DailyRewardLoader daily = global::Build.Add<DailyRewardLoader>("DailyRewardLoader");
         daily.url = Host.TimeUrl;
         daily.timeToBreak = 5f;
-        daily.isDebug = true;
 
         return player;
     }
@@ -71,7 +70,7 @@ public static class Managers
         return new WeaponBoosterProperties { type = type, autAimMultiple = autoAim, magnetRangeMultiple = magnetRange };
     }
 
-    static readonly BulletType[] RentableBullets = { BulletType.Fire, BulletType.Poision, BulletType.Electric, BulletType.Water, BulletType.Fraction, BulletType.Explosive, BulletType.Grenade };
+    static readonly BulletType[] RentableBullets = { BulletType.Fire, BulletType.Poision, BulletType.Electric, BulletType.Water, BulletType.Fraction, BulletType.Explosive, BulletType.Grenade, BulletType.Carbon };
 
     // The ScrOb_ShopItem assets of each shop category.
     static ShopCategoryContent[] ShopItems()

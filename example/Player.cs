@@ -54,7 +54,7 @@ public static class Player
 
         Control control = go.AddComponent<Control>();
         DeathManager death = go.GetComponent<DeathManager>();
-        death.objsToDeactivate = new[] { tBase.gameObject };
+        death.objsToDeactivate = new[] { tBase.gameObject, hitbox };
         death.deathFX_Pref = Engine.NewPrefab("DeathFX");
         control.tBase = tBase;
         control.speed = 5f;
@@ -109,6 +109,7 @@ public static class Player
             Asset(BulletType.Fraction, Fraction(), true, 1),
             Asset(BulletType.Explosive, Explosive(), true, 1),
             Asset(BulletType.Grenade, Grenade(), false, 2),
+            Asset(BulletType.Carbon, Bullet<BulletBase>("BulletCarbon"), true, 1),
         };
     }
 
@@ -120,7 +121,7 @@ public static class Player
         a.pref = pref.gameObject;
         a.isRicochet = ricochet;
         a.distance = 12f;
-        a.showName = "ID_BULLET_" + type.ToString().ToUpper();
+        a.showName = "ID_BULLET_" + (type == BulletType.Poision ? "POISON" : type.ToString().ToUpper());
         a.damage = damage;
         pref.properties = a;
         return a;

@@ -8,6 +8,7 @@ public static class TutorialScene
     {
         GameObject player = Managers.Build();
         global::Build.Controls(player, new Vector3(0, 12, -8), 55);
+        global::Build.Walls(-3, -3, 17, 3);
 
         GameObject robot = global::Build.Obj("TutorRobot");
         robot.transform.position = new Vector3(3, 0.5f, 2);

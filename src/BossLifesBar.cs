@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// The boss's life bar; hidden until MegaBro finds its target, then it follows lifesNormalized.
+// The boss's life bar; hidden until MegaBro finds its target, then it follows lifesNormalized until the boss dies.
 public class BossLifesBar : MonoBehaviour
 {
     public static BossLifesBar instance;
@@ -32,6 +32,8 @@ public class BossLifesBar : MonoBehaviour
         if (boss != null)
         {
             fill.fillAmount = boss.lifesNormalized;
+            // MegaBro dies without lowering its lifes, so the bar goes with its death.
+            if (boss.isDead) SetActive(false);
         }
     }
 }

@@ -277,6 +277,8 @@ public class EnemyTests
         Assert.True(boss.isDead);
         Assert.Null(Phase(boss));
         Assert.Equal(drops + boss.GetComponent<KillReward>().killProps.Length, Count<KillRewardController>());
+        Engine.Frames(1);
+        Assert.False(BossLifesBar.instance.bar.activeSelf, "the boss bar outlived the boss");
         // Picking up its bullet drop opens the pickup popup, which stops time until it is answered.
         TestHost.FramesUntil(() => bossRoom.IsClear || Time.timeScale == 0, 100);
         if (Time.timeScale == 0) TestHost.Click("PickupCancelBtn");

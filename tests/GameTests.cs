@@ -26,10 +26,15 @@ public class GameTests
     [Fact]
     public void FloorIsGeneratedFromTheConfigWithTheMinimapAndTheCamera()
     {
-        Control pl = TestHost.Game();
+        // A floor where an enemy spawns in front of a door, whose clearing removes props alone.
+        Control pl = TestHost.Game(seed: 6);
         Room[] rooms = TestHost.Rooms();
         LevelScrObj config = LevelConfigMan.instance.getCurrentConfig();
         Assert.Equal(config.levelFloors[0].roomsAmount + 2, rooms.Length);
+        // Each room but the main and exit ones holds as many of each kind as the floor lists.
+        foreach (Room r in rooms.Where(r => !r.GetComponent<MainRoom>() && !r.GetComponent<ExitRoom>()))
+            foreach (EnemyTypeConfig kind in config.levelFloors[0].enemies)
+                Assert.Equal(kind.amount, r.GetComponentsInChildren<EnemyLevelConfig>(true).Count(c => c.type == kind.type));
         Assert.Equal(rooms.Length - 1, Tunnels().Length);
         foreach (Tunnel t in Tunnels())
         {
@@ -295,6 +300,11 @@ public class GameTests
         Assert.Contains("Bullet1=\"|\" Bullet2=\"|\"", look);
         Assert.Contains("Cleared=\"" + (1f / TestHost.Rooms().Length).ToString("0.00") + "\"", look);
         Assert.Contains("Level=\"Level: 2\" Floor=\"Floor: 2\"", look);
+        // Pause, not settings, in a run; the run's money shows as it is earned, the bank button only at home.
+        Assert.Contains("buttons: MinimapBtn PauseBtn\n", look);
+        MoneyManager.instance.AddSessionKMF(25);
+        Engine.Frames(1);
+        Assert.Contains("KMFText=\"25\" NKText=\"0\"", Host.Look());
 
         pl.Hit(armor + 1);
         Door door = MainRoom.inst.GetRoom.getDoors()[0];

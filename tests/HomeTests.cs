@@ -98,6 +98,11 @@ public class HomeTests : IClassFixture<TimeServerFixture>
         Assert.True(Me.position.x > start.x + 5, "walked " + Me.position);
         Engine.Frames(100);
         Assert.Equal(4f, CameraFollow.instance.transform.position.x, 2);
+        // The room's walls stop him.
+        Engine.SetAxis("Vertical", 1);
+        Engine.Frames(100);
+        Engine.SetAxis("Vertical", 0);
+        Assert.InRange(Me.position.z, 4f, 6f);
 
         RoboTrader robot = UnityEngine.Object.FindObjectOfType<RoboTrader>();
         Vector3 robotStart = robot.transform.position;
@@ -296,6 +301,10 @@ public class HomeTests : IClassFixture<TimeServerFixture>
         Activate<TV>();
         Assert.Equal(350, PlayerPrefs.GetInt("KMF"));
         Assert.Equal("350", Text("KMFText"));
+        // The home HUD offers settings, not pause.
+        Assert.False(Host.Click("PauseBtn"));
+        TestHost.Click("SettingsBtn");
+        Assert.True(TestHost.Shown<SettingsScreen>());
         TestHost.Click("MoneyBtn");
         Assert.True(TestHost.Shown<BankPopup>());
     }

@@ -70,7 +70,10 @@ public class MenuTests
         Assert.Equal("Day", LocalizationDictionary.GetWords("ID_DAY"));
 
         // The pause popup's sound button; the menu's settings have none.
-        SoundManager.SwitchState();
+        SceneManager.LoadScene("game");
+        TestHost.WaitForFloor();
+        TestHost.Click("PauseBtn");
+        TestHost.Click("SoundsBtn");
         Assert.Equal(0, PlayerPrefs.GetInt("SOUNDS_STATE"));
 
         TestHost.Start(prefs);

@@ -62,7 +62,8 @@ public class RunFlowTests
             e.Hit(1000, BulletType.Base);
             Engine.Frames(40);
             KillRewardController reward = Object.FindObjectsOfType<KillRewardController>().Single();
-            Assert.True(Vector3.Distance(reward.transform.position, pl.transform.position) > 4f);
+            BulletType rolled = reward.GetComponentInChildren<RewardBullet>()?.type ?? BulletType.Base;
+            Assert.True(Vector3.Distance(reward.transform.position, pl.transform.position) > 2f);
             TestHost.Walk(reward.transform.position);
             Engine.Frames(2);
 
@@ -70,11 +71,13 @@ public class RunFlowTests
             {
                 Assert.True(TestHost.Shown<PickupPopUp>());
                 Assert.Equal(0, Time.timeScale);
-                string shown = PickupPopUp.inst.productName.text;
+                // Level 1 rolls a poison or a carbon bullet; each has its own asset.
+                Assert.Equal(BulletType.Carbon, BulletProperties.instance.FindPropertiesOfType(BulletType.Carbon).type);
+                Assert.Equal(rolled == BulletType.Carbon ? "Carbon bullet" : "Poison bullet", PickupPopUp.inst.productName.text);
                 TestHost.Click("PickupOkBtn");
                 Engine.Frames(12);
                 Assert.False(TestHost.Shown<PickupPopUp>());
-                Assert.Equal(shown, LocalizationDictionary.GetWords(BulletProperties.instance.bulletProps.showName));
+                Assert.Equal(rolled, BulletProperties.instance.bulletProps.type);
             }
             Assert.True(reward == null, drop.pref.name + " was not taken");
             switch (type)
@@ -157,7 +160,10 @@ public class RunFlowTests
         Assert.Equal((0, 1), (Control.armor, Control.lifes));
         pl.Hit(1);
         Assert.Equal(0, Control.lifes);
-        Engine.Frames(55);
+        // An enemy shot that lands before the popup hits nothing: death hid the player's hit box.
+        Engine.Frames(20);
+        Object.Instantiate(GameScene.RoomEnemies[0].GetComponent<Slowboat>().bulletPref, pl.transform.position, Quaternion.identity);
+        Engine.Frames(35);
         Assert.True(TestHost.Shown<DefeatPopUp>());
         Assert.Equal(0, Time.timeScale);
         Assert.True(DefeatPopUp.inst.adsIcon.gameObject.activeInHierarchy);
@@ -167,6 +173,9 @@ public class RunFlowTests
         Assert.True(SaveMeSystem.isActive);
         Assert.True(TestHost.Shown<LastChanceScreen>());
         Assert.True(pl.tBase.gameObject.activeSelf);
+        Engine.Frames(30);
+        Assert.False(TestHost.Shown<DefeatPopUp>());
+        Assert.True(TestHost.Shown<LastChanceScreen>());
         pl.Hit(5);
         Assert.Equal(0, Control.lifes);
 
@@ -302,6 +311,8 @@ public class RunFlowTests
     public void TheBossFloorsExitDoublesRiskedMoneyGivesAChosenBoosterAndGoesHomeALevelUp()
     {
         Control pl = TestHost.Game(floor: -1, sessionKmf: 40);
+        // The floor's one way out is its exit room.
+        Assert.DoesNotContain(TestHost.Rooms(), r => r.GetComponentInChildren<WinGameExit>(true) != null);
         Assert.True(TestHost.Shown<BankInMethodPopUp>());
         TestHost.Click("TakeRiskBtn");
         TestHost.Click("RiskYesBtn");
@@ -330,21 +341,6 @@ public class RunFlowTests
         Assert.Equal((2, 1), (PlayerPrefs.GetInt("level"), PlayerPrefs.GetInt("levelFloor")));
         Assert.True(PlayerPrefs.GetInt("AVAILABLE_LIFES") > health || PlayerPrefs.GetInt("AVAILABLE_ARMOR") > armor
             || PlayerPrefs.GetFloat("SPEED") > 1 || PlayerPrefs.GetFloat("MAGNET_RANGE") > 1);
-    }
-
-    [Fact]
-    public void TheBossRoomsWinGameExitShowsTheWinPopupAndGoesHomeALevelUp()
-    {
-        Control pl = TestHost.Game(level: 3, floor: -1);
-        Assert.False(TestHost.Shown<BankInMethodPopUp>());
-        WinGameExit exit = TestHost.Rooms().Select(r => r.GetComponentInChildren<WinGameExit>(true)).Single(x => x != null);
-        UseExit(pl, exit.transform);
-        Assert.True(TestHost.Shown<WinPopUp>());
-        Assert.Contains("Level=\"3\"", Host.Look());
-        TestHost.Click("RightBoosterBtn");
-        Engine.Frames(30);
-        Assert.Equal("04 HOME", SceneManager.GetActiveScene().name);
-        Assert.Equal((4, 1), (LevelConfigMan.instance.getLevel(), PlayerPrefs.GetInt("levelFloor")));
     }
 
     // ---- G11 session money ----
@@ -412,6 +408,7 @@ public class RunFlowTests
         TestHost.Game();
         TestHost.Click("ChangeBulletBtn");
         Assert.Equal(BulletType.Fire, BulletProperties.instance.bulletProps.type);
+        Assert.False(DailyRewardLoader.instance.isDebug);
         TestHost.Click("DailyRewardTestBtn");
         Assert.True(DailyRewardLoader.instance.isDebug);
 

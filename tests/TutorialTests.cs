@@ -40,6 +40,13 @@ public class TutorialTests
         Assert.Equal("Use the stick to walk around.", Speech());
         Assert.Equal(1, PlayerPrefs.GetInt("TUTOR_MOVE"));
 
+        // The corridor's wall keeps him in.
+        Engine.SetAxis("Vertical", 1);
+        Engine.Frames(100);
+        Engine.SetAxis("Vertical", 0);
+        Assert.InRange(Control.instance.transform.position.z, 1f, 3f);
+        Control.instance.transform.position = new Vector3(0, 0.5f, 0);
+
         Walk(1, 120);
         Assert.Equal("Go to the exit to get home.", Speech());
         Assert.False(PlayerPrefs.HasKey("TUTOR_COMPLETE"));
