@@ -236,6 +236,8 @@ public class HomeTests : IClassFixture<TimeServerFixture>
         Assert.Equal("Default outfit", Text("ProductTitle"));
         TestHost.Click("ChooseNextBtn");
         Assert.Equal("Beatrix", Text("ProductTitle"));
+        // The stand tells the booster that the skin gives.
+        Assert.Equal("More speed.", Text("ProductDescription"));
         TestHost.Click("ChooseBtn");
         Assert.Equal("Beatrix", PlayerPrefs.GetString("CHARACTER_SKIN"));
         Assert.True(BoosterManager.clothes_speedBooster);
