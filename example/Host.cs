@@ -74,7 +74,8 @@ public static class Host
     {
         Button b = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.name == name && x.IsInteractable());
         if (b == null) return false;
-        b.onClick.Invoke();
+        try { b.onClick.Invoke(); }
+        catch (Exception e) { Debug.LogException(e); } // as the event system does: the frame goes on
         return true;
     }
 

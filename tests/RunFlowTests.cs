@@ -430,5 +430,12 @@ public class RunFlowTests
         TestHost.Click("LoadLevelBtn");
         TestHost.WaitForFloor();
         Assert.Equal(4, LevelConfigMan.instance.getLevel());
+
+        // A mistyped level: the click's exception is logged, as the event system does, and nothing loads.
+        Object.FindObjectOfType<LoadLevelButton>().levelNumberField.text = "abc";
+        TestHost.Click("LoadLevelBtn");
+        Engine.Frames(5);
+        Assert.Equal(4, LevelConfigMan.instance.getLevel());
+        Assert.Equal("game", SceneManager.GetActiveScene().name);
     }
 }
