@@ -53,8 +53,11 @@ public class CameraFollow : MonoBehaviour
 
 	private void OnDestroy ()
 	{
-		instance = null;
-		isInitialized = false;
+		LevelGenerator.finishedGenerationEvent -= onDoneGenerating;
+		if (instance == this) {
+			instance = null;
+			isInitialized = false;
+		}
 	}
 
 	private void Start ()
@@ -76,7 +79,8 @@ public class CameraFollow : MonoBehaviour
 
 	private void UpdateLimitsForCurrentRoom ()
 	{
-		if (target == null || !useLimits) {
+		// Without a room yet (home, or before the floor is generated) the limits stay as they are.
+		if (target == null || !useLimits || currRoom == null) {
 			return;
 		}
 

@@ -55,8 +55,8 @@ public class CameraSaturationControl : MonoBehaviour
 
         while (time < 1.0f)
         {
-            // Unfade also uses fadeDuration; unfadeDuration is not read here.
-            step = Time.deltaTime / fadeDuration;
+            // Fading to grey (0) takes fadeDuration; back to colour takes unfadeDuration.
+            step = Time.deltaTime / (targetSaturation < 1 ? fadeDuration : unfadeDuration);
             // Lerps from the saturation at start, so an interrupted fade carries on smoothly from
             // where it stopped.
             curves.saturation = Mathf.Lerp(s, targetSaturation, time);

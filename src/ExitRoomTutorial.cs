@@ -31,7 +31,7 @@ public class ExitRoomTutorial : ExitRoom
 
     void OnSuckerIn()
     {
-        UnsignOnSuckerInEvent();
+        outSucker.goneInEvent -= OnSuckerIn;
 
         SaveMoney();
         LoadHomeScene();

@@ -5,10 +5,10 @@ public class GateIndicator : MonoBehaviour
     public Material gateIndicatorMaterial;
 
     /// <summary>
-    /// Texture offset in U. 0 selects the red half and 1 the green half.
+    /// Texture offset in U. 0 selects the red half and 0.5 the green half.
     /// </summary>
     private const float RED_INDICATOR_OFFSET_X = 0.0f;
-    private const float GREEN_INDICATOR_OFFSET_X = 1.0f;
+    private const float GREEN_INDICATOR_OFFSET_X = 0.5f;
 
     public void OpenDoor()
     {

@@ -161,9 +161,14 @@ public class LevelGenerator : MonoBehaviour {
             // extent is included, e.g. centre (12,0,-8) with size (6,0,4) gives (18,0,-12).
             revomRoomPoint += new Vector3(room.Size.x * Mathf.Sign(revomRoomPoint.x), 0, room.Size.z * Mathf.Sign(revomRoomPoint.z));
 
-            if (revomRoomPoint.magnitude > theMostFarPoint.magnitude)
+            // Each axis keeps its own farthest extent, so a room far along one axis is covered too.
+            if (Mathf.Abs(revomRoomPoint.x) > Mathf.Abs(theMostFarPoint.x))
             {
-                theMostFarPoint = revomRoomPoint;
+                theMostFarPoint.x = revomRoomPoint.x;
+            }
+            if (Mathf.Abs(revomRoomPoint.z) > Mathf.Abs(theMostFarPoint.z))
+            {
+                theMostFarPoint.z = revomRoomPoint.z;
             }
         }
 
@@ -449,7 +454,7 @@ public class LevelGenerator : MonoBehaviour {
             if (obj != null && obj.type != RoomObjType.door && obj.type != RoomObjType.rock) {
                 door = CreateDoor(obj, doorTileInst);
             }
-            else {
+            else if (obj != null) {
                 return obj.GetComponentInParent<Door>();
             }
         }

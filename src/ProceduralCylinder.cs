@@ -80,9 +80,9 @@ public class ProceduralCylinder : MonoBehaviour {
 		Vector3 vertexPos = tunnel.pos1.position;
 		for (int i = 0; i < numVertexRows; i++) {
 
-			// Rows are sampled at i / numVertexRows, so with 2 segments they sit at t = 0, 1/3 and
-			// 2/3.
-			Vector3 currwalk = tunnel.spline.GetPoint(((float)i / (float)numVertexRows));
+			// Rows are sampled at i / heightSegments, so with 2 segments they sit at t = 0, 1/2 and
+			// 1.
+			Vector3 currwalk = tunnel.spline.GetPoint(((float)i / (float)heightSegments));
 			Vector3 currdist = currwalk - vertexPos;
 			Debug.DrawLine(vertexPos, currwalk, Color.white, 100f);
 			// Horizontal perpendicular of the step from the previous ring centre. Row 0 measures

@@ -59,8 +59,8 @@ public class Room : MonoBehaviour
         doors.Clear();
         enemies.Clear();
 
-        // Shrinks the tilemap bounds to the painted tiles, so TemplateSize and the loop indices
-        // start at the painted area.
+        // Shrinks the tilemap bounds to the painted tiles, so TemplateSize covers the painted area
+        // and the loop reads its cells from the bounds' origin.
         tilemap.CompressBounds();
 
         // Example: a 10 by 8 template centred at (20,0,20) gets its origin at (15,0,16).
@@ -79,7 +79,7 @@ public class Room : MonoBehaviour
             {
                 Vector3 pos = new Vector3(x, 0, z);
                 // The tilemap's X and Y map to world X and Z.
-                Vector3Int up = new Vector3Int(Mathf.RoundToInt(pos.x), Mathf.RoundToInt(pos.z), 0);
+                Vector3Int up = new Vector3Int(Mathf.RoundToInt(pos.x) + tilemap.origin.x, Mathf.RoundToInt(pos.z) + tilemap.origin.y, 0);
 
                 SpawnerTile spawnerTile = null;
 

@@ -22,9 +22,9 @@ public class Tube : MonoBehaviour {
 		// close the seam: 24 gives 50 points.
 		var circlePointCount = res * 2 + 2;
 		var connectingSidePointCount = res * 2 + 2;
-		// The cast truncates before multiplying: a distance of 2.9 gives 2 * 4 = 8. pointCount is
-		// then 200 * meshes.
-		var meshes = (int)(tunnel.pos2.position - tunnel.pos1.position).magnitude * 4;
+		// The cast truncates before multiplying: a distance of 2.9 gives 2 * 4 = 8, and under one
+		// unit it is still one. pointCount is then 200 * meshes.
+		var meshes = Mathf.Max(1, (int)(tunnel.pos2.position - tunnel.pos1.position).magnitude * 4);
 		var pointCount = (circlePointCount * 2 + connectingSidePointCount * 2) * meshes;
 		var vertices = new Vector3[pointCount];
 
@@ -131,17 +131,17 @@ public class Tube : MonoBehaviour {
 			Vector3[] normals1 = new Vector3[vertices.Length];
 			point = 0;
 			while (point < circlePointCount) {			//Before first curve
-				normals1[point++] = Vector3.down;
+				normals1[point++] = Vector3.back;
 			}
 			while (point < circlePointCount * 2) {		//Begin first curve
-				normals1[point++] = Vector3.up;
+				normals1[point++] = Vector3.forward;
 			}
 
 			i = 0;
 			while (point < circlePointCount * 2 + connectingSidePointCount) { 	//Circle between curves
 				i = (i == res ? 0 : i);
 				var angle = i++ / (float)res * angleOffset;
-				normals1[point] = new Vector3 (Mathf.Cos(angle), 0, Mathf.Sin(angle));
+				normals1[point] = new Vector3 (Mathf.Cos(angle), Mathf.Sin(angle), 0);
 				normals1[point+1] = normals1[point];
 				point += 2;
 			}
@@ -150,7 +150,7 @@ public class Tube : MonoBehaviour {
 			while (point < vertices.Length) {		//End second curve
 				i = (i == res ? 0 : i);
 				var angle = i++ / (float)res * angleOffset;
-				normals1[point] = - new Vector3 (Mathf.Cos(angle), 0, Mathf.Sin(angle));
+				normals1[point] = - new Vector3 (Mathf.Cos(angle), Mathf.Sin(angle), 0);
 				normals1[point+1] = normals1[point];
 				point += 2;
 			}

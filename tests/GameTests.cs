@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Tilemaps;
 using Xunit;
 
 public class GameTests
@@ -92,6 +93,81 @@ public class GameTests
             foreach (Door d in todo.Dequeue().getDoors())
                 if (reached.Add(d.getOtherDoor(d).OwnerRoom)) todo.Enqueue(d.getOtherDoor(d).OwnerRoom);
         Assert.Equal(rooms.Length, reached.Count);
+    }
+
+    [Fact]
+    public void TheFloorHoldsEveryRoom()
+    {
+        // A floor whose farthest room overall is not the one that reaches farthest along an axis.
+        TestHost.Game();
+        // The floor, centred at the origin, holds each room's extent (its size past its centre) on both axes.
+        Vector3 half = LevelFloor.inst.Size / 2;
+        foreach (Room r in TestHost.Rooms())
+            Assert.True(Mathf.Abs(r.transform.position.x) + r.Size.x <= half.x && Mathf.Abs(r.transform.position.z) + r.Size.z <= half.z, r.name + " lies outside the floor of " + LevelFloor.inst.Size);
+    }
+
+    [Fact]
+    public void ARoomTemplatePaintedAwayFromCellZeroSpawnsAllItsTiles()
+    {
+        TestHost.Game();
+        LevelScrObj config = LevelConfigMan.instance.getCurrentConfig();
+        Room Spawn(Vector3Int shift)
+        {
+            Room room = Object.Instantiate(LevelGenerator.inst.smallRoomsInsts[0]);
+            Tilemap tm = room.tilemap;
+            var painted = new List<KeyValuePair<Vector3Int, TileBase>>();
+            for (int x = tm.origin.x; x < tm.origin.x + tm.size.x; x++)
+                for (int y = tm.origin.y; y < tm.origin.y + tm.size.y; y++)
+                    if (tm.GetTile(new Vector3Int(x, y, 0)) != null)
+                        painted.Add(new KeyValuePair<Vector3Int, TileBase>(new Vector3Int(x, y, 0), tm.GetTile(new Vector3Int(x, y, 0))));
+            foreach (var cell in painted) tm.SetTile(cell.Key, null);
+            foreach (var cell in painted) tm.SetTile(cell.Key + shift, cell.Value);
+            Random.InitState(5);
+            room.init(new Vector3(100, 0, 100), 99, config, 0);
+            return room;
+        }
+        string Spawned(Room room)
+        {
+            return string.Join(" ", room.GetComponentsInChildren<RoomObj>(true).Select(o => o.name + (o.transform.position - room.transform.position)).OrderBy(n => n));
+        }
+
+        // The same template painted at negative cells spawns the same objects at the same places.
+        Room plain = Spawn(Vector3Int.zero);
+        Room moved = Spawn(new Vector3Int(-30, -20, 0));
+        Assert.Equal(2 * 12 + 2 * 10, plain.GetComponentsInChildren<Wall>(true).Length);
+        Assert.Equal(plain.TemplateSize, moved.TemplateSize);
+        Assert.Equal(Spawned(plain), Spawned(moved));
+    }
+
+    [Fact]
+    public void TunnelMeshesRunToTheSplineEndAndTheTubeFacesOutOfItsWalls()
+    {
+        TestHost.Game();
+        foreach (Tunnel t in Tunnels())
+        {
+            // The tunnel's cylinder: its last ring stands at the spline's end, one row height (1) past it at most.
+            Vector3[] v = t.tube.GetComponent<MeshFilter>().mesh.vertices;
+            int columns = t.tube.radialSegments + 1;
+            Vector3 ring = Vector3.zero;
+            for (int i = v.Length - columns; i < v.Length - 1; i++) ring += v[i] / (columns - 1);
+            Assert.True(Vector3.Distance(ring, t.spline.GetPoint(1)) < 1.01f, "the tube ends at " + ring + ", the spline at " + t.spline.GetPoint(1));
+        }
+
+        // The tube along z: its two end rings (res 24: 50 points each) face back and forward, the outer wall out, the inner wall in.
+        Tunnel tunnel = Tunnels()[0];
+        GameObject go = new GameObject("Tube");
+        go.AddComponent<MeshFilter>();
+        go.AddComponent<MeshRenderer>();
+        go.AddComponent<Tube>().generate(tunnel);
+        Mesh mesh = go.GetComponent<MeshFilter>().sharedMesh;
+        Vector3[] vertices = mesh.vertices, normals = mesh.normals;
+        Assert.Equal(vertices.Length, normals.Length);
+        for (int i = 0; i < vertices.Length; i++)
+        {
+            Vector3 radial = new Vector3(vertices[i].x, vertices[i].y, 0);
+            Vector3 expect = i < 100 ? (vertices[i].z == 0 ? Vector3.back : Vector3.forward) : radial.normalized * (radial.magnitude > 0.5f ? 1 : -1);
+            Assert.True(Vector3.Angle(expect, normals[i]) < 1f, "vertex " + i + " at " + vertices[i] + " has the normal " + normals[i]);
+        }
     }
 
     // ---- G2 player: move, aim, shoot ----
@@ -279,11 +355,15 @@ public class GameTests
         Assert.NotEmpty(enemies);
         Assert.False(room.IsClear);
         Assert.All(room.getDoors(), d => Assert.True(d.entryCol.enabled));
+        // The indicator's texture repeats: closed shows its red half (offset 0), open its green half, not a whole tile on.
+        Material gate = other.GetComponentInChildren<GateIndicator>().gateIndicatorMaterial;
+        Assert.Equal(0f, gate.mainTextureOffset.x % 1f);
 
         foreach (Enemy e in enemies) e.Hit(100, BulletType.Base);
         Engine.Frames(100);
         Assert.True(room.IsClear);
         Assert.All(room.getDoors(), d => Assert.False(d.entryCol.enabled));
+        Assert.Equal(0.5f, gate.mainTextureOffset.x % 1f);
         Assert.Equal(2f / TestHost.Rooms().Length, LevelFloor.inst.getClearedPercentAmount(), 3);
     }
 

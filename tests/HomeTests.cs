@@ -98,6 +98,13 @@ public class HomeTests : IClassFixture<TimeServerFixture>
         Assert.True(Me.position.x > start.x + 5, "walked " + Me.position);
         Engine.Frames(100);
         Assert.Equal(4f, CameraFollow.instance.transform.position.x, 2);
+        // Setting the target again keeps the home limits; a second camera follow leaves the first one in charge.
+        CameraFollow follow = CameraFollow.instance;
+        follow.SetTarget(follow.target);
+        new GameObject("SecondCamera").AddComponent<CameraFollow>();
+        Engine.Frames(100);
+        Assert.Same(follow, CameraFollow.instance);
+        Assert.Equal(4f, follow.transform.position.x, 2);
         // The room's walls stop him.
         Engine.SetAxis("Vertical", 1);
         Engine.Frames(100);
