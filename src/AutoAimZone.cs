@@ -17,6 +17,7 @@ public class AutoAimZone : MonoBehaviour
 
     private void Awake()
     {
+        CreateSingleton();
         Initialize();
         SignOnWeaponBoosterUpdateEvent();
     }

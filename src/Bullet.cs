@@ -112,7 +112,8 @@ public class Bullet : MonoBehaviour {
         // Moves first, so the range check and the wall cast both use this step's position.
         Move();
         CheckStop();
-        ShotRay();
+        // A bullet stopped by its range this step casts no more.
+        if (isShooting) ShotRay();
 
     }
 
@@ -331,12 +332,12 @@ public class Bullet : MonoBehaviour {
     #region EVENT_LISTENERS
 
     private void onPlayerStartTunnel(Door fromDoor) {
-        // Inactive bullets ignore the tunnel.
+        // Inactive bullets ignore the tunnel; a resting one is not stopped again.
         if (!gameObject.activeInHierarchy) return;
 
-        Stop();
+        if (isShooting) Stop();
 
-        // Replaces the fall constraints Stop just set, holding the bullet fully still during the
+        // Replaces the fall constraints Stop set, holding the bullet fully still during the
         // transition.
         rb.constraints = RigidbodyConstraints.FreezeAll;
     }

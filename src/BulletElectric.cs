@@ -80,8 +80,8 @@ public class BulletElectric : Bullet
         Collider[] all = Physics.OverlapSphere(other.transform.position, electricWaveRadius, enemyMask.value);
         for (int i = 0; i < all.Length; i++)
         {
-            // Skips only the struck collider; another collider of the same enemy can still be
-            // listed and shocked again.
+            // Skips the struck collider; the struck enemy and an enemy already listed are skipped
+            // below, so another collider of theirs is not shocked again.
             if (all[i] != other)
             {
                 Vector3 dir = all[i].transform.position - transform.position;
@@ -91,7 +91,7 @@ public class BulletElectric : Bullet
                     continue;
 
                 Enemy enemy = all[i].GetComponentInParent<Enemy>();
-                if (enemy == null)
+                if (enemy == null || enemy == other.GetComponentInParent<Enemy>() || enemies.Contains(enemy))
                     continue;
 
                 enemies.Add(enemy);

@@ -20,15 +20,18 @@ public class DoubleBarrel : MonoBehaviour
     private void Awake()
     {
         CreateSingleton();
-        // Set even on a duplicate that destroys itself, and cleared when that duplicate is
+        // Set even on a duplicate that destroys itself; cleared only when the instance itself is
         // destroyed.
         isInitialized = true;
     }
 
     private void OnDestroy()
     {
-        instance = null;
-        isInitialized = false;
+        if (instance == this)
+        {
+            instance = null;
+            isInitialized = false;
+        }
     }
 
     void CreateSingleton()
@@ -45,6 +48,12 @@ public class DoubleBarrel : MonoBehaviour
 
     public void Shot()
     {
+        if (muzzle == null)
+        {
+            Debug.Log("Cant shoot without muzzle. Muzzle is NULL.");
+            return;
+        }
+
         // A wall within minDistanceToWall along the aim cancels the shot silently, with no
         // dry-shot sound.
         if (CheckWall())
@@ -58,12 +67,6 @@ public class DoubleBarrel : MonoBehaviour
         if (bullet == null)
         {
             SFXManager.PlaySFX(dryShotSFX);
-            return;
-        }
-
-        if (muzzle == null)
-        {
-            Debug.Log("Cant shoot without muzzle. Muzzle is NULL.");
             return;
         }
 

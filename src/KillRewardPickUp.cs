@@ -345,6 +345,8 @@ public class KillRewardPickUp : MonoBehaviour
 
     private void DestroyReward()
     {
+        // Hidden at once, so no other contact before the deferred Destroy takes the reward again.
+        gameObject.SetActive(false);
         Destroy(gameObject);
 
         if (pickUpSFX)

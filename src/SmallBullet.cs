@@ -122,8 +122,8 @@ public class SmallBullet : MonoBehaviour
             return;
         }
 
-        // Explosive bullets blow up on any trigger contact, walls included, and skip the tag
-        // check.
+        // Explosive bullets blow up on the first trigger contact, walls included, skip the tag
+        // check and stop.
         if (!explode) {
             if (other.CompareTag ("Enemy")) {
                 Enemy myEnemy = other.GetComponentInParent<Enemy> ();
@@ -141,6 +141,7 @@ public class SmallBullet : MonoBehaviour
             }
         } else {
             Explode ();
+            Stop ();
         }
     }
 

@@ -110,6 +110,7 @@ public class GameTests
         Enemy near = Stand(new Vector3(0, 0, 2.5f));
         Enemy far = Stand(new Vector3(-3, 0, 4f));
         Engine.Frames(2);
+        Assert.Same(pl.gun.aim, AutoAimZone.instance);
         Shoot();
         Bullet first = Flying().Single();
         Vector3 aim = near.transform.position - pl.transform.position;
@@ -138,6 +139,19 @@ public class GameTests
         }
         Assert.Equal(2, BulletProperties.instance.Amount);
         Assert.Contains("Bullet1=\"|\" Bullet2=\"|\"", Host.Look());
+    }
+
+    [Fact]
+    public void ADuplicateGunThatDestroysItselfLeavesThePlayersGunFiring()
+    {
+        TestHost.Game();
+        DoubleBarrel gun = DoubleBarrel.instance;
+        new GameObject("SecondGun").AddComponent<DoubleBarrel>();
+        Engine.Frames(1);
+        Assert.Same(gun, DoubleBarrel.instance);
+        Assert.True(DoubleBarrel.isInitialized);
+        Shoot();
+        Assert.Single(Flying());
     }
 
     [Fact]
@@ -246,6 +260,49 @@ public class GameTests
         Assert.Equal(new[] { Damage(BulletType.Water), 0, 0 }, seen[BulletType.Water]);
         Assert.Equal(new[] { Damage(BulletType.Fraction), 1, 1 }, seen[BulletType.Fraction]);
         Assert.All(seen[BulletType.Grenade], d => Assert.Equal(Damage(BulletType.Grenade), d));
+    }
+
+    [Fact]
+    public void AFireWaveSkipsAnEnemyBehindAWallAndGoesOnToTheOthers()
+    {
+        TestHost.Game();
+        BulletProperties.instance.SetBulletOfType(BulletType.Fire, false);
+        Engine.Frames(1);
+        // The struck enemy stands by the room's wall; one enemy is behind it, listed before the other in reach.
+        Enemy struck = Stand(new Vector3(3.5f, 0, 0));
+        Enemy walled = Stand(new Vector3(7f, 0, 0));
+        Enemy open = Stand(new Vector3(3.5f, 0, 2.5f));
+        Engine.Frames(2);
+        Shoot();
+        ((BulletFire)Flying().Single()).addDamageChance = 100;
+        for (int i = 0; i < 30 && struck.GetCurrentLifes() == struck.GetFullLifes(); i++) Engine.Frames(1);
+        Assert.True(struck.GetCurrentLifes() < struck.GetFullLifes());
+        Assert.Equal(walled.GetFullLifes(), walled.GetCurrentLifes());
+        Assert.Equal(open.GetFullLifes() - 1, open.GetCurrentLifes());
+    }
+
+    [Fact]
+    public void AnExplodingSmallShotBlowsUpOnceAndStops()
+    {
+        // Far above the floor, two crates in a row on the shot's way.
+        TestHost.Game();
+        Vector3 p = MainRoom.inst.transform.position + Vector3.up * 50;
+        foreach (float x in new[] { 2f, 4f })
+            new GameObject("Crate").AddComponent<BoxCollider>().transform.position = p + Vector3.right * x;
+        GameObject go = new GameObject("Shard");
+        go.AddComponent<Rigidbody>().useGravity = false;
+        go.AddComponent<SphereCollider>().isTrigger = true;
+        SmallBullet s = go.AddComponent<SmallBullet>();
+        s.speed = 12f;
+        s.distance = 20f;
+        s.damage = 1;
+        s.explode = true;
+        s.explosionRadius = 1.5f;
+        s.explosionFX = Engine.NewPrefab("BlastFX");
+        s.Shot(Vector3.right, p, BulletType.Explosive);
+        Engine.Frames(40);
+        Assert.False(s.isShooting);
+        Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "BlastFX(Clone)");
     }
 
     // ---- G4 rooms and tunnels ----

@@ -97,6 +97,20 @@ public class RunFlowTests
     }
 
     [Fact]
+    public void ADropIsTakenOnceThoughSeveralPhysicsStepsRunInOneFrame()
+    {
+        Control pl = TestHost.Game();
+        GameObject nk = GameScene.RoomEnemies[0].GetComponent<KillReward>().killProps.First(p => p.pref.GetComponent<KillRewardPickUp>()?.type == KillRewardType.NK).pref;
+        GameObject drop = Object.Instantiate(nk, pl.transform.position, Quaternion.identity);
+        Engine.Frames(1);
+        // A slow frame catches up with a second physics step before it ends.
+        Physics.Simulate(Time.fixedDeltaTime);
+        Engine.Frames(1);
+        Assert.True(drop == null);
+        Assert.Equal(1, MoneyManager.NKsession);
+    }
+
+    [Fact]
     public void ARewardWithChance0NeverDropsAndOneWith100AlwaysDoes()
     {
         TestHost.Game();
