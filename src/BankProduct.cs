@@ -64,8 +64,9 @@ public class BankProduct : ShopProduct
 
 	public override void SelectItem() 
 	{
-		// Highlight first; SetSelectedItem then unselects the tile that was selected before.
-		baseBackground.color = selectedColor;
+		// SetSelectedItem unselects the tile that was selected before, this one too when clicked
+		// again, so the highlight comes after it.
 		bankPopup.SetSelectedItem(this);
+		baseBackground.color = selectedColor;
 	}
 }

@@ -11,10 +11,11 @@ public class LevelAndFloorShower : MonoBehaviour
 
     private void Start()
     {
-        // Removes only this component when no LevelConfigMan is present, so Update never reads a
-        // null instance.
+        // Removes only this component when no LevelConfigMan is present; disabled at once, since
+        // Destroy waits for the frame's end, so Update never reads a null instance.
         if (LevelConfigMan.instance == null)
         {
+            enabled = false;
             Destroy(this);
         }
     }

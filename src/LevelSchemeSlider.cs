@@ -144,10 +144,12 @@ public class LevelSchemeSlider : MonoBehaviour, IDragHandler
     }
 
     /// <summary>
-    /// Any drag ends the automatic slide and hands control to the clamp.
+    /// Any drag ends the automatic slide and hands control to the clamp, with the borders measured
+    /// now in case the slide had not measured them yet.
     /// </summary>
     public void OnDrag(PointerEventData eventData)
     {
+        IdentifyBorders();
         isClamping = true;
         StopAllCoroutines();
     }

@@ -51,15 +51,16 @@ public class RentTimerUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Never ends on its own; the value is shown before decrementing and can go below zero.
+    /// Never ends on its own; each second the value is decremented, then shown, and can go below
+    /// zero.
     /// </summary>
     private IEnumerator TimerAsync()
     {
         while (true)
         {
             yield return new WaitForSecondsRealtime(1f);
-            SetTimeValue();
             secondsLeft--;
+            SetTimeValue();
         }
     }
 

@@ -91,6 +91,7 @@ public class RoboTrader : MonoBehaviour
     {
         highlightedTrigger.OnTriggerZoneEntered -= ZoneTriggeredEnter;
         highlightedTrigger.OnTriggerZoneExited -= ZoneTriggeredExit;
+        inActivatingZone = false;
         isTraderZone = false;
     }
 

@@ -21,12 +21,13 @@ public class Setting
         debugMode = _debugMode;
         LoadSetting();
         LoadLevel();
+        Save();
     }
 
     void LoadSetting()
     {
-        // The random fallback is only used when nothing was saved yet; it is not written back
-        // here, so it is persisted only once UpdateSetting saves.
+        // The random fallback is only used when nothing was saved yet; Initialize then saves it,
+        // so it lasts across launches while the level stays the same.
         string loadedValue = Loader.LoadString(PREF_KEY_SETTING, GetRandomSetting().ToString());
         // Enum.Parse throws if the stored string no longer names a LevelSetting member.
         curSetting = (LevelSetting)Enum.Parse(typeof(LevelSetting), loadedValue);
