@@ -1,7 +1,7 @@
 using UnityEngine;
 
-// Opened when the boss floor loads with unbanked session money (GameplayCanvas): bank it now by
-// watching an ad, or take the risk (TakeRiskPopUp) and have it doubled by the win popup.
+// Opened when a floor before the boss loads with unbanked session money (GameplayCanvas): bank it
+// now by watching an ad, or take the risk (TakeRiskPopUp) and have it doubled by the win popup.
 public class BankInMethodPopUp : UiScreen
 {
     public static BankInMethodPopUp inst;

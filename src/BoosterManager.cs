@@ -150,10 +150,12 @@ public class BoosterManager : MonoBehaviour {
 
 
     /// <summary>
-    /// Every enable reloads from PlayerPrefs, so in-memory changes that were never saved are
-    /// overwritten.
+    /// Every enable of the kept instance reloads from PlayerPrefs, so in-memory changes that were
+    /// never saved are overwritten. A duplicate, removed in Awake, neither loads nor is kept.
     /// </summary>
     void OnEnable() {
+       if(instance != this) return;
+
        Load();
        DontDestroyOnLoad(gameObject);
     }

@@ -24,6 +24,11 @@ public class DailyRewardPopup : UiScreen
 		DailyRewardLoader.instance.GetTime();
 	}
 
+	void OnDestroy()
+	{
+		UnsignOnDailyRewardInfoEvent();
+	}
+
 	private void CreateSingleton() 
 	{
 		instance = this;

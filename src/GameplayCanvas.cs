@@ -52,7 +52,7 @@ public class GameplayCanvas : ScreenCtrl
 
 	private bool isBossFloorOrFloorNotExist()
 	{
-		return LevelConfigMan.isInitialized && LevelConfigMan.instance.isNotBossRoom;
+		return !LevelConfigMan.isInitialized || LevelConfigMan.instance.isBossRoom;
 	}
 
 	private bool isHomeScene(Scene scene)

@@ -100,6 +100,8 @@ public class RentInfo
     public void SetRentStartTime(System.DateTime dateTime, TimePeriodTime period)
     {
         _isRentNow = true;
+        startRentTime = dateTime;
+        rentPeriod = period;
         RentData data = new RentData();
         data.startRentTime = dateTime.ToString();
         data.rentPeriod = period;

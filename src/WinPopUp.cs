@@ -41,6 +41,12 @@ public class WinPopUp : UiScreen
 
     public void LeftBoosterBtnClick()
     {
+        // Only one booster a showing: a tap while the popup closes gives nothing.
+        if (isOpened == false)
+        {
+            return;
+        }
+
         BoosterManager.instance.ApplyBooster(leftBooster);
         this.close();
 
@@ -67,6 +73,12 @@ public class WinPopUp : UiScreen
     }
     public void RightBoosterBtnClick()
     {
+        // Only one booster a showing: a tap while the popup closes gives nothing.
+        if (isOpened == false)
+        {
+            return;
+        }
+
         BoosterManager.instance.ApplyBooster(rightBooster);
         this.close();
 

@@ -80,6 +80,11 @@ public class HomeTests : IClassFixture<TimeServerFixture>
         Engine.Frames(1);
     }
 
+    static void OwnAllBullets()
+    {
+        foreach (string b in new[] { "FIRE", "POISON", "ELECTRIC", "WATER", "FRACTION", "EXPLOSIVE", "GRENADE" }) PlayerPrefs.SetInt("SHOP_BULLET_" + b, 1);
+    }
+
     static string RentedFor(TimeSpan ago, TimePeriodTime period)
     {
         return JsonUtility.ToJson(new RentData { startRentTime = (DateTime.Now - ago).ToString(), rentPeriod = period });
@@ -143,6 +148,7 @@ public class HomeTests : IClassFixture<TimeServerFixture>
         TestHost.Click("ShopBuyBtn");
         Assert.Equal(1640, MoneyManager.KMF);
         Assert.True(BulletRentManager.instance.IsRented(BulletType.Poision));
+        Assert.InRange((DateTime.Now - BulletRentManager.instance.rentedBullets.Single(r => r.bulletType == BulletType.Poision).GetRentStartTime()).TotalSeconds, 0, 5);
         Assert.Equal(BulletType.Poision, BulletProperties.instance.GetEquippedType());
 
         Click("ShopTileBtn", 2);
@@ -267,11 +273,19 @@ public class HomeTests : IClassFixture<TimeServerFixture>
         Assert.Equal(1, PlayerPrefs.GetInt("DAILY_DAY_NUMB"));
         Assert.Equal(1, ((BulletType[])Enum.GetValues(typeof(BulletType))).Count(t => BulletRentManager.instance.IsRented(t)));
 
-        Home(timeUrl: TestHost.NoTimeServer, firstDay: true);
+        Home(OwnAllBullets, timeUrl: TestHost.NoTimeServer, firstDay: true);
         Assert.False(DailyResult());
         Assert.StartsWith("The responce from the server is too long", daily.Value.error);
         Assert.False(PlayerPrefs.HasKey("DAILY_DATE"));
         Assert.Equal(0, MoneyManager.KMF + MoneyManager.NK);
+
+        // The next home that hears the server pays day 1 once: the failed home's popup went with its scene.
+        Host.TimeUrl = url;
+        daily = null;
+        SceneManager.LoadScene("04 HOME");
+        Engine.Frames(2);
+        Assert.True(DailyResult());
+        Assert.Equal(100, MoneyManager.KMF);
     }
 
     [Fact]
@@ -292,6 +306,12 @@ public class HomeTests : IClassFixture<TimeServerFixture>
         Engine.Frames(2);
         Assert.Equal("game", SceneManager.GetActiveScene().name);
         Assert.False(PauseManager.IsPaused);
+
+        // On the boss floor every floor is done and the last one holds the checkpoint.
+        Home(() => PlayerPrefs.SetInt("levelFloor", -1));
+        LevelSchemePopup.instance.open();
+        Assert.Equal(3, Texts("Done").Length);
+        Assert.Equal("Floor 3", UnityEngine.Object.FindObjectsOfType<Text>().Single(t => t.name == "CheckPoint").transform.parent.Find("FloorTitle").GetComponent<Text>().text);
     }
 
     [Fact]
@@ -361,7 +381,7 @@ public class HomeTests : IClassFixture<TimeServerFixture>
         {
             Home(() =>
             {
-                foreach (string b in new[] { "FIRE", "POISON", "ELECTRIC", "WATER", "FRACTION", "EXPLOSIVE", "GRENADE" }) PlayerPrefs.SetInt("SHOP_BULLET_" + b, 1);
+                OwnAllBullets();
                 PlayerPrefs.SetString("DAILY_DATE", DateTime.Now.Date.AddDays(-daysAgo).ToString());
                 PlayerPrefs.SetInt("DAILY_DAY_NUMB", lastDay);
             });

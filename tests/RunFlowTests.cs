@@ -126,6 +126,11 @@ public class RunFlowTests
     {
         TestHost.Game(floor: -1);
         BoosterManager bm = BoosterManager.instance;
+        // A life picked up holds through the next load of the floor, whose scene brings its own manager.
+        bm.IncreaseLifes();
+        SceneManager.LoadScene("game");
+        TestHost.WaitForFloor();
+        Assert.Equal(bm.defLifes + 1, BoosterManager.availableLifes);
         for (int i = 0; i < 12; i++)
             foreach (BoosterType t in new[] { BoosterType.Health, BoosterType.Armor, BoosterType.Speed, BoosterType.MagnetRange }) bm.ApplyBooster(t);
         Assert.Equal(bm.defLifes + bm.maxDifferenceLifeBuster, BoosterManager.availableLifes);
@@ -310,16 +315,23 @@ public class RunFlowTests
     [Fact]
     public void TheBossFloorsExitDoublesRiskedMoneyGivesAChosenBoosterAndGoesHomeALevelUp()
     {
-        Control pl = TestHost.Game(floor: -1, sessionKmf: 40);
-        // The floor's one way out is its exit room.
-        Assert.DoesNotContain(TestHost.Rooms(), r => r.GetComponentInChildren<WinGameExit>(true) != null);
+        // The risk is taken on the last floor before the boss; the boss floor offers no bank-in.
+        Control pl = TestHost.Game(floor: 3, sessionKmf: 40);
         Assert.True(TestHost.Shown<BankInMethodPopUp>());
         TestHost.Click("TakeRiskBtn");
         TestHost.Click("RiskYesBtn");
         Engine.Frames(12);
         Assert.False(TestHost.Shown<BankInMethodPopUp>());
         Assert.True(GameData.doubleMoneyByRisk);
+        ClearFloor();
+        UseExit(pl, TestHost.Rooms().Select(r => r.GetComponent<ExitRoom>()).Single(x => x != null).transform);
+        Engine.Frames(30);
+        pl = TestHost.WaitForFloor();
+        Assert.True(LevelConfigMan.instance.isBossRoom);
+        Assert.False(TestHost.Shown<BankInMethodPopUp>());
 
+        // The floor's one way out is its exit room.
+        Assert.DoesNotContain(TestHost.Rooms(), r => r.GetComponentInChildren<WinGameExit>(true) != null);
         ClearFloor();
         int kmf = MoneyManager.KMFsession;
         Assert.Equal(40, kmf);
@@ -334,13 +346,15 @@ public class RunFlowTests
         Assert.Contains("RightBoosterBtn", look);
         Assert.DoesNotContain("WinHomeBtn", look);
         TestHost.Click("LeftBoosterBtn");
+        // A second tap while the popup closes gives no second booster.
+        TestHost.Click("RightBoosterBtn");
         Engine.Frames(30);
         Assert.Equal("04 HOME", SceneManager.GetActiveScene().name);
         Assert.Equal(2 * kmf, MoneyManager.KMF);
         Assert.Equal(2 * kmf, PlayerPrefs.GetInt("KMF"));
         Assert.Equal((2, 1), (PlayerPrefs.GetInt("level"), PlayerPrefs.GetInt("levelFloor")));
-        Assert.True(PlayerPrefs.GetInt("AVAILABLE_LIFES") > health || PlayerPrefs.GetInt("AVAILABLE_ARMOR") > armor
-            || PlayerPrefs.GetFloat("SPEED") > 1 || PlayerPrefs.GetFloat("MAGNET_RANGE") > 1);
+        Assert.Equal(1f, PlayerPrefs.GetInt("AVAILABLE_LIFES") - health + PlayerPrefs.GetInt("AVAILABLE_ARMOR") - armor
+            + (PlayerPrefs.GetFloat("SPEED") - 1 + PlayerPrefs.GetFloat("MAGNET_RANGE") - 1) / 0.25f, 3);
     }
 
     // ---- G11 session money ----
@@ -348,7 +362,7 @@ public class RunFlowTests
     [Fact]
     public void SessionMoneyIsBankedThroughTheAdOrLostOnDeath()
     {
-        Control pl = TestHost.Game(floor: -1, sessionKmf: 40);
+        Control pl = TestHost.Game(floor: 2, sessionKmf: 40);
         TestHost.Click("BankInAdBtn");
         Assert.True(TestHost.Shown<SuccessfulBankInPopUp>());
         Assert.Equal((40, 0), (MoneyManager.KMF, MoneyManager.KMFsession));
