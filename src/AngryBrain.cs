@@ -240,10 +240,11 @@ public class AngryBrain : Enemy
 
     public override void Attack()
     {
-        direction = target.position - muzzle.position;
+        // The aim is kept apart from direction, so a random walk goes on away from the target.
+        Vector3 aim = target.position - muzzle.position;
         // A blocked line of sight, or an active SaveMeSystem, skips this attack but still uses up
         // the cooldown.
-        if (IsWallThere(direction) || SaveMeSystem.isActive)
+        if (IsWallThere(aim) || SaveMeSystem.isActive)
         {
             return;
         }
@@ -265,9 +266,10 @@ public class AngryBrain : Enemy
         
         EnemyBullet b = GameObject.Instantiate(bulletPref);
         // The aim is taken again at fire time, so it follows the target's movement during the
-        // wind-up.
+        // wind-up; the brain turns to the target first, so the muzzle is on its side.
         direction = target.position - muzzle.position;
-        b.Shot(direction, muzzle.position);
+        Rotate();
+        b.Shot(target.position - muzzle.position, muzzle.position);
 
         // Firing ends any random walk at once.
         isRandomWalk = false;

@@ -33,7 +33,7 @@ public class MegaBroExplosiveStateController : MegaBroController
 
     IEnumerator StartAliveAsync()
     {
-        // Movement is meant to start after the rest; FixedUpdate still calls Move during the wait.
+        // Moving and shooting start after the rest; FixedUpdate waits for MoveStart.
         yield return new WaitForSeconds(props.restDuration);
 
         stateInfo.MoveStart();
@@ -48,13 +48,16 @@ public class MegaBroExplosiveStateController : MegaBroController
                             props.maxDistance + 2,
                             wallMask);
 
-        // If no direction is free, Range returns 0 and indexing an empty array throws.
+        // With no free direction the boss stands still until the next pick.
+        if (directions.Length == 0) return Vector3.zero;
+
         int randIndex = Random.Range(0, directions.Length);
         return directions[randIndex];
     }
 
     void FixedUpdate()
     {
+        if (!stateInfo.isMovingAndShooting) return;
         Move();
         shotBehavior.UpdateBehavior();
     }

@@ -29,8 +29,8 @@ public class MegaBroHat : MonoBehaviour
     void Fall()
     {
         rb.AddForce(-transform.right * forceFalling);
-        // The impulse torque spins it about its own right axis while the first force pushes it
-        // backwards.
-        rb.AddTorque(transform.right * 40, ForceMode.Impulse);
+        // The impulse torque spins it about its own forward axis, the one left free, while the
+        // first force pushes it backwards.
+        rb.AddTorque(transform.forward * 40, ForceMode.Impulse);
     }
 }

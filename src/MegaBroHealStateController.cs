@@ -227,9 +227,9 @@ public class MegaBroHealStateController : MegaBroController
         base.StopState();
         stateInfo.ResetInfo();
         ActivateColliders();
-        // Stops StateLiveAsync too; the cast event handler stays subscribed if the state ends
-        // mid-cast.
+        // Stops StateLiveAsync too, and drops the cast event handler if the state ends mid-cast.
         StopAllCoroutines();
+        UnsignOnCastTriggeredEvent();
     }
 
     void ActivateColliders()

@@ -108,7 +108,7 @@ public class MegaBroInvisStateController : MegaBroController
         animator.PlayIdle();
         while (true)
         {
-            float restDuration = 0.5f;
+            float restDuration = props.restDuration;
             yield return new WaitForSeconds(restDuration);
 
             // Each stage sets its flag before waiting. An animator event clears the flag and lets
@@ -181,6 +181,7 @@ public class MegaBroInvisStateController : MegaBroController
         // much clearance beyond the end of the walk.
         var availableDirections = Directions.GetAvailableDirections(Directions.EightDirections,
             rb.position, maxDistance + 2f, wallMask);
+        if (availableDirections.Length == 0) return Vector3.zero;
         int randomIndex = Random.Range(0, availableDirections.Length);
         return availableDirections[randomIndex];
     }
@@ -232,6 +233,8 @@ public class MegaBroInvisStateController : MegaBroController
     {
         base.StopState();
         UnsignOnTurnCollidersEvents();
+        UnsignOnDisappearanceTriggered();
+        UnsignOnAppearanceTriggeredEvent();
         if (stateInfo.isDisappearancing || (stateInfo.isUndergroundWalking && MegaBro.instance.isAlive))
         {
             animator.PlayAppearance();

@@ -169,8 +169,8 @@ public class MegaBroShamanStateController : MegaBroController
         for (int i = 0; i < countOfEnemies; i++)
         {
             // Each minion takes a distinct direction and a distinct prefab. Spawning stops early
-            // when the free directions run out, so fewer minions than rolled can appear.
-            if (availableDirections.Count == 0) break;
+            // when the free directions or prefabs run out, so fewer minions than rolled can appear.
+            if (availableDirections.Count == 0 || availablePrefs.Count == 0) break;
             int enemyIndex = Random.Range(0, availablePrefs.Count);
             int dirIndex = Random.Range(0, availableDirections.Count);
             float distance = Random.Range(props.minEnemyDistance, props.maxEnemyDistance);
@@ -220,6 +220,7 @@ public class MegaBroShamanStateController : MegaBroController
     {
         var availableDirections = Directions.GetAvailableDirections(Directions.EightDirections,
             rb.position, 6, wallMask);
+        if (availableDirections.Length == 0) return Vector3.zero;
         int randomIndex = Random.Range(0, availableDirections.Length);
         return availableDirections[randomIndex];
     }
@@ -285,5 +286,6 @@ public class MegaBroShamanStateController : MegaBroController
     {
         base.StopState();
         stateInfo.Reset();
+        UnsignOnCastTriggeredEvent();
     }
 }

@@ -248,23 +248,15 @@ public class SadSlug : Enemy {
     }
 
     /// <summary>
-    /// Index 0 only seeds the distance comparison; it becomes the result only when it is the sole
-    /// entry, and then even when it is alive or behind a wall. Otherwise the result is null unless
-    /// a dead enemy from index 1 onward, closer than or as close as the current pick and not behind
-    /// a wall, is found.
+    /// The nearest dead enemy that is not behind a wall, or null when there is none.
     /// </summary>
     private void FindNearestCorp()
     {
         bool flag = false;
-        // Throws if the list is empty; callers reach this only after EnemyCorpsIsExist found a
-        // dead entry.
-        corpsTarget = enemies[0].transform;
-        if (enemies.Count == 1) return;
-
-        for (int i = 1; i < enemies.Count; i++)
+        for (int i = 0; i < enemies.Count; i++)
         {
             if (!enemies[i].isDead) continue;
-            if (Vector3.Distance(enemies[i].transform.position, rb.position)
+            if (!flag || Vector3.Distance(enemies[i].transform.position, rb.position)
                 <= Vector3.Distance(corpsTarget.position, rb.position))
             {
                 if (IsWallThere(enemies[i].transform))

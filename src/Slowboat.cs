@@ -87,7 +87,7 @@ public class Slowboat : Enemy
         deltaTime = Time.deltaTime;
         rb.velocity = Vector3.zero;
 
-        // A retreat runs to its end before distance is checked again.
+        // A retreat runs to its end, or to the end of an attack, before distance is checked again.
         if (isRandomWalk)
         {
             RandomWalk();
@@ -187,6 +187,8 @@ public class Slowboat : Enemy
     public void ResetAttack()
     {
         isAttacking = false;
+        // The attack aimed direction at the target, so a retreat under way is drawn again.
+        isRandomWalk = false;
     }
 
     private void Rotate()

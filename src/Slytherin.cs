@@ -177,6 +177,7 @@ public class Slytherin : Enemy
         animController.Death();
         PlaySFX(deathSFX);
         TurnOffAllStates();
+        CancelInvoke(nameof(ReactDelay));
     }
 
     public override void Rebirth()

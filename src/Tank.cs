@@ -178,7 +178,7 @@ public class Tank : Enemy
 		}
 
 		// This default is used unless a wall ray in StartMove picks a shorter distance.
-		walkDistance = UnityEngine.Random.Range(minMoveDistance, maxWalkDistance);
+		walkDistance = UnityEngine.Random.Range(minWalkDistance, maxWalkDistance);
 
 		if (moveHorizontal && !moveVertical)
 		{
@@ -196,6 +196,8 @@ public class Tank : Enemy
 		bool right = true;
 
 		RaycastHit hit;
+		// Each side keeps its own walk length, so the chosen side stops short of its own wall.
+		float leftDistance = walkDistance;
 		if (Physics.Raycast(myTransform.position, Vector3.left, out hit, maxWalkDistance, wallMask.value))
 		{
 			if (hit.distance < minWalkDistance)
@@ -204,9 +206,8 @@ public class Tank : Enemy
 			}
 			else
 			{
-				// Keeps a two-unit gap before the wall; the right-side ray below overwrites this
-				// value if it also hits.
-				walkDistance = Random.Range(minWalkDistance, hit.distance - 2);
+				// Keeps a two-unit gap before the wall.
+				leftDistance = Random.Range(minWalkDistance, hit.distance - 2);
 			}
 		}
 		if (Physics.Raycast(myTransform.position, Vector3.right, out hit, maxWalkDistance, wallMask.value))
@@ -229,8 +230,7 @@ public class Tank : Enemy
 
 		if (left && right)
 		{
-			// With both sides open one is chosen at random; walkDistance can still come from the
-			// other side's ray.
+			// With both sides open one is chosen at random.
 			left = UnityEngine.Random.Range(0, 2) == 0;
 			right = !left;
 		}
@@ -238,6 +238,7 @@ public class Tank : Enemy
 		if (left)
 		{
 			moveDirection = Vector3.left;
+			walkDistance = leftDistance;
 		}
 		else if (right)
 		{
@@ -253,6 +254,7 @@ public class Tank : Enemy
 		bool back = true;
 
 		RaycastHit hit;
+		float frontDistance = walkDistance;
 		if (Physics.Raycast(myTransform.position, Vector3.forward, out hit, maxWalkDistance, wallMask.value))
 		{
 			// The vertical check demands two units more room than the horizontal one.
@@ -262,7 +264,7 @@ public class Tank : Enemy
 			}
 			else
 			{
-				walkDistance = Random.Range(minWalkDistance, hit.distance - 2);
+				frontDistance = Random.Range(minWalkDistance, hit.distance - 2);
 			}
 		}
 		if (Physics.Raycast(myTransform.position, Vector3.back, out hit, maxWalkDistance, wallMask.value))
@@ -292,6 +294,7 @@ public class Tank : Enemy
 		if (front)
 		{
 			moveDirection = Vector3.forward;
+			walkDistance = frontDistance;
 		}
 		else if (back)
 		{

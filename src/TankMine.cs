@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Boss mine: launched by Fly, counts as landed once its speed drops below 0.1, then arms when the
-/// player enters its trigger and explodes after activateDuration.
+/// player is in its trigger and explodes after activateDuration.
 /// </summary>
 public class TankMine : MonoBehaviour
 {
@@ -48,9 +48,10 @@ public class TankMine : MonoBehaviour
         }
     }
 
-    private void OnTriggerEnter(Collider other)
+    private void OnTriggerStay(Collider other)
     {
-        // Contact while still flying is ignored; only a landed mine arms.
+        // Contact while still flying is ignored; a landed mine arms, also under a player who was
+        // already standing where it landed.
         if (!isLanded) return;
 
         if (other.CompareTag("Player"))
@@ -156,9 +157,8 @@ public class TankMine : MonoBehaviour
                 if (IsWallThere(dir, dist)) continue;
 
                 enemy.Hit(damage, BulletType.Base);
-                // The loop stops after the first enemy damaged; later colliders, players included,
-                // are not checked.
-                break;
+                // Later colliders, players included, are still checked.
+                continue;
             }
         }
     }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -43,6 +44,23 @@ public class EnemyTests
         if (e.isDead || e.lifeBar == null) return;
         Assert.True(e.lifeBar.gameObject.activeSelf);
         Assert.Equal(e.GetCurrentLifes() / (float)e.GetFullLifes(), e.lifeBar.lifeBarSlider.value, 3);
+    }
+
+    /// <summary>Frames until done, the player standing still; false if the enemy came nearer to him on the way.</summary>
+    static bool KeptAway(Enemy e, Func<bool> done, int frames)
+    {
+        float farthest = 0;
+        bool nearer = false;
+        TestHost.FramesUntil(() =>
+        {
+            Vector3 at = e.transform.position;
+            at.y = 0;
+            float d = Vector3.Distance(at, PlayerAt);
+            nearer |= d < farthest - 0.01f;
+            farthest = Mathf.Max(farthest, d);
+            return done();
+        }, frames);
+        return !nearer;
     }
 
     static string ActiveChild(Transform t)
@@ -93,11 +111,30 @@ public class EnemyTests
     }
 
     [Fact]
+    public void AngryBrainAndSlowboatBackAwayFromANearPlayerThroughTheirShots()
+    {
+        TestHost.Game();
+        // Long walks away from a player who stays too near, during which their shot timers run out.
+        AngryBrain brain = Place<AngryBrain>(EnemyType.angrybrain, new Vector3(-2, 0, 1));
+        brain.randomWalkTime = 10;
+        brain.shootingPeriod = 1;
+        Slowboat boat = Place<Slowboat>(EnemyType.slowboat, new Vector3(2, 0, 1));
+        boat.randomWalkTime = 10;
+        boat.minMoveDistance = 10;
+        boat.shootingPeriod = 1;
+        Assert.True(KeptAway(brain, () => Count<AngryBrainBullet>() > 0, 150), "the brain came nearer before its shot");
+        Assert.True(TestHost.FramesUntil(() => Count<SlowboatBullet>() > 0, 150), "no slowboat shot");
+        Assert.True(KeptAway(boat, () => false, 40), "the slowboat came nearer after its shot");
+    }
+
+    [Fact]
     public void SadSlugWalksToACorpseAndRevivesIt()
     {
         TestHost.Game(god: false);
         SadSlug slug = Place<SadSlug>(EnemyType.sadslug, new Vector3(3, 0, 3));
         Slowboat corpse = Place<Slowboat>(EnemyType.slowboat, new Vector3(3, 0, -3));
+        // Another squad member, listed after the corpse, stays alive.
+        Place<Slowboat>(EnemyType.slowboat, new Vector3(-3, 0, 3));
         Engine.Frames(30);
         Kill(corpse);
 
@@ -232,17 +269,24 @@ public class EnemyTests
 
     static string Phase(MegaBro boss) { return ActiveChild(boss.transform.Find("States")); }
 
-    [Fact]
-    public void MegaBroGoesThroughItsPhasesOnItsLifeThresholdsAndDies()
+    /// <summary>The boss floor of level 5: the player comes out of the tunnel into the boss room, and the boss sees him.</summary>
+    static MegaBro BossSeesPlayer()
     {
         TestHost.Game(5, -1);
         Tunnel tunnel = Object.FindObjectsOfType<Tunnel>().First(t => t.door1.OwnerRoom.GetComponentInChildren<MegaBro>(true) || t.door2.OwnerRoom.GetComponentInChildren<MegaBro>(true));
         Door door = tunnel.door1.OwnerRoom.GetComponentInChildren<MegaBro>(true) ? tunnel.door1 : tunnel.door2;
-        Room bossRoom = door.OwnerRoom;
-        MegaBro boss = bossRoom.GetComponentInChildren<MegaBro>(true);
+        MegaBro boss = door.OwnerRoom.GetComponentInChildren<MegaBro>(true);
         Control.instance.MakeMeTunnel(tunnel, tunnel.getOtherDoor(door));
         Assert.True(TestHost.FramesUntil(() => boss.target != null, 300), "the boss did not see the player");
-        Assert.Same(bossRoom, Room.activeRoom);
+        Assert.Same(door.OwnerRoom, Room.activeRoom);
+        return boss;
+    }
+
+    [Fact]
+    public void MegaBroGoesThroughItsPhasesOnItsLifeThresholdsAndDies()
+    {
+        MegaBro boss = BossSeesPlayer();
+        Room bossRoom = Room.activeRoom;
         Assert.True(BossLifesBar.instance.bar.activeSelf);
         Assert.Equal("Base", Phase(boss));
 
@@ -256,7 +300,16 @@ public class EnemyTests
         boss.Hit(boss.GetCurrentLifes() - 20, BulletType.Base);
         Assert.True(TestHost.FramesUntil(() => Phase(boss) == "Invisible", 100));
         Assert.True(TestHost.FramesUntil(() => !boss.hitBoxCollider.enabled, 100), "did not go under");
-        Assert.True(TestHost.FramesUntil(() => Count<MegaBroBullet>() >= 8, 200), "no eight-way shot on surfacing");
+        // The walk under the ground takes many frames, not one jump.
+        int moving = 0;
+        Vector3 last = boss.transform.position;
+        Assert.True(TestHost.FramesUntil(() =>
+        {
+            if (boss.transform.position != last) moving++;
+            last = boss.transform.position;
+            return Count<MegaBroBullet>() >= 8;
+        }, 200), "no eight-way shot on surfacing");
+        Assert.True(moving > 5, "walked under the ground in " + moving + " frames");
 
         TestHost.FramesUntil(() => boss.hitBoxCollider.enabled, 100);
         boss.Hit(10, BulletType.Base);
@@ -264,10 +317,15 @@ public class EnemyTests
         Assert.False(boss.hitBoxCollider.enabled);
         int healFrom = boss.GetCurrentLifes();
         Assert.True(TestHost.FramesUntil(() => boss.GetCurrentLifes() > healFrom, 100), "no healing");
+        // More summons asked than there are minion kinds: each kind comes once.
+        MegaBroShamanStateProperties shaman = boss.GetComponentInChildren<MegaBroShamanStateController>(true).props;
+        shaman.minEnemyCount = shaman.maxEnemyCount = shaman.enemyPrefs.Count + 1;
         foreach (MegaBroTotem totem in Object.FindObjectsOfType<MegaBroTotem>()) totem.Hit(10, BulletType.Base);
 
         Assert.True(TestHost.FramesUntil(() => Phase(boss) == "Shaman", 200));
         Assert.True(TestHost.FramesUntil(() => Count<Enemy>() >= 3, 100), "no summons");
+        Vector3 cast = boss.transform.position;
+        Assert.True(TestHost.FramesUntil(() => Vector3.Distance(cast, boss.transform.position) > 1f, 150), "the cast did not end");
         Assert.True(boss.hitBoxCollider.enabled);
         boss.Hit(boss.GetCurrentLifes() - 8, BulletType.Base);
         Assert.True(TestHost.FramesUntil(() => Phase(boss) == "Explosive", 100));
@@ -283,6 +341,33 @@ public class EnemyTests
         TestHost.FramesUntil(() => bossRoom.IsClear || Time.timeScale == 0, 100);
         if (Time.timeScale == 0) TestHost.Click("PickupCancelBtn");
         Assert.True(TestHost.FramesUntil(() => bossRoom.IsClear, 100), "the boss room did not clear");
+    }
+
+    [Fact]
+    public void MegaBroExplosiveRestsBeforeItWalksAndShootsWhenWalledIn()
+    {
+        MegaBro boss = BossSeesPlayer();
+        MegaBroExplosiveStateProperties props = boss.GetComponentInChildren<MegaBroExplosiveStateController>(true).props;
+        // A rest longer than one walk leg (maxDistance 3 at speed 3).
+        props.restDuration = 2f;
+        boss.SetState(MegaBroStateType.Explosive);
+        Vector3 at = boss.transform.position;
+        Engine.Frames(90);
+        Assert.True(Vector3.Distance(at, boss.transform.position) < 0.1f, "walked during its rest");
+        Assert.True(TestHost.FramesUntil(() => Vector3.Distance(at, boss.transform.position) > 1f, 100), "did not walk after its rest");
+
+        // Every direction has a wall within a leg (30 units, walked in half a second): it stands and shoots.
+        props.restDuration = 0.5f;
+        props.maxDistance = 30f;
+        props.speed = 60f;
+        boss.SetState(MegaBroStateType.Base);
+        boss.SetState(MegaBroStateType.Explosive);
+        at = boss.transform.position;
+        var bullets = new HashSet<MegaBroBullet>(Object.FindObjectsOfType<MegaBroBullet>());
+        int before = bullets.Count;
+        TestHost.FramesUntil(() => { bullets.UnionWith(Object.FindObjectsOfType<MegaBroBullet>()); return false; }, 200);
+        Assert.True(Vector3.Distance(at, boss.transform.position) < 0.5f, "walked into a wall");
+        Assert.True(bullets.Count - before >= 2, (bullets.Count - before) + " shots");
     }
 
     // ---- the rules they rest on ----
