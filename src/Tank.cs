@@ -323,7 +323,7 @@ public class Tank : Enemy
 	{
 		isAttacking = true;
 		// The tank stays still for the length of the attack clip.
-		yield return new WaitForSeconds((anim as TankAnimController).GetAttackTIme());
+		yield return new WaitForSeconds((anim as TankAnimController).GetAttackTime());
 		isAttacking = false;
 	}
 
@@ -378,7 +378,7 @@ public class Tank : Enemy
 		// because the int upper bound is excluded.
 		if (dirs.Count < count)
 		{
-			count = (int)UnityEngine.Random.Range(1, dirs.Count);
+			count = UnityEngine.Random.Range(1, dirs.Count);
 		}
 		else
 		{
@@ -444,20 +444,20 @@ public class Tank : Enemy
 
 	private void CreateMines(List<Vector3> dirs, int count)
 	{
-		bool isCompleted = true;
-		int c = 0;
+		bool createNext = true;
+		int created = 0;
 
 		// Always creates at least one mine, and each takes a distinct direction because used ones
 		// are removed.
-		while (isCompleted)
+		while (createNext)
 		{
-			isCompleted = false;
+			createNext = false;
 			CreateMine(ref dirs);
 
-			c++;
-			if (c < count)
+			created++;
+			if (created < count)
 			{
-				isCompleted = true;
+				createNext = true;
 			}
 		}
 	}
@@ -523,8 +523,6 @@ public class Tank : Enemy
 	{
 		EnemyBullet shot = Instantiate(bulletPref);
 
-		Vector3 dir = shotDirection;
-
-		shot.Shot(dir, muzzle.position);
+		shot.Shot(shotDirection, muzzle.position);
 	}
 }

@@ -70,7 +70,7 @@ public class TankAnimController : MobAnimControl
 	/// <summary>
 	/// Length of the assigned attack clip, used to hold the tank still during an attack.
 	/// </summary>
-	public float GetAttackTIme()
+	public float GetAttackTime()
 	{
 		return attack.length;
 	}

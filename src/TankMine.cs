@@ -31,7 +31,7 @@ public class TankMine : MonoBehaviour
     private Transform myTransform;
 
     private bool isLanded;
-    private bool wasAtivated;
+    private bool wasActivated;
 
     private Control player;
 
@@ -56,7 +56,7 @@ public class TankMine : MonoBehaviour
 
         if (other.CompareTag("Player"))
         {
-            Acivate(other);
+            Activate(other);
         }
     }
 
@@ -88,13 +88,13 @@ public class TankMine : MonoBehaviour
         }
     }
 
-    public void Acivate(Collider other)
+    public void Activate(Collider other)
     {
         // Set before the lookup, so a collider without Control still uses up the single
         // activation.
-        if (wasAtivated) return;
+        if (wasActivated) return;
 
-        wasAtivated = true;
+        wasActivated = true;
 
         player = other.GetComponentInParent<Control>();
 
@@ -111,7 +111,7 @@ public class TankMine : MonoBehaviour
     private void Explode()
     {
         Explosion();
-        MakeExolosionFX();
+        MakeExplosionFX();
 
         // The fuse is an Invoke on this object, so destroying it here ends all pending work.
         Destroy(gameObject);
@@ -163,7 +163,7 @@ public class TankMine : MonoBehaviour
         }
     }
 
-    private void MakeExolosionFX()
+    private void MakeExplosionFX()
     {
         Transform t = Instantiate(explosionFX).transform;
 
