@@ -204,8 +204,8 @@ public class SadSlug : Enemy {
 
     private bool IsThereWall(Vector3 dir)
     {
-        return true ? Physics.Raycast(rb.position, dir, walkDistance,
-            wallMask.value) : false;
+        return Physics.Raycast(rb.position, dir, walkDistance,
+            wallMask.value);
     }
 
     private void HorizontalWalk()
@@ -252,21 +252,21 @@ public class SadSlug : Enemy {
     /// </summary>
     private void FindNearestCorp()
     {
-        bool flag = false;
+        bool found = false;
         for (int i = 0; i < enemies.Count; i++)
         {
             if (!enemies[i].isDead) continue;
-            if (!flag || Vector3.Distance(enemies[i].transform.position, rb.position)
+            if (!found || Vector3.Distance(enemies[i].transform.position, rb.position)
                 <= Vector3.Distance(corpsTarget.position, rb.position))
             {
                 if (IsWallThere(enemies[i].transform))
                     continue;
 
                 corpsTarget = enemies[i].transform;
-                flag = true;
+                found = true;
             }
         }
-        if (!flag) corpsTarget = null;
+        if (!found) corpsTarget = null;
     }
 
     private void UseAbility()
