@@ -152,17 +152,17 @@ public class Sweety : Enemy
 	/// </summary>
 	private void CleanerWork()
 	{
-		bool isComplete = true;
+		bool removedNull = true;
 
-		while (isComplete)
+		while (removedNull)
 		{
-			isComplete = false;
+			removedNull = false;
 			for (int i = 0; i < enemies.Count; i++)
 			{
 				if (enemies[i] == null)
 				{
 					enemies.RemoveAt(i);
-					isComplete = true;
+					removedNull = true;
 					break;
 				}
 			}
@@ -312,13 +312,13 @@ public class Sweety : Enemy
 				var curHero = victims[i].GetComponentInParent<Control>();
 				if (curHero == null) { continue; }
 
-				Vector3 step = curHero.transform.position;
+				Vector3 heroPos = curHero.transform.position;
 				// The player's height is flattened to Sweety's so the wall ray runs level with the
 				// floor.
-				step.y = rb.position.y;
-				Vector3 dir = (step - rb.position).normalized;
+				heroPos.y = rb.position.y;
+				Vector3 dir = (heroPos - rb.position).normalized;
 
-				float distance = Vector3.Distance(rb.position, step);
+				float distance = Vector3.Distance(rb.position, heroPos);
 
 				if (IsWallThere(dir, distance)) { continue; }
 

@@ -27,10 +27,8 @@ public class SweetyWeapon : MonoBehaviour
 
 	void RotateWeapon(Vector3 dir)
 	{
-		var xVec = dir.x;
-		var zVec = dir.z;
 		// The world XZ direction is mapped onto the sprite's local XY plane.
-		Vector3 vec = new Vector3(xVec, zVec, 0);
+		Vector3 vec = new Vector3(dir.x, dir.z, 0);
 
 		gunRotatePivot.right = vec;
 
