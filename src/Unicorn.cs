@@ -139,15 +139,14 @@ public class Unicorn : Enemy
 
     private bool DoesNotSeePlayer(Vector3 dir)
     {
-        // The local name is inverted: true means the player is NOT visible.
-        bool seePlayer = dir == Vector3.zero;
+        bool doesNotSee = dir == Vector3.zero;
 
-        if (seePlayer)
+        if (doesNotSee)
         {
             StartIdleState();
         }
 
-        return seePlayer;
+        return doesNotSee;
     }
 
     private void StartIdleState()
@@ -407,7 +406,7 @@ public class Unicorn : Enemy
     private void OnCollisionEnter(Collision collision)
     {
         // A wall hit in any state, walking or running, resets to idle.
-        if ((bool)collision.collider.GetComponent<Wall>())
+        if (collision.collider.GetComponent<Wall>())
         {
             StartIdleState();
         }
