@@ -33,7 +33,7 @@ public class MegaBro : Enemy
     public float lifesNormalized { get { return GetLifesNormalized(); } }
     float GetLifesNormalized()
     {
-        return (float)curLifes / (float)lifes;
+        return (float)curLifes / lifes;
     }
 
     /// <summary>
@@ -147,10 +147,10 @@ public class MegaBro : Enemy
 
     void OnDestroy()
     {
-        UnsignOnHitUltumateEvent();
+        UnsignOnHitUltimateEvent();
     }
 
-    void UnsignOnHitUltumateEvent()
+    void UnsignOnHitUltimateEvent()
     {
         MegaBroAnimatorEvents.OnHitUltimateTriggered -= IdentifyNextState;
         MegaBroAnimatorEvents.OnHitUltimateTriggered -= SwitchSkin;

@@ -215,9 +215,9 @@ public class MegaBroAnimator : MonoBehaviour
     {
         // Example: a scale of 1.0 becomes 1.1, then 1.21 on a second call; only the x scale is
         // read, so the result is always uniform.
-        float multipiler = 1.1f;
+        float multiplier = 1.1f;
         float modelScaleX = model.transform.localScale.x;
-        modelScaleX *= multipiler;
+        modelScaleX *= multiplier;
         Vector3 modelScale = new Vector3(modelScaleX, modelScaleX, modelScaleX);
         model.transform.localScale = modelScale;
 
@@ -225,8 +225,8 @@ public class MegaBroAnimator : MonoBehaviour
         CapsuleCollider hitCollider = (CapsuleCollider) MegaBro.instance.GetHitBoxCollider();
         CapsuleCollider solidCollider = (CapsuleCollider) MegaBro.instance.GetSolidCollider();
 
-        IncreaseCollider(hitCollider, multipiler);
-        IncreaseCollider(solidCollider, multipiler);
+        IncreaseCollider(hitCollider, multiplier);
+        IncreaseCollider(solidCollider, multiplier);
     }
 
     void IncreaseCollider(CapsuleCollider collider, float mul)

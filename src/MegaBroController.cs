@@ -27,7 +27,7 @@ public class MegaBroController : MonoBehaviour
         target = _target;
     }
 
-    public virtual void ShotImmediatly() { }
+    public virtual void ShotImmediately() { }
 
     public virtual void Walk() { }
 

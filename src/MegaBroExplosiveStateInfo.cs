@@ -22,9 +22,9 @@ public class MegaBroExplosiveStateInfo
         walkedDistance += step;
     }
 
-    public bool IsWalkedLong(float maxDisatnce)
+    public bool IsWalkedLong(float maxDistance)
     {
-        return walkedDistance >= maxDisatnce;
+        return walkedDistance >= maxDistance;
     }
 
     public void ResetWalkedDistance()

@@ -60,7 +60,7 @@ public class MegaBroInvisStateController : MegaBroController
     private Rigidbody rb;
     private Vector3 direction;
 
-    private bool isInitialied;
+    private bool isInitialized;
 
     /// <summary>
     /// Initialise before subscribing and starting the loop, because the loop uses the animator, the
@@ -78,14 +78,14 @@ public class MegaBroInvisStateController : MegaBroController
     {
         // Guarded so that replaying the phase keeps its cached references and does not initialise
         // the shot behaviour a second time.
-        if (!isInitialied)
+        if (!isInitialized)
         {
             stateInfo = new MegaBroInvisStateInfo();
             rb = GetComponentInParent<Rigidbody>();
             animator = MegaBro.instance.GetAnimator();
             wallMask = MegaBro.instance.GetWallMask();
             shotBehavior.Initialize();
-            isInitialied = true;
+            isInitialized = true;
         }
     }
 
@@ -122,7 +122,7 @@ public class MegaBroInvisStateController : MegaBroController
             StartWalking();
             while (stateInfo.isUndergroundWalking)
             {
-                WalkUndergound();
+                WalkUnderground();
                 yield return null;
             }
 
@@ -186,7 +186,7 @@ public class MegaBroInvisStateController : MegaBroController
         return availableDirections[randomIndex];
     }
 
-    private void WalkUndergound()
+    private void WalkUnderground()
     {
         // Frame-rate independent step. For example, a speed of 4 at 60 fps moves about 0.067 units
         // per call.

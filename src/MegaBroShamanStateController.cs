@@ -35,7 +35,7 @@ public struct MegaBroShamanStateInfo
 
     public void IncreaseWalkedDistance(float step) => walkedDistance += step;
 
-    public bool IsWalkedLong(float maxDisatnce) => walkedDistance >= maxDisatnce;
+    public bool IsWalkedLong(float maxDistance) => walkedDistance >= maxDistance;
 
     public void ResetWalkedDistance() => walkedDistance = 0;
 

@@ -31,10 +31,10 @@ public class MegaBroShotInvis : ShotBehavior
 
     private void SignOnShootTriggeredEvent()
     {
-        MegaBroAnimatorEvents.OnShootTriggered += ShotImmediatelly;
+        MegaBroAnimatorEvents.OnShootTriggered += ShotImmediately;
     }
 
-    private void ShotImmediatelly()
+    private void ShotImmediately()
     {
         UnsignOnShootTriggeredEvent();
         // Walls are not checked here, so every one of the eight bullets is spawned.
@@ -47,7 +47,7 @@ public class MegaBroShotInvis : ShotBehavior
 
     public void UnsignOnShootTriggeredEvent()
     {
-        MegaBroAnimatorEvents.OnShootTriggered -= ShotImmediatelly;
+        MegaBroAnimatorEvents.OnShootTriggered -= ShotImmediately;
     }
 
     private void ShotIntoDirection(Vector3 direction)

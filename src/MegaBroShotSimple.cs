@@ -77,7 +77,7 @@ public class MegaBroShotSimple : ShotBehavior
         {
             var bullet = CreateBullet();
             bullet.Shot(direction, muzzle.position);
-            sounds.PlayCistomShot(shotSFX);
+            sounds.PlayCustomShot(shotSFX);
         }
     }
 

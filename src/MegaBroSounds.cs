@@ -65,7 +65,7 @@ public class MegaBroSounds : MonoBehaviour
     }
 
 
-    public void PlayCistomShot(AudioClip shotSFX)
+    public void PlayCustomShot(AudioClip shotSFX)
     {
         source.PlaySFX(shotSFX);
     }
