@@ -109,11 +109,11 @@ public class Slowboat : Enemy
 
     private void StartRandomWalk()
     {
-        Vector3 normDir = target.position - myTransform.position;
+        Vector3 toTarget = target.position - myTransform.position;
         float angle = Random.Range(-45f, 45f);
         // Backs off within 45 degrees either side of directly away. For example, with
         // randomWalkTime 2 the retreat lasts between 1 and 3 seconds.
-        direction = (Quaternion.Euler(0, angle, 0) * -normDir).normalized;
+        direction = (Quaternion.Euler(0, angle, 0) * -toTarget).normalized;
         isRandomWalk = true;
         // Max keeps the duration from going negative when randomWalkTime is under 1.
         rWalkTime = Mathf.Max(0f, Random.Range(randomWalkTime - 1, randomWalkTime + 1));
@@ -238,12 +238,9 @@ public class Slowboat : Enemy
     {
         if (target == null) return false;
 
-        Transform trans = this.muzzle;
-        LayerMask wall = wallMask;
-
-        float dist = Vector3.Distance(target.position, trans.position);
-        if (Physics.Raycast(trans.position, direction,
-                dist, wall.value))
+        float dist = Vector3.Distance(target.position, muzzle.position);
+        if (Physics.Raycast(muzzle.position, direction,
+                dist, wallMask.value))
             return true;
 
         return false;

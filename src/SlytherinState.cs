@@ -64,12 +64,9 @@ public abstract class SlytherinState : MonoBehaviour {
     /// </summary>
     protected bool IsWallThere(Vector3 direction) {
         if (target != null) {
-            Transform trans = slytherin.muzzle;
-            LayerMask wall = slytherin.wallMask;
-
-            float dist = Vector3.Distance(target.position, trans.position);
-            if (Physics.Raycast(trans.position, direction,
-                    dist, wall.value))
+            float dist = Vector3.Distance(target.position, slytherin.muzzle.position);
+            if (Physics.Raycast(slytherin.muzzle.position, direction,
+                    dist, slytherin.wallMask.value))
                 return true;
 
             return false;
