@@ -8,7 +8,7 @@ public class AngryBrainBullet : EnemyBullet
     public float rotationSpeed;
     public Sprite[] sprites;
 
-    private Transform sprite;
+    private Transform spriteTransform;
     private Vector3 eulers;
 
     //AWAKE:
@@ -22,7 +22,7 @@ public class AngryBrainBullet : EnemyBullet
         spriteRenderer.sprite = sprites[rndIndex];
 
         //получаем пространство:
-        sprite = spriteRenderer.transform;
+        spriteTransform = spriteRenderer.transform;
 
         eulers = new Vector3(0, 0, -rotationSpeed);
     }
@@ -32,6 +32,6 @@ public class AngryBrainBullet : EnemyBullet
     private void LateUpdate()
     {
         // Spin speed is per frame, not per second, so it depends on frame rate.
-        sprite.Rotate(eulers, Space.Self);
+        spriteTransform.Rotate(eulers, Space.Self);
     }
 }

@@ -6,12 +6,12 @@ public class Blood : MonoBehaviour {
 
     private void Start() {
 
-        Rigidbody u_rigid = GetComponent<Rigidbody>();
+        Rigidbody rb = GetComponent<Rigidbody>();
         // Without a Rigidbody the object gets no push and is never scheduled for destruction.
-        if (u_rigid == null) return;
+        if (rb == null) return;
 
-        u_rigid.AddForce(Vector3.up * power, ForceMode.Impulse);
-        u_rigid.AddRelativeTorque(Vector3.back * Random.Range(0.5f, 1), ForceMode.Impulse);
+        rb.AddForce(Vector3.up * power, ForceMode.Impulse);
+        rb.AddRelativeTorque(Vector3.back * Random.Range(0.5f, 1), ForceMode.Impulse);
         
         Destroy(gameObject, 2);
 

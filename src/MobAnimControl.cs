@@ -8,7 +8,7 @@ public class MobAnimControl : MonoBehaviour
     /// <summary>
     /// Шаблонная трансформа.
     /// </summary>
-    private Transform myTransforml;
+    private Transform myTransform;
 
     /// <summary>
     /// Правый поворот угловой
@@ -22,7 +22,7 @@ public class MobAnimControl : MonoBehaviour
 
     public virtual void Awake()
     {
-        myTransforml = transform;
+        myTransform = transform;
     }
     public virtual void PlayIdle()
     {
@@ -60,7 +60,7 @@ public class MobAnimControl : MonoBehaviour
     public virtual void TurnLeft()
     {
         // Facing is flipped by a 180 degree turn around y, not by scaling.
-        myTransforml.localEulerAngles = leftRot;
+        myTransform.localEulerAngles = leftRot;
     }
 
     /// <summary>
@@ -68,6 +68,6 @@ public class MobAnimControl : MonoBehaviour
     /// </summary>
     public virtual void TurnRight()
     {
-        myTransforml.localEulerAngles = rightRot;
+        myTransform.localEulerAngles = rightRot;
     }
 }
