@@ -34,8 +34,7 @@ public class MobLifeBar : MonoBehaviour
     {
         // The cast to float avoids integer division; with 3 of 4 lives the slider shows 0.75. Full
         // lives must not be zero.
-        float curStats = (float)baseEnemy.GetCurrentLifes() / baseEnemy.GetFullLifes();
-        lifeBarSlider.value = curStats;
+        lifeBarSlider.value = (float)baseEnemy.GetCurrentLifes() / baseEnemy.GetFullLifes();
     }
 
     private void Activate()

@@ -25,8 +25,7 @@ public abstract class ShotBehavior
     protected EnemyBullet CreateBullet()
     {
         // Each shot creates a new bullet instance from the prefab, with no pooling.
-        EnemyBullet bullet = GameObject.Instantiate(bulletPref);
-        return bullet;
+        return GameObject.Instantiate(bulletPref);
     }
 
     public ShotBehavior GetBehavior()

@@ -15,11 +15,7 @@ public class TurretBodyMuzzle : TurretMuzzle
         Vector3 direction = (target.position - muzzle.position).normalized;
         direction.y = 0;
 
-        float x = direction.x;
-        float z = direction.z;
-
-        Vector3 vec = new Vector3(x, z, 0);
-        muzzle.right = vec;
+        muzzle.right = new Vector3(direction.x, direction.z, 0);
 
         Vector3 angle = muzzle.localEulerAngles;
 
