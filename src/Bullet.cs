@@ -128,17 +128,17 @@ public class Bullet : MonoBehaviour {
 
         // One step is speed × fixedDeltaTime, for example 10 × 0.02 = 0.2 units. Distance is
         // measured before clamping, so a step pushed against the border still counts in full.
-        Vector3 delta = rb.position + (myTransform.forward * speed * Time.fixedDeltaTime);
-        distance += Vector3.Distance(rb.position, delta);
+        Vector3 newPosition = rb.position + (myTransform.forward * speed * Time.fixedDeltaTime);
+        distance += Vector3.Distance(rb.position, newPosition);
 
         // Если мы на данный момент не в коридоре.
         if(curRoom != null) {
             // Keeps the bullet inside the bounds worked out in OnEnable.
-            delta.x = Mathf.Clamp(delta.x, bottomLeftBorder.x, topRightBorder.x);
-            delta.z = Mathf.Clamp(delta.z, bottomLeftBorder.z, topRightBorder.z);
+            newPosition.x = Mathf.Clamp(newPosition.x, bottomLeftBorder.x, topRightBorder.x);
+            newPosition.z = Mathf.Clamp(newPosition.z, bottomLeftBorder.z, topRightBorder.z);
         }
 
-        rb.MovePosition(delta);
+        rb.MovePosition(newPosition);
 
     }
 

@@ -49,7 +49,7 @@ public class BulletElectric : Bullet
 
             MainDamage(enemy, other);
             // Runs after the main hit, so the wave still fires even if that hit killed the target.
-            ExplosionwWave(other);
+            ExplosionWave(other);
         }
     }
 
@@ -59,15 +59,15 @@ public class BulletElectric : Bullet
         Log("Main: " + other.transform.parent.name);
     }
 
-    void ExplosionwWave(Collider other)
+    void ExplosionWave(Collider other)
     {
         FindEnemiesOnRadius(other);
         Transform mainTarget = other.transform.parent;
         // Each call removes the nearest remaining enemy whether or not its roll succeeds, so with
         // chances 60, 30, 10 the three closest each get one roll and nobody is shocked twice.
-        ElectrickShockEnemy(ref enemies, mainTarget, addDamageChance1);
-        ElectrickShockEnemy(ref enemies, mainTarget, addDamageChance2);
-        ElectrickShockEnemy(ref enemies, mainTarget, addDamageChance3);
+        ElectricShockEnemy(ref enemies, mainTarget, addDamageChance1);
+        ElectricShockEnemy(ref enemies, mainTarget, addDamageChance2);
+        ElectricShockEnemy(ref enemies, mainTarget, addDamageChance3);
     }
 
     void FindEnemiesOnRadius(Collider other)
@@ -99,7 +99,7 @@ public class BulletElectric : Bullet
         }
     }
 
-    bool ElectrickShockEnemy(ref List<Enemy> enemies, Transform main, int chance)
+    bool ElectricShockEnemy(ref List<Enemy> enemies, Transform main, int chance)
     {
         Enemy enemy = FindNearestEnemy(ref enemies, main);
         if (enemy == null)
@@ -108,8 +108,8 @@ public class BulletElectric : Bullet
         enemies.Remove(enemy);
 
         // Random.Range with floats includes both ends, so chance 0 still fires on an exact 0 roll.
-        bool isWaved = Random.Range(0f, 100f) <= chance;
-        if (!isWaved)
+        bool isShocked = Random.Range(0f, 100f) <= chance;
+        if (!isShocked)
             return false;
 
         shockCounter++;

@@ -18,11 +18,9 @@ public class BulletEnemySkinController : MonoBehaviour {
 
     void Update()
     {
-        Vector3 angles = bullet.localEulerAngles;
-
-        float newZ = bullet.localEulerAngles.y;
+        float yaw = bullet.localEulerAngles.y;
         // Maps yaw to sprite roll; yaw 0 gives -270, the same as 90 degrees.
-        float toRotation = -270 - newZ;
+        float toRotation = -270 - yaw;
         Vector3 localAngle = new Vector3(0, 0, toRotation);
 
         myTransform.localEulerAngles = localAngle;

@@ -38,12 +38,12 @@ public class BulletFire : Bullet
             if (!isInjuryArea)
             {
                 MainDamage(enemy, other);
-                ExplosionwWave(other);
+                ExplosionWave(other);
             }
         }
     }
 
-    void ExplosionwWave(Collider other)
+    void ExplosionWave(Collider other)
     {
         isInjuryArea = true;
 

@@ -41,9 +41,9 @@ public class BulletProperties : MonoBehaviour
 
     public void Load()
     {
-        string load = Loader.LoadString(bulletPrefsKey, BulletType.Base.ToString());
+        string savedType = Loader.LoadString(bulletPrefsKey, BulletType.Base.ToString());
         // Enum.Parse throws if the stored text is not a BulletType name.
-        BulletType type = (BulletType)System.Enum.Parse(typeof(BulletType), load);
+        BulletType type = (BulletType)System.Enum.Parse(typeof(BulletType), savedType);
 
         // Only the home scene checks ownership; shot types neither bought nor rented fall back to
         // Base there.
@@ -75,10 +75,10 @@ public class BulletProperties : MonoBehaviour
 
     void SignOnTunnelExitEvent()
     {
-        Control.plDoneTunnel += PlayerExitedFromTunel;
+        Control.plDoneTunnel += PlayerExitedFromTunnel;
     }
 
-    void PlayerExitedFromTunel(Door obj)
+    void PlayerExitedFromTunnel(Door door)
     {
         DeactivateBullets();
     }
@@ -99,7 +99,7 @@ public class BulletProperties : MonoBehaviour
 
     void UnsignOnTunnelExitEvent()
     {
-        Control.plDoneTunnel -= PlayerExitedFromTunel;
+        Control.plDoneTunnel -= PlayerExitedFromTunnel;
     }
 
     public void Save()

@@ -37,10 +37,8 @@ public class BulletSkinController : MonoBehaviour {
         if (baseBullet != null && !baseBullet.isShooting)
             return;
 
-        Vector3 angles = bullet.localEulerAngles;
-
-        float newZ = bullet.localEulerAngles.y;
-        float toRotation = -270 - newZ;
+        float yaw = bullet.localEulerAngles.y;
+        float toRotation = -270 - yaw;
         Vector3 localAngle = new Vector3(0, 0, toRotation);
 
         myTransform.localEulerAngles = localAngle;

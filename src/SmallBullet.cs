@@ -106,10 +106,10 @@ public class SmallBullet : MonoBehaviour
         // Looks one step ahead plus 0.1 so a wall is found before the next MovePosition passes
         // through it.
         if (Physics.Raycast (ray, out hit, Time.fixedDeltaTime * speed + 0.1f, wallMask.value)) {
-            Vector3 normal = Vector3.Reflect (ray.direction, hit.normal);
+            Vector3 reflected = Vector3.Reflect (ray.direction, hit.normal);
             // Turns the reflected XZ direction into a Y rotation; for example a reflection along
             // +x gives atan2 of 0, so the angle is 90, which faces +x.
-            float angle = 90 - Mathf.Atan2 (normal.z, normal.x) * Mathf.Rad2Deg;
+            float angle = 90 - Mathf.Atan2 (reflected.z, reflected.x) * Mathf.Rad2Deg;
 
             myTransform.eulerAngles = new Vector3 (0, angle, 0);
             MakeRicochetFX (hit.point);
@@ -161,10 +161,9 @@ public class SmallBullet : MonoBehaviour
             pos.y = transform.position.y;
             Vector3 dir = (pos - transform.position).normalized;
             float dist = Vector3.Distance (transform.position, pos);
-            bool wallThere = IsWallThere (dir, dist);
 
             // Enemies inside the radius but behind a wall take no blast damage.
-            if (wallThere) {
+            if (IsWallThere (dir, dist)) {
                 continue;
             }
 
