@@ -73,56 +73,54 @@ public class AutoAimZone : MonoBehaviour
     {
         ClearPool();
 
-        Transform nearObj = null;
+        Transform nearest = null;
         // Enemies 1000 or more units away are never chosen.
         float minDistance = 1000;
         float dist = 0;
         for (int i = 0; i < pool.Count; i++)
         {
-            Enemy obj = pool[i];
+            Enemy enemy = pool[i];
 
-            if (obj.isDead)
+            if (enemy.isDead)
             {
                 continue;
             }
 
-            Vector3 pos = obj.transform.position;
+            Vector3 pos = enemy.transform.position;
             // The wall ray is cast level at the zone's height; the distance compared afterwards is
             // the full 3D distance.
             pos.y = myTransform.position.y;
             Vector3 dir = (pos - myTransform.position).normalized;
-            float dist2 = Vector3.Distance(pos, myTransform.position);
-            bool wallThere = isWallThere(dir, dist2);
+            float flatDist = Vector3.Distance(pos, myTransform.position);
 
-            if (wallThere)
+            if (isWallThere(dir, flatDist))
             {
                 continue;
             }
 
-            dist = Vector3.Distance(myTransform.position, obj.transform.position);
+            dist = Vector3.Distance(myTransform.position, enemy.transform.position);
 
             if (dist < minDistance)
             {
                 minDistance = dist;
-                nearObj = obj.transform;
+                nearest = enemy.transform;
             }
         }
 
-        return nearObj;
+        return nearest;
     }
 
     public Vector3 GetNearDirection()
     {
-        var t = GetNear();
+        var target = GetNear();
 
-        if (t == null)
+        if (target == null)
         {
             // A zero vector means no target; callers must treat it as "no aim".
             return Vector3.zero;
         }
 
-        Vector3 result = (t.position - myTransform.position).normalized;
-        return result;
+        return (target.position - myTransform.position).normalized;
     }
 
     private void ClearPool()

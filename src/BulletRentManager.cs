@@ -92,9 +92,7 @@ public class BulletRentManager : RentManager
             return 0;
         }
 
-        int left = GetSecondsLeftFromInfo(rentInfo);
-
-        return left;
+        return GetSecondsLeftFromInfo(rentInfo);
     }
 
     bool IsNotRentNow(BulletRentInfo rentInfo)
@@ -111,9 +109,7 @@ public class BulletRentManager : RentManager
 
         int rentSeconds = ScrOb_DailyReward.ConvertToSeconds(info.rentPeriod);
 
-        int left = rentSeconds - (int)difference.TotalSeconds;
-
-        return left;
+        return rentSeconds - (int)difference.TotalSeconds;
     }
 
     public override bool IsRented(BulletType bulletType)

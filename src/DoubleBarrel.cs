@@ -11,8 +11,8 @@ public class DoubleBarrel : MonoBehaviour
     public Control control;
     public Transform muzzle;
     public BodyRotationAnim bodyAnim;
-    public UnityEngine.LayerMask wallMask;
-    [Space(3 * 2)]
+    public LayerMask wallMask;
+    [Space(6)]
     public AudioClip dryShotSFX;
 
     public float minDistanceToWall = 0.5f;
@@ -112,7 +112,7 @@ public class DoubleBarrel : MonoBehaviour
     bool CheckWall()
     {
         // The ray starts at the player, not the muzzle, and points along the muzzle's forward.
-        if (Physics.Raycast(control.transform.position, muzzle.forward, minDistanceToWall, wallMask.value) == true)
+        if (Physics.Raycast(control.transform.position, muzzle.forward, minDistanceToWall, wallMask.value))
         {
             return true;
         }
