@@ -170,7 +170,6 @@ public class Control : MonoBehaviour
 
       // Each call adds acceleration along the input direction, then caps the speed. With speed 1,
       // speedMultiple 2 and the clothes speed booster at 0.25, the cap is 1 * 2 * 1.25 = 2.5.
-      float timeSpeed = Mathf.Clamp(curSpeed * Time.fixedDeltaTime, 0, 1);
       rb.velocity += direction.normalized * acceleration;
       float newSpeed = BoosterManager.clothes_speedBooster ? speed * BoosterManager.speedMultiple * clothesBoostMultiple : speed * BoosterManager.speedMultiple;
       if (rb.velocity.magnitude > newSpeed)
@@ -186,13 +185,13 @@ public class Control : MonoBehaviour
     return value;
   }
 
-  public void MakeMeTunnel(Tunnel tunnel, Door initializatorDoor)
+  public void MakeMeTunnel(Tunnel tunnel, Door entryDoor)
   {
 
     tunneled = true;
     rb.useGravity = false;
-    if (plStartTunnel != null) { plStartTunnel(initializatorDoor); }
-    StartCoroutine(moveInTunnel(tunnel, initializatorDoor));
+    if (plStartTunnel != null) { plStartTunnel(entryDoor); }
+    StartCoroutine(moveInTunnel(tunnel, entryDoor));
 
     SFXManager.PlaySFX(tpTunnelSFX);
   }
@@ -201,12 +200,12 @@ public class Control : MonoBehaviour
   /// The player follows the spline at 25 units per second, so a 50-unit tunnel takes 2 seconds.
   /// Entering from door2 runs the spline backwards.
   /// </summary>
-  IEnumerator moveInTunnel(Tunnel tunnel, Door initializatorDoor)
+  IEnumerator moveInTunnel(Tunnel tunnel, Door entryDoor)
   {
 
-    Door otherDoor = tunnel.getOtherDoor(initializatorDoor);
+    Door otherDoor = tunnel.getOtherDoor(entryDoor);
     otherDoor.OwnerRoom.lightUp();
-    bool forward = tunnel.door1 == initializatorDoor;
+    bool forward = tunnel.door1 == entryDoor;
     float distance = tunnel.Length;
     float duration = distance / 25f;
     float t = 0;
@@ -221,11 +220,11 @@ public class Control : MonoBehaviour
       yield return null;
     }
 
-    initializatorDoor.OwnerRoom.exitRoom();
-    initializatorDoor.OwnerRoom.lightDown();
+    entryDoor.OwnerRoom.exitRoom();
+    entryDoor.OwnerRoom.lightDown();
     // The player is placed one unit out along the exit door's normal and one unit up, which keeps
     // the body off the door itself.
-    transform.position = otherDoor.transform.position + tunnel.getOtherDoor(initializatorDoor).Normal * 1f + Vector3.up;
+    transform.position = otherDoor.transform.position + tunnel.getOtherDoor(entryDoor).Normal * 1f + Vector3.up;
     rb.useGravity = true;
     tunneled = false;
     if (plDoneTunnel != null) { plDoneTunnel(otherDoor); }
@@ -238,8 +237,6 @@ public class Control : MonoBehaviour
   /// </summary>
   void Rotate(Vector3 dir)
   {
-
-    Vector3 normDir = dir.normalized;
 
     if (dir.x.Equals(0) && dir.z.Equals(0)) { return; }
 

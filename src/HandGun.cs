@@ -56,7 +56,7 @@ public class HandGun : MonoBehaviour
             }
             else
             {
-                RotateBodyNotStandart(aimDir);
+                RotateBodyToAim(aimDir);
             }
         }
         else
@@ -90,7 +90,7 @@ public class HandGun : MonoBehaviour
     /// <summary>
     /// The target's X-Z ground direction is mapped onto the X-Y plane the body faces in.
     /// </summary>
-    void RotateBodyNotStandart(Vector3 dir)
+    void RotateBodyToAim(Vector3 dir)
     {
         float x = dir.x;
         float z = dir.z;
@@ -154,7 +154,6 @@ public class HandGun : MonoBehaviour
         // (0.6, 0, 0.8).
         float z = inputDir.y;
 
-        Vector3 newDir = new Vector3(x, 0, z);
-        return newDir;
+        return new Vector3(x, 0, z);
     }
 }

@@ -27,7 +27,7 @@ public class HeadTracer : MonoBehaviour
     float bodyRotY = body.localEulerAngles.y;
     float pelvisRotY = pelvis.localEulerAngles.y;
 
-    if (IsLookinRight(bodyRotY, pelvisRotY))
+    if (IsLookingRight(bodyRotY, pelvisRotY))
     {
       LookRight();
     }
@@ -40,7 +40,7 @@ public class HeadTracer : MonoBehaviour
   /// <summary>
   /// The head looks right when body and pelvis differ by 180, using exact angle comparison.
   /// </summary>
-  bool IsLookinRight(float bodyLook, float pelvisLook)
+  bool IsLookingRight(float bodyLook, float pelvisLook)
   {
     Debug.Log("BodyLook: " + bodyLook + ",   PelvisLook: " + pelvisLook);
     // if body looks forward

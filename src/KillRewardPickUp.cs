@@ -60,7 +60,7 @@ public class KillRewardPickUp : MonoBehaviour
         }
 
         RewardBullet bulletPref = GetRewardBulletPrefByType(bulletType);
-        RewardBullet reward = Instantiate(bulletPref, transform);
+        Instantiate(bulletPref, transform);
     }
 
     private BulletType GetBulletTypeByRules()
@@ -241,25 +241,25 @@ public class KillRewardPickUp : MonoBehaviour
             return;
         }
 
-        bool compatibleAtHaving = true;
+        bool isNeeded = true;
         switch (type)
         {
             case KillRewardType.Life:
                 if (Control.MaximumLifes())
                 {
-                    compatibleAtHaving = false;
+                    isNeeded = false;
                 }
                 break;
 
             case KillRewardType.Armor:
                 if (Control.MaximumArmor())
                 {
-                    compatibleAtHaving = false;
+                    isNeeded = false;
                 }
                 break;
         }
 
-        if (compatibleAtHaving)
+        if (isNeeded)
         {
             target = _target;
         }
@@ -275,8 +275,8 @@ public class KillRewardPickUp : MonoBehaviour
         if (target == null)
             return;
 
-        Vector3 moveDirrection = (target.position - rb.position).normalized;
-        Vector3 newPosition = rb.position + moveDirrection * speed * Time.fixedDeltaTime;
+        Vector3 moveDirection = (target.position - rb.position).normalized;
+        Vector3 newPosition = rb.position + moveDirection * speed * Time.fixedDeltaTime;
 
         rb.MovePosition(newPosition);
     }

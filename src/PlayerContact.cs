@@ -10,11 +10,11 @@ public class PlayerContact : MonoBehaviour
         // Assumes the Player-tagged collider sits on a child of the object holding Control.
         if (other.tag == "Player")
         {
-            var pl = other.transform.parent.GetComponent<Control>();
+            var player = other.transform.parent.GetComponent<Control>();
 
             if (playerContactedEvent != null)
             {
-                playerContactedEvent(pl);
+                playerContactedEvent(player);
             }
         }
     }

@@ -52,16 +52,16 @@ public class SaveMeSystem : MonoBehaviour {
 		gun.InputControlGun (muzzle.right.x, muzzle.right.y);
 	}
 
-	private float ClampAngle (float a)
+	private float ClampAngle (float angle)
 	{
-		if (a > 360.0f) {
+		if (angle > 360.0f) {
 			// Wraps only magnitudes past 360; values between -360 and 360 pass unchanged.
-			a %= 360.0f;
+			angle %= 360.0f;
 		}
-		if (a < -360.0f) {
-			a %= 360f;
+		if (angle < -360.0f) {
+			angle %= 360f;
 		}
-		return a;
+		return angle;
 	}
 
 	public void SetActive (bool state)
