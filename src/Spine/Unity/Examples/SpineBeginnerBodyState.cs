@@ -1,5 +1,3 @@
-using Spine.Unity.Examples;
-
 namespace Spine.Unity.Examples {
 	public enum SpineBeginnerBodyState {
 		/// <summary>
