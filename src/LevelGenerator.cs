@@ -156,19 +156,19 @@ public class LevelGenerator : MonoBehaviour {
         Vector3 theMostFarPoint = new Vector3();
         foreach (Room room in rooms)
         {
-            Vector3 revomRoomPoint = room.transform.position;
+            Vector3 roomFarPoint = room.transform.position;
             // Pushes the centre outward by the room size on each axis so the farthest room's
             // extent is included, e.g. centre (12,0,-8) with size (6,0,4) gives (18,0,-12).
-            revomRoomPoint += new Vector3(room.Size.x * Mathf.Sign(revomRoomPoint.x), 0, room.Size.z * Mathf.Sign(revomRoomPoint.z));
+            roomFarPoint += new Vector3(room.Size.x * Mathf.Sign(roomFarPoint.x), 0, room.Size.z * Mathf.Sign(roomFarPoint.z));
 
             // Each axis keeps its own farthest extent, so a room far along one axis is covered too.
-            if (Mathf.Abs(revomRoomPoint.x) > Mathf.Abs(theMostFarPoint.x))
+            if (Mathf.Abs(roomFarPoint.x) > Mathf.Abs(theMostFarPoint.x))
             {
-                theMostFarPoint.x = revomRoomPoint.x;
+                theMostFarPoint.x = roomFarPoint.x;
             }
-            if (Mathf.Abs(revomRoomPoint.z) > Mathf.Abs(theMostFarPoint.z))
+            if (Mathf.Abs(roomFarPoint.z) > Mathf.Abs(theMostFarPoint.z))
             {
-                theMostFarPoint.z = revomRoomPoint.z;
+                theMostFarPoint.z = roomFarPoint.z;
             }
         }
 
@@ -461,18 +461,18 @@ public class LevelGenerator : MonoBehaviour {
 
         return door;
     }
-    private Door CreateDoor(RoomObj isWall, RoomObj doorTileInst) {
-        Transform parent = isWall.transform.parent;
-        Room oldRoom = isWall.OwnerRoom;
+    private Door CreateDoor(RoomObj wall, RoomObj doorTileInst) {
+        Transform parent = wall.transform.parent;
+        Room oldRoom = wall.OwnerRoom;
 
-        RoomObj tempRoomObj = Instantiate(doorTileInst, isWall.transform.position, Quaternion.identity);
+        RoomObj tempRoomObj = Instantiate(doorTileInst, wall.transform.position, Quaternion.identity);
         tempRoomObj.transform.SetParent(parent);
-        tempRoomObj.transform.localPosition = isWall.transform.localPosition;
+        tempRoomObj.transform.localPosition = wall.transform.localPosition;
         tempRoomObj.init(oldRoom, levelConfig.setting);
         tempRoomObj.activate();
 
         Door door = tempRoomObj.GetComponent<Door>();
-        door.init(tempRoomObj, isWall.GetComponent<Wall>().FaceDir, levelConfig.setting);
+        door.init(tempRoomObj, wall.GetComponent<Wall>().FaceDir, levelConfig.setting);
 
         return door;
     }
@@ -494,7 +494,7 @@ public class LevelGenerator : MonoBehaviour {
                 RoomObj roomObj = GetRoomObject(hit);
 
                 if (roomObj != null) {
-                    Destroy(roomObj.gameObject.gameObject);
+                    Destroy(roomObj.gameObject);
                 }
             }
         }
@@ -523,8 +523,6 @@ public class LevelGenerator : MonoBehaviour {
 
     RoomObj ExcludeCornerWall(RoomObj potentialWall)
     {
-        Wall wall = potentialWall as Wall;
-
         if (potentialWall != null && potentialWall.type == RoomObjType.cornerwall)
         {
             return null;
@@ -615,7 +613,7 @@ public class LevelGenerator : MonoBehaviour {
             Debug.LogError("Room is NULL: " + index);
         }
 
-        Room room = Instantiate(roomInst) as Room;
+        Room room = Instantiate(roomInst);
         room.init(position, index, levelConfig, levelFloorIndex);
 
         return room;

@@ -79,12 +79,12 @@ public class Room : MonoBehaviour
             {
                 Vector3 pos = new Vector3(x, 0, z);
                 // The tilemap's X and Y map to world X and Z.
-                Vector3Int up = new Vector3Int(Mathf.RoundToInt(pos.x) + tilemap.origin.x, Mathf.RoundToInt(pos.z) + tilemap.origin.y, 0);
+                Vector3Int cell = new Vector3Int(Mathf.RoundToInt(pos.x) + tilemap.origin.x, Mathf.RoundToInt(pos.z) + tilemap.origin.y, 0);
 
                 SpawnerTile spawnerTile = null;
 
                 Vector3 offset = new Vector3(TemplateSize.x, 0, TemplateSize.z);
-                TileBase base1 = tilemap.GetTile(up);
+                TileBase tile = tilemap.GetTile(cell);
 
                 // set the player spawning point.
                 if (SceneManager.GetActiveScene().name == "room-edit")
@@ -93,7 +93,7 @@ public class Room : MonoBehaviour
                     // swallowed and the tile is treated as not matching.
                     try
                     {
-                        PlayerPosTile plPosTile = (PlayerPosTile)base1;
+                        PlayerPosTile plPosTile = (PlayerPosTile)tile;
 
                         if (plPosTile != null)
                         {
@@ -108,7 +108,7 @@ public class Room : MonoBehaviour
                 
                 try
                 {
-                    spawnerTile = (SpawnerTile)tilemap.GetTile(up);
+                    spawnerTile = (SpawnerTile)tilemap.GetTile(cell);
                 }
                 catch { }
 
@@ -135,11 +135,11 @@ public class Room : MonoBehaviour
                 // PropTile one.
                 if (wallPropTile != null)
                 {
-                    pos += new Vector3(wallPropTile.centerOffset(tilemap, up).x, 0, wallPropTile.centerOffset(tilemap, up).y);
+                    pos += new Vector3(wallPropTile.centerOffset(tilemap, cell).x, 0, wallPropTile.centerOffset(tilemap, cell).y);
                 }
                 else if (propTile != null)
                 {
-                    pos += new Vector3(propTile.centerOffset(tilemap, up).x, 0, propTile.centerOffset(tilemap, up).y);
+                    pos += new Vector3(propTile.centerOffset(tilemap, cell).x, 0, propTile.centerOffset(tilemap, cell).y);
 
                 }
                 // Positions are relative to the template centre while the room is still at its old
@@ -171,7 +171,7 @@ public class Room : MonoBehaviour
                 {
                     for (int nx = -1; nx <= 1; nx++)
                     {
-                        Vector3Int testPos = new Vector3Int(up.x + nx, up.y + ny, up.z);
+                        Vector3Int testPos = new Vector3Int(cell.x + nx, cell.y + ny, cell.z);
                         WallFace faceDir = GetNearFacingDir(testPos);
                         if (faceDir == WallFace.back)
                         {
@@ -297,18 +297,18 @@ public class Room : MonoBehaviour
     /// </summary>
     WallFace GetNearFacingDir(Vector3Int position)
     {
-        TileBase b1 = tilemap.GetTile(position);
+        TileBase tile = tilemap.GetTile(position);
 
-        SpawnerTile sTile = null;
+        SpawnerTile spawnerTile = null;
         try
         {
-            sTile = (SpawnerTile)b1;
+            spawnerTile = (SpawnerTile)tile;
         }
         catch { }
 
-        if (sTile != null)
+        if (spawnerTile != null)
         {
-            return sTile.faceDir;
+            return spawnerTile.faceDir;
         }
 
         return WallFace.none;
@@ -384,8 +384,7 @@ public class Room : MonoBehaviour
             return null;
         }
 
-        Door retDoor = doors[UnityEngine.Random.Range(0, doors.Count)];
-        return retDoor;
+        return doors[UnityEngine.Random.Range(0, doors.Count)];
     }
     public List<Door> getDoors()
     {
