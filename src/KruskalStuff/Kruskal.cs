@@ -50,23 +50,23 @@ namespace KruskalStuff
             {
                 int left = k*2;
                 int right = k*2+1;
-                int bigger;
+                int smaller;
 
                 // Picks the child with the smaller weight. Ties go to left.
                 if(right <= N && edge[h[left]].wgt > edge[h[right]].wgt)
-                    bigger = right;
+                    smaller = right;
                 else
-                    bigger = left;
+                    smaller = left;
 
                 // Equal weights also swap.
-                if(edge[h[k]].wgt >= edge[h[bigger]].wgt)
+                if(edge[h[k]].wgt >= edge[h[smaller]].wgt)
                 {
-                    int tmp = h[bigger];
-                    h[bigger] = h[k];
+                    int tmp = h[smaller];
+                    h[smaller] = h[k];
                     h[k] = tmp;
                 }
                 
-                k = bigger;
+                k = smaller;
             }
         }
 
@@ -175,7 +175,7 @@ namespace KruskalStuff
 
         public Edge[] MST_Kruskal()
         {
-            int mst_wt = 0;     //keeps track of amount of minimum spanning tree edges
+            int mstCount = 0;     //keeps track of amount of minimum spanning tree edges
             int i;
             // A spanning tree over V vertices has exactly V - 1 edges.
             mst = new Edge[V - 1];
@@ -188,7 +188,7 @@ namespace KruskalStuff
             S = new UnionFindSets(V);
 
             // The graph must be connected, or the heap runs out of edges before V - 1 are found.
-            while (mst_wt < V - 1)
+            while (mstCount < V - 1)
             {
                 u = edge[heap.h[1]].u;
                 v = edge[heap.h[1]].v;
@@ -199,8 +199,8 @@ namespace KruskalStuff
                     S.union(u, v);
                     // Returns the same index read from h[1] above.
                     i = heap.remove();
-                    mst[mst_wt] = edge[i];
-                    mst_wt++;
+                    mst[mstCount] = edge[i];
+                    mstCount++;
                 }
                 else
                 {
