@@ -15,7 +15,7 @@ public class CameraFollow : MonoBehaviour
 
 	private Transform myTransform;
 	private Vector3 newPosition;
-	private Vector2 velosity;
+	private Vector2 velocity;
 	private bool useLimits = true;
 	private Vector3 lastPosition;
 	private bool freezeX;
@@ -138,23 +138,23 @@ public class CameraFollow : MonoBehaviour
 
 	private void MoveTo ()
 	{
-		Vector3 _target = target.position;
+		Vector3 targetPosition = target.position;
 
 		if (freezeX) {
-			_target.x = lastPosition.x;
+			targetPosition.x = lastPosition.x;
 		}
 		if (freezeZ) {
-			_target.z = lastPosition.z;
+			targetPosition.z = lastPosition.z;
 		}
 
 		if (useLimits) {
-			_target.x = Mathf.Clamp (_target.x, leftBottomLimit.x, rightTopLimit.x);
-			_target.z = Mathf.Clamp (_target.z, leftBottomLimit.z, rightTopLimit.z);
+			targetPosition.x = Mathf.Clamp (targetPosition.x, leftBottomLimit.x, rightTopLimit.x);
+			targetPosition.z = Mathf.Clamp (targetPosition.z, leftBottomLimit.z, rightTopLimit.z);
 		}
-		// X and Z keep separate velocity slots in velosity.x and velosity.y, and height is never
+		// X and Z keep separate velocity slots in velocity.x and velocity.y, and height is never
 		// changed.
-		float x = Mathf.SmoothDamp (myTransform.position.x, _target.x, ref velosity.x, smoothing);
-		float z = Mathf.SmoothDamp (myTransform.position.z, _target.z, ref velosity.y, smoothing);
+		float x = Mathf.SmoothDamp (myTransform.position.x, targetPosition.x, ref velocity.x, smoothing);
+		float z = Mathf.SmoothDamp (myTransform.position.z, targetPosition.z, ref velocity.y, smoothing);
 		float y = myTransform.position.y;
 
 		newPosition = new Vector3 (x, y, z);

@@ -51,7 +51,7 @@ public class CameraSaturationControl : MonoBehaviour
     {
         float time = 0.0f;
         float step;
-        float s = curves.saturation;
+        float startSaturation = curves.saturation;
 
         while (time < 1.0f)
         {
@@ -59,7 +59,7 @@ public class CameraSaturationControl : MonoBehaviour
             step = Time.deltaTime / (targetSaturation < 1 ? fadeDuration : unfadeDuration);
             // Lerps from the saturation at start, so an interrupted fade carries on smoothly from
             // where it stopped.
-            curves.saturation = Mathf.Lerp(s, targetSaturation, time);
+            curves.saturation = Mathf.Lerp(startSaturation, targetSaturation, time);
             time += step;
             yield return null;
         }
