@@ -44,7 +44,7 @@ public class ExitRoom : ActivatedItemPaused
         isActivated = true;
         SFXManager.instance.PlayInteractSFX();
 
-        if (IsItBoosRoom())
+        if (IsItBossRoom())
         {
             ShowWinPopup();
         }
@@ -54,13 +54,12 @@ public class ExitRoom : ActivatedItemPaused
         }
     }
     
-    bool IsItBoosRoom()
+    bool IsItBossRoom()
     {
         // A negative floor number marks the boss floor, for example -1. Floor 0 and above count as
         // normal floors.
         int currentFloor = LevelConfigMan.instance.getLevelFloor();
-        bool isItBossFloor = currentFloor < 0;
-        return isItBossFloor;
+        return currentFloor < 0;
     }
 
     void ShowWinPopup()
@@ -82,7 +81,7 @@ public class ExitRoom : ActivatedItemPaused
 
     void OnSuckerIn()
     {
-        UnsignOnSuckerInEvent();
+        UnsubscribeOnSuckerInEvent();
 
         // Money is converted before the scene load is requested, and the level is advanced right
         // after. All three run in the same call.
@@ -91,7 +90,7 @@ public class ExitRoom : ActivatedItemPaused
         NextLevel();
     }
 
-    protected void UnsignOnSuckerInEvent()
+    protected void UnsubscribeOnSuckerInEvent()
     {
         outSucker.goneInEvent -= OnSuckerIn;
     }

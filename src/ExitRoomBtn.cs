@@ -36,8 +36,7 @@ public class ExitRoomBtn : MonoBehaviour
 
 	private bool IsNotItRoomBeforeBoss()
 	{
-		bool hasMoreFloors = LevelConfigMan.instance.hasMoreFloors();
-		return hasMoreFloors;
+		return LevelConfigMan.instance.hasMoreFloors();
 	}
 
 	void ShowSaveCheckpointPopup()
@@ -61,7 +60,7 @@ public class ExitRoomBtn : MonoBehaviour
 		{
 			LevelConfigMan.instance.saveLevel(LevelConfigMan.instance.getLevel());
 			// Saves the floor the player resumes on; -1 marks the boss floor.
-			int nextLevelFloor = -1; //-1 if last level floor
+			int nextLevelFloor = bossLevelFloorNumber; //-1 if last level floor
 			if (LevelConfigMan.instance.hasMoreFloors())
 			{
 				nextLevelFloor = LevelConfigMan.instance.getLevelFloor() + 1;
@@ -73,7 +72,7 @@ public class ExitRoomBtn : MonoBehaviour
 			SuccessfulCheckpointPopUP.inst.open();
 		}
 		// -1 means the boss floor; its end moves to floor 1 of the next level, which is saved.
-		if (!LevelConfigMan.instance.getLevelFloor().Equals(-1)) {
+		if (!LevelConfigMan.instance.getLevelFloor().Equals(bossLevelFloorNumber)) {
 			if (LevelConfigMan.instance.hasMoreFloors()) {
 				// For example, floor 2 with more floors goes to 3; the last normal floor goes to
 				// -1.
@@ -82,7 +81,7 @@ public class ExitRoomBtn : MonoBehaviour
 				Debug.Log("has more level floors. next one is: " + nextLevelFloor);
 			} else {
 				Debug.Log("no more level floors. loading the boss level");
-				LevelConfigMan.instance.setLevelFloor(-1);
+				LevelConfigMan.instance.setLevelFloor(bossLevelFloorNumber);
 			}
 			if (!saved) {
 				LoadingScreen.instance.LoadScene("game");
