@@ -86,7 +86,7 @@ public class LevelFloor : MonoBehaviour {
             }
 
             // With no rooms the division is 0/0; Clamp01 is applied to the NaN result.
-            clearedPercentage = Mathf.Clamp01((float)clearedAmount / (float)rooms.Count);
+            clearedPercentage = Mathf.Clamp01((float)clearedAmount / rooms.Count);
 
 
             if (clearedAmount == rooms.Count) {
@@ -107,15 +107,14 @@ public class LevelFloor : MonoBehaviour {
     {
         // Takes the first collider within half a unit; if it carries no RoomObj the result is null
         // too.
-        Collider[] findRoomObjsInRadius = Physics.OverlapSphere(worldPosition, 0.5f);
+        Collider[] collidersInRadius = Physics.OverlapSphere(worldPosition, 0.5f);
 
-        if (findRoomObjsInRadius.Length == 0)
+        if (collidersInRadius.Length == 0)
         {
             return null;
         }
 
-        RoomObj roomObj = findRoomObjsInRadius[0].GetComponent<RoomObj>();
-        return roomObj;
+        return collidersInRadius[0].GetComponent<RoomObj>();
     }
 
     public Vector3 Size { get { return new Vector3(gridSizeX, 0, gridSizeZ); } }

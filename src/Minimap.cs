@@ -77,10 +77,9 @@ public class Minimap : MonoBehaviour {
 	/// the minimap centre. A zero levelFloorSize divides by zero.
 	/// </summary>
 	public Vector3 worldPosToMinimap(Vector3 worldPos) {
-		Vector3 fuu = worldPos + levelFloorSize / 2f;
-		Vector3 foo = new Vector3(fuu.x / levelFloorSize.x, 0,fuu.z / levelFloorSize.z);
-		Vector3 awe = transform.position + new Vector3(minimapArea.x * foo.x, 0, minimapArea.z * foo.z) - minimapArea / 2f;
-		return awe;
+		Vector3 fromCorner = worldPos + levelFloorSize / 2f;
+		Vector3 fraction = new Vector3(fromCorner.x / levelFloorSize.x, 0,fromCorner.z / levelFloorSize.z);
+		return transform.position + new Vector3(minimapArea.x * fraction.x, 0, minimapArea.z * fraction.z) - minimapArea / 2f;
 
 	}
 	public Vector3 BiggestRoomSize {

@@ -24,8 +24,8 @@ public class MinimapRoom : MonoBehaviour {
     }
 
 	bool IsMainRoom() {
-		var cutroom = room.GetComponent<MainRoom>();
-		return cutroom != null;
+		var mainRoom = room.GetComponent<MainRoom>();
+		return mainRoom != null;
 	}
 
 	void ActivatePlayerIconMarkInMainRoom() {
@@ -39,8 +39,8 @@ public class MinimapRoom : MonoBehaviour {
     }
 
     bool IsExitRoom() {
-		var extroom = room.GetComponent<ExitRoom>();
-		return extroom != null;
+		var exitRoom = room.GetComponent<ExitRoom>();
+		return exitRoom != null;
 	}
 
     void ActivateExitRoomMark() {

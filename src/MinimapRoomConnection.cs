@@ -7,9 +7,9 @@ public class MinimapRoomConnection : MonoBehaviour {
         tunnel = reftunnel;
         // A straight line between room centres, not the curved tunnel path. The LineRenderer needs
         // at least two positions.
-        var mtun1 = Minimap.inst.worldPosToMinimap(tunnel.r1.transform.position);
-        var mtun2 = Minimap.inst.worldPosToMinimap(tunnel.r2.transform.position);
-        lr.SetPosition(0, mtun1);
-        lr.SetPosition(1, mtun2);
+        var minimapPos1 = Minimap.inst.worldPosToMinimap(tunnel.r1.transform.position);
+        var minimapPos2 = Minimap.inst.worldPosToMinimap(tunnel.r2.transform.position);
+        lr.SetPosition(0, minimapPos1);
+        lr.SetPosition(1, minimapPos2);
     }
 }
