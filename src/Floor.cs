@@ -28,7 +28,7 @@ public class Floor : MonoBehaviour
         vertices[2] = new Vector3(-size.x / 2, 0, size.z / 2);
         vertices[3] = new Vector3(size.x / 2, 0, size.z / 2);
 
-        // triagles
+        // triangles
         int[] triangles = new int[6];
         // The winding order 0,2,1 and 2,3,1 makes both triangles face up, matching the normals.
         triangles[0] = 0;

@@ -82,7 +82,7 @@ public class ProceduralCylinder : MonoBehaviour {
 
 			// Rows are sampled at i / heightSegments, so with 2 segments they sit at t = 0, 1/2 and
 			// 1.
-			Vector3 currwalk = tunnel.spline.GetPoint(((float)i / (float)heightSegments));
+			Vector3 currwalk = tunnel.spline.GetPoint(((float)i / heightSegments));
 			Vector3 currdist = currwalk - vertexPos;
 			Debug.DrawLine(vertexPos, currwalk, Color.white, 100f);
 			// Horizontal perpendicular of the step from the previous ring centre. Row 0 measures
@@ -91,7 +91,7 @@ public class ProceduralCylinder : MonoBehaviour {
 			Debug.DrawLine(currwalk, currwalk + perp * 0.34f, Color.blue, 100f);
 
 
-			//Figure out the angel we need to rotate perp by to face parallel with currwalk
+			//Figure out the angle we need to rotate perp by to face parallel with currwalk
 			float rotatingAmount = Mathf.Atan2(perp.z, perp.x) * Mathf.Rad2Deg;
 			rotatingAmount = -rotatingAmount;
 			// Yaw only; the ring is never pitched to follow vertical slope.
@@ -99,7 +99,7 @@ public class ProceduralCylinder : MonoBehaviour {
 
 
 			for (int z = 0; z < numVertexColumns; z++) { // vertices
-				float angle = (float)z * columnWidth;
+				float angle = z * columnWidth;
 				// Forces the seam vertex to exactly angle 0 so it matches column 0 instead of
 				// landing near 2π with rounding error.
 				if (z == numVertexColumns - 1)
@@ -135,7 +135,7 @@ public class ProceduralCylinder : MonoBehaviour {
 		int currIndex = 0;
 		// Index of the first vertex in the last ring. The far cap reuses the same fan with
 		// reversed order so it faces the opposite way.
-		int sureProperPlacement = numVertices - numVertexColumns;
+		int lastRingStart = numVertices - numVertexColumns;
 		for (int z = 0; z < numClosingTris; z++) {
 			int tri1 = z * 3;
 			int tri2 = (numClosingTris + numQuads * 2) * 3 + z * 3;
@@ -158,9 +158,9 @@ public class ProceduralCylinder : MonoBehaviour {
 			triangles[tri1 + 1] = currIndex;
 			triangles[tri1 + 2] = fromLeft;
 
-			triangles[tri2] = sureProperPlacement + fromLeft;             // left bottom
-			triangles[tri2 + 1] = sureProperPlacement + currIndex;         // right bottom
-			triangles[tri2 + 2] = sureProperPlacement + fromRight;         // left top
+			triangles[tri2] = lastRingStart + fromLeft;             // left bottom
+			triangles[tri2 + 1] = lastRingStart + currIndex;         // right bottom
+			triangles[tri2 + 2] = lastRingStart + fromRight;         // left top
 		}
 		modelMesh.vertices = vertices;
 		modelMesh.uv = uv;
@@ -257,7 +257,7 @@ public class ProceduralCylinder : MonoBehaviour {
 			Vector3 n = normals[a];
 			Vector3 t = tan1[a];
 
-			/***Orthnoormalize the tangent vectors via gram-schmidt
+			/***Orthonormalize the tangent vectors via gram-schmidt
 				(Removes the normal component from the tangent vector)***/
 			Vector3.OrthoNormalize(ref n, ref t);
 

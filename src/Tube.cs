@@ -34,7 +34,7 @@ public class Tube : MonoBehaviour {
 		int i = 0;
 		Vector3 vertexPos = tunnel.pos1.position;
 		for (int j = 0; j <= meshes; j++) {
-			var currwalk = tunnel.spline.GetPoint(((float)j/(float)meshes));
+			var currwalk = tunnel.spline.GetPoint(((float)j/meshes));
 			var currdist = currwalk - vertexPos;
 			var perp = new Vector3(-currdist.normalized.z, 0, currdist.normalized.x);
 
@@ -186,8 +186,8 @@ public class Tube : MonoBehaviour {
 
 			// Four sections of res quads, two triangles each: 24 * 4 * 2 * 3 = 576 indices.
 			int n = res * 4;
-			int meshes2 = n * 2;
-			int triPoints = meshes2 * 3;
+			int triangleCount = n * 2;
+			int triPoints = triangleCount * 3;
 			var triAngles = new int[triPoints];
 			int t = 0;
 

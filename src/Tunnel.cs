@@ -57,24 +57,24 @@ public class Tunnel : MonoBehaviour {
 			// Samples coreSpline at idx / count. The last sample falls short of 1, but the
 			// endpoints are overwritten below.
 			var core = Mathf.Clamp01(idx / (float)spline.ControlPointCount);
-			var temp = coreSpline.GetPoint(core);
-			temp = ModifyWithNoise(temp);
+			var point = coreSpline.GetPoint(core);
+			point = ModifyWithNoise(point);
 			// Every third index is a curve joint; its neighbours are its handles, kept mirrored
 			// for a smooth joint.
 			if (idx % 3 == 0) {
-				spline.SetControlPoint(idx, temp);
+				spline.SetControlPoint(idx, point);
 				spline.SetControlPointMode(idx, BezierControlPointMode.Mirrored);
 				if (idx > 0) {
 					core = Mathf.Clamp01((idx - 1) / (float)spline.ControlPointCount);
-					temp = coreSpline.GetPoint(core);
-					temp = ModifyWithNoise(temp);
-					spline.SetControlPoint(idx - 1, temp);
+					point = coreSpline.GetPoint(core);
+					point = ModifyWithNoise(point);
+					spline.SetControlPoint(idx - 1, point);
 				}
 				if (idx + 1 < spline.ControlPointCount) {
 					core = Mathf.Clamp01((idx + 1) / (float)spline.ControlPointCount);
-					temp = coreSpline.GetPoint(core);
-					temp = ModifyWithNoise(temp);
-					spline.SetControlPoint(idx + 1, temp);
+					point = coreSpline.GetPoint(core);
+					point = ModifyWithNoise(point);
+					spline.SetControlPoint(idx + 1, point);
 				}
 			}
 		}

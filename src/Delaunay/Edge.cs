@@ -14,7 +14,7 @@ namespace Delaunay
         public Vertex v1, v2;
 
         /// <summary>
-        /// Determines wether the edge intersects with
+        /// Determines whether the edge intersects with
         /// another one.
         /// </summary>
         public bool isIntersecting;

@@ -74,8 +74,7 @@ namespace Delaunay
         public Vector2 GetPos2D_XZ()
         {
             // Drops y, the same projection as Edge.GetVertex2D.
-            Vector2 pos = new Vector2(position.x, position.z);
-            return pos;
+            return new Vector2(position.x, position.z);
         }
     }
 }
