@@ -110,13 +110,13 @@ public class DailyRewardLoader : MonoBehaviour{
  }
 
  void MakeDecision(System.DateTime curDate){
-  bool isFirstRun = ItIsFirstRun();
+  bool hasSavedDate = HasSavedDate();
   System.DateTime loadedDate = LoadDate(curDate);
   int loadedDayNumb = LoadDayNumb();
 
   int curDaysPassed = Mathf.RoundToInt((float)(curDate - loadedDate).TotalDays);
 
-  if(!isFirstRun)
+  if(!hasSavedDate)
   {
    curDaysPassed ++;
   }
@@ -148,7 +148,7 @@ public class DailyRewardLoader : MonoBehaviour{
   }
  }
  
- bool ItIsFirstRun(){
+ bool HasSavedDate(){
   return PlayerPrefs.HasKey(prefsKeyDate);
  }
 
