@@ -50,7 +50,7 @@ public class BoosterManager : MonoBehaviour {
         get; private set;
     }
 
-    BoosterType lastBusterType;
+    BoosterType lastBoosterType;
 
     #region BOOSTER_PREFS_KEYS
 
@@ -59,7 +59,7 @@ public class BoosterManager : MonoBehaviour {
     /// </summary>
     string prefsKeyLifes = "AVAILABLE_LIFES";
     string prefsKeyArmor = "AVAILABLE_ARMOR";
-    string prefsKeyMagnerRange = "MAGNET_RANGE";
+    string prefsKeyMagnetRange = "MAGNET_RANGE";
     string prefsKeySpeed = "SPEED";
 
     #endregion BOOSTER_PREFS_KEYS
@@ -196,10 +196,10 @@ public class BoosterManager : MonoBehaviour {
 
         #region LOAD_MAGNET_RANGE
 
-        if(!PlayerPrefs.HasKey(prefsKeyMagnerRange)) {
-            PlayerPrefs.SetFloat(prefsKeyMagnerRange, 1.0f);
+        if(!PlayerPrefs.HasKey(prefsKeyMagnetRange)) {
+            PlayerPrefs.SetFloat(prefsKeyMagnetRange, 1.0f);
         }
-        magnetRangeMultiple = PlayerPrefs.GetFloat(prefsKeyMagnerRange);
+        magnetRangeMultiple = PlayerPrefs.GetFloat(prefsKeyMagnetRange);
 
         #endregion LOAD_MAGNET_RANGE
 
@@ -222,7 +222,7 @@ public class BoosterManager : MonoBehaviour {
 
         PlayerPrefs.SetInt(prefsKeyLifes, availableLifes);
         PlayerPrefs.SetInt(prefsKeyArmor, availableArmor);
-        PlayerPrefs.SetFloat(prefsKeyMagnerRange, magnetRangeMultiple);
+        PlayerPrefs.SetFloat(prefsKeyMagnetRange, magnetRangeMultiple);
         PlayerPrefs.SetFloat(prefsKeySpeed, speedMultiple);
 
     }
@@ -292,7 +292,7 @@ public class BoosterManager : MonoBehaviour {
     /// </summary>
     public void IncreaseMagnetRangeByGun(float multiple) {
 
-        float range = PlayerPrefs.GetFloat(prefsKeyMagnerRange);
+        float range = PlayerPrefs.GetFloat(prefsKeyMagnetRange);
 
         range *= multiple;
 
@@ -332,7 +332,7 @@ public class BoosterManager : MonoBehaviour {
 
         // Stored so the list builder can skip it. The default None excludes nothing, because the
         // loop skips None anyway.
-        lastBusterType = lastBooster;
+        lastBoosterType = lastBooster;
 
         List<BoosterType> availableTypes = GenerateAvailableBoostersList();
 
@@ -371,7 +371,7 @@ public class BoosterManager : MonoBehaviour {
             BoosterType type = all[i];
 
             // Если инициализированный буст такой же как и буст, прошлого подбираемого атомом, то пропускаем эту итерацию.
-            if (type == lastBusterType) continue;
+            if (type == lastBoosterType) continue;
 
             if (type == BoosterType.Armor && availableArmor >= defArmor + maxDifferenceArmorBuster) continue;
             if (type == BoosterType.Health && availableLifes >= defLifes + maxDifferenceLifeBuster) continue;

@@ -23,8 +23,8 @@ namespace TalteLix {
         #region BOOSTER_BEHAVIOR
 
         private void Start() {
-            DefineBusterType();
-            DefineBusterIcon();
+            DefineBoosterType();
+            DefineBoosterIcon();
         }
 
         private void OnTriggerEnter(Collider other) {
@@ -41,8 +41,8 @@ namespace TalteLix {
         /// Repeats Start's roll, so every call gives a new random type and icon.
         /// </summary>
         public void Setup() {
-            DefineBusterType();
-            DefineBusterIcon();
+            DefineBoosterType();
+            DefineBoosterIcon();
         }
 
         #region BOOSTER_PICKED_UP
@@ -61,23 +61,23 @@ namespace TalteLix {
 
         #region BOOSTER_BODY_SETUP
 
-        private void DefineBusterType() {
+        private void DefineBoosterType() {
             // Types already at their cap are left out, so None comes back when all of them are
             // capped.
             type = BoosterManager.instance.GetRandomType();
         }
 
-        private void DefineBusterIcon() {
+        private void DefineBoosterIcon() {
 
-            Sprite busterIcon = GetBusterIcon(type);
+            Sprite boosterIcon = GetBoosterIcon(type);
             // Keeps the prefab's sprite when the type has no entry, which includes None.
-            if (busterIcon == null) return;
+            if (boosterIcon == null) return;
 
-            sRenderer.sprite = busterIcon;
+            sRenderer.sprite = boosterIcon;
 
         }
 
-        private Sprite GetBusterIcon(BoosterType _type) {
+        private Sprite GetBoosterIcon(BoosterType _type) {
 
             for (int i = 0; i < busterBase.Length; i++) {
                 if (busterBase[i].busterType == _type) {
