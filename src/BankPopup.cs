@@ -75,9 +75,9 @@ public class BankPopup : UiScreen
 		return items.ToArray();
 	}
 
-	private ScrOb_ShopItem[] GetShopItemsOfType(ShopCategoryType categotyType) 
+	private ScrOb_ShopItem[] GetShopItemsOfType(ShopCategoryType categoryType) 
 	{
-		return ShopBase.instance.GetItemsOfCategory(categotyType);
+		return ShopBase.instance.GetItemsOfCategory(categoryType);
 	}
 
 	private void CreateProductTile(ScrOb_ShopItem product) 
@@ -156,11 +156,11 @@ public class BankPopup : UiScreen
 		if (selectedProduct != null)
 		{
 			// If the selection is not in the list, IndexOf gives -1, so this picks index 0.
-			int currIndex = products.IndexOf(selectedProduct) + 1;
+			int nextIndex = products.IndexOf(selectedProduct) + 1;
 			// There is no wrap at the ends; the selection stays put.
-			if (currIndex < products.Count)
+			if (nextIndex < products.Count)
 			{
-				products[currIndex].SelectItem();
+				products[nextIndex].SelectItem();
 			}
 		}
 	}
@@ -169,10 +169,10 @@ public class BankPopup : UiScreen
 	{
 		if (selectedProduct != null)
 		{
-			int currIndex = products.IndexOf(selectedProduct) - 1;
-			if (currIndex >= 0)
+			int previousIndex = products.IndexOf(selectedProduct) - 1;
+			if (previousIndex >= 0)
 			{
-				products[currIndex].SelectItem();
+				products[previousIndex].SelectItem();
 			}
 		}
 	}

@@ -100,8 +100,8 @@ public class ShopBase : MonoBehaviour
 
     private ScrOb_ShopItem GetRandomItemFromArray(ScrOb_ShopItem[] items)
     {
-        int randomDigit = Random.Range(0, items.Length);
-        return items[randomDigit];
+        int randomIndex = Random.Range(0, items.Length);
+        return items[randomIndex];
     }
 
     public WeaponSkinType GetRandomWeapon_NotBought()

@@ -130,11 +130,11 @@ public class ShopPopUp : UiScreen
     }
     private void CreateProductTile(ScrOb_ShopItem product)
     {
-        ShopProduct instance = CreateAndGetProductTile();
+        ShopProduct productTile = CreateAndGetProductTile();
 
-        instance.Initialize(this);
-        instance.SetupProductItem(product);
-        products.Add(instance);
+        productTile.Initialize(this);
+        productTile.SetupProductItem(product);
+        products.Add(productTile);
 
         if (product.canRent)
         {
@@ -147,10 +147,10 @@ public class ShopPopUp : UiScreen
     }
     private void CreateRentableProductTile(ScrOb_ShopItem rentableProduct)
     {
-        ShopProduct instanceRent = CreateAndGetProductTile();
-        instanceRent.Initialize(this);
-        instanceRent.SetupRentableProductItem(rentableProduct);
-        products.Add(instanceRent);
+        ShopProduct rentTile = CreateAndGetProductTile();
+        rentTile.Initialize(this);
+        rentTile.SetupRentableProductItem(rentableProduct);
+        products.Add(rentTile);
     }
 
     public void chooseProduct(ScrOb_ShopItem product)
