@@ -41,9 +41,9 @@ public class DayRewardItemSwitcher : MonoBehaviour
 
 	private void CreateNew()
 	{
-		var newPrefab = Instantiate(switchToPref, container) as GameObject;
+		var newItem = Instantiate(switchToPref, container);
 		// Needs a Text component in the new prefab; the first one found gets textValue.
-		var currText = newPrefab.GetComponentInChildren<Text>();
+		var currText = newItem.GetComponentInChildren<Text>();
 		currText.text = textValue;
 	}
 }
