@@ -20,7 +20,7 @@ public class BulletsStand : ActivatedItemPaused
         // инвентарь попапа с коллбэком
         Debug.Log("Open bullets inventory");
         // The stand passes itself to the popup so it can be deactivated later, which unpauses.
-        ChooseProductPopUp.instance.FiilInformation(ShopBase.instance.GetItemsOfCategory(ShopCategoryType.bullets), myself);
+        ChooseProductPopUp.instance.FillInformation(ShopBase.instance.GetItemsOfCategory(ShopCategoryType.bullets), myself);
         ChooseProductPopUp.instance.open();
     }
 

@@ -37,7 +37,7 @@ public class ChooseProductPopUp : UiScreen
 		rentTimer = GetComponent<RentTimerUI>();
 	}
 
-	public void FiilInformation(ScrOb_ShopItem[] _products, ActivatedItemPaused _stand) 
+	public void FillInformation(ScrOb_ShopItem[] _products, ActivatedItemPaused _stand) 
 	{
 		// The previous list is cleared so products from an earlier stand do not carry over.
 		products.Clear();
@@ -110,7 +110,7 @@ public class ChooseProductPopUp : UiScreen
 		}
 		else
 		{
-			ActivateRentInfoContentIfItIsPosible(currentProduct);
+			ActivateRentInfoContentIfItIsPossible(currentProduct);
 		}
 	}
 
@@ -131,7 +131,7 @@ public class ChooseProductPopUp : UiScreen
 		rentPanel.SetActive(state);
 	}
 
-	private void ActivateRentInfoContentIfItIsPosible(ScrOb_ShopItem product)
+	private void ActivateRentInfoContentIfItIsPossible(ScrOb_ShopItem product)
 	{
 		int endTime = product.GetRentTimeLeft();
 		// An expired rent leaves the panel in its previous state and no timer is started.

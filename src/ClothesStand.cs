@@ -14,7 +14,7 @@ public class ClothesStand : ActivatedItemPaused
         // инвентарь попапа с коллбэком
         Debug.Log("Open clothes inventory");
         // Passing itself lets the popup deactivate this stand afterwards, which unpauses.
-        ChooseProductPopUp.instance.FiilInformation(ShopBase.instance.GetItemsOfCategory(ShopCategoryType.clothes), myself);
+        ChooseProductPopUp.instance.FillInformation(ShopBase.instance.GetItemsOfCategory(ShopCategoryType.clothes), myself);
         ChooseProductPopUp.instance.open();
     }
 }

@@ -8,7 +8,7 @@ public class PetsStand : ActivatedItemPaused
         base.Activate();
         // инвентарь попапа с коллбэком
         Debug.Log("Open pets inventory");
-        ChooseProductPopUp.instance.FiilInformation(ShopBase.instance.GetItemsOfCategory(ShopCategoryType.pets), myself);
+        ChooseProductPopUp.instance.FillInformation(ShopBase.instance.GetItemsOfCategory(ShopCategoryType.pets), myself);
         ChooseProductPopUp.instance.open();
     }
 }
