@@ -31,13 +31,13 @@ public class RentTimerUI : MonoBehaviour
         int totalHours = totalSeconds / (3600);
         int totalMinutes = (totalSeconds - totalHours * 3600) / 60; // оставшиеся секунды делятся на минуты
 
-        string hourStr = ConvertToStringPartOFClock(totalHours);
-        string minStr = ConvertToStringPartOFClock(totalMinutes);
+        string hourStr = ConvertToStringPartOfClock(totalHours);
+        string minStr = ConvertToStringPartOfClock(totalMinutes);
 
         return hourStr + ":" + minStr;
     }
 
-    private string ConvertToStringPartOFClock(int value)
+    private string ConvertToStringPartOfClock(int value)
     {
         string strValue = value.ToString();
 
