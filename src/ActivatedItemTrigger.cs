@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Attach this component to child object with compoud collider as trigger
+// Attach this component to child object with compound collider as trigger
 public class ActivatedItemTrigger : MonoBehaviour
 {
     private ActivatedItemPaused item;
