@@ -112,8 +112,8 @@ public class WinPopUp : UiScreen
     {
         // The home button is shown only when no booster is offered; otherwise the player leaves
         // through a booster button.
-        bool deactivateHomeBtn = SetupBoosters();
-        SetActiveHomeBtn(deactivateHomeBtn);
+        bool showHomeBtn = SetupBoosters();
+        SetActiveHomeBtn(showHomeBtn);
 
         SetupMoneyValues();
         SetupLevelValue();
@@ -122,7 +122,7 @@ public class WinPopUp : UiScreen
 
     private bool SetupBoosters()
     {
-        bool deactivateHomeBtn = true;
+        bool showHomeBtn = true;
 
         leftBooster = BoosterManager.instance.GetRandomType(BoosterType.None);
         if (leftBooster == BoosterType.None)
@@ -150,9 +150,9 @@ public class WinPopUp : UiScreen
         bool hasFirstBooster = leftBooster != BoosterType.None;
         bool hasSecondBooster = rightBooster != BoosterType.None;
 
-        deactivateHomeBtn = !hasFirstBooster && !hasSecondBooster;
+        showHomeBtn = !hasFirstBooster && !hasSecondBooster;
 
-        return deactivateHomeBtn;
+        return showHomeBtn;
     }
     private void SetActiveHomeBtn(bool state)
     {
@@ -173,8 +173,7 @@ public class WinPopUp : UiScreen
     }
     private void SetupLevelValue()
     {
-        int l = LevelConfigMan.instance.getLevel();
-        levelValue.text = l.ToString();
+        levelValue.text = LevelConfigMan.instance.getLevel().ToString();
     }
 
     private void SetupWinImg()
