@@ -124,15 +124,15 @@ public class LevelSchemePopup : UiScreen
     }
     private void CreateFloorTile(int floorNumb, bool isCheckPoint)
     {
-        FloorTile tilePref = Instantiate(floorTilePref, container.transform);
+        FloorTile tile = Instantiate(floorTilePref, container.transform);
 
         FloorTileInfo info;
         info.isCompletedFloor = LevelConfigMan.instance.IsFloorComplete(floorNumb);
         info.isCheckPoint = isCheckPoint;
         info.title = LocalizationDictionary.GetWords("ID_FLOOR") + " " + floorNumb.ToString();
 
-        tilePref.Setup(info);
-        createdBlocks.Add(tilePref.gameObject);
+        tile.Setup(info);
+        createdBlocks.Add(tile.gameObject);
     }
     private void CreateBossTile()
     {
