@@ -40,10 +40,10 @@ public class GameplayCanvas : ScreenCtrl
 		}
 	}
 
-	private void SceneManager_sceneLoaded(Scene arg0, LoadSceneMode arg1) 
+	private void SceneManager_sceneLoaded(Scene scene, LoadSceneMode mode) 
 	{
 		// The bank-in popup is skipped in the home scene or when no KMF was earned this session.
-		if (isBossFloorOrFloorNotExist() || isHomeScene(arg0) || NothingEarnedInSession()) 
+		if (isBossFloorOrFloorNotExist() || isHomeScene(scene) || NothingEarnedInSession()) 
 		{
 			return;
 		}
