@@ -21,10 +21,10 @@ public class SaveProgressPopUp : UiScreen
     #region implem
     public void saveProgressForCouponsBtnClick()
     {
-        bool isEnoughtMoney = MoneyManager.instance.SpendKMFForSave(saveProgress_Price);
+        bool isEnoughMoney = MoneyManager.instance.SpendKMFForSave(saveProgress_Price);
 
         // Not enough money is treated as declining the offer, so listeners get false.
-        if (!isEnoughtMoney)
+        if (!isEnoughMoney)
         {
             closePopUpBtnClick();
             return;
