@@ -43,8 +43,7 @@ public class WinGameExit : ActivatedItemPaused
 		// adds about 0.0167.
 		while (timer <= 1f)
 		{
-			float step = Time.deltaTime / fadeDuration;
-			timer += step;
+			timer += Time.deltaTime / fadeDuration;
 			sprite.color = Color.Lerp (transparent, originalColor, timer);
 			yield return null;
 		}
@@ -101,9 +100,9 @@ public class WinGameExit : ActivatedItemPaused
 
 	void SetFirstLevel()
 	{
-		int nextLevel = 1;
-		LevelConfigMan.instance.setLevel (nextLevel);
-		LevelConfigMan.instance.saveLevel (nextLevel);
+		int firstLevel = 1;
+		LevelConfigMan.instance.setLevel (firstLevel);
+		LevelConfigMan.instance.saveLevel (firstLevel);
 		LevelConfigMan.instance.setLevelFloor (1);
 		LevelConfigMan.instance.saveLevelFloor (1);
 	}
