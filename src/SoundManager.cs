@@ -91,9 +91,7 @@ public class SoundManager : MonoBehaviour
 			PlayerPrefs.SetInt(prefKeyState, 1);
 		}
 
-		int valueInt = PlayerPrefs.GetInt(prefKeyState);
-
-		return ConvertToBool(valueInt);
+		return ConvertToBool(PlayerPrefs.GetInt(prefKeyState));
 	}
 
 	bool ConvertToBool(int value)
@@ -147,7 +145,7 @@ public class SoundManager : MonoBehaviour
 	public static void SwitchState()
 	{
 		// Re-enabling the source does not resume music, so it is started again explicitly below.
-		isActiveSounds = (isActiveSounds) ? false : true;
+		isActiveSounds = !isActiveSounds;
 		instance.UpdateState();
 
 		if (isActiveSounds)
