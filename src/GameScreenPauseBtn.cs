@@ -38,13 +38,11 @@ public class GameScreenPauseBtn : MonoBehaviour
 
 	private bool IsItHomeScene()
 	{
-		string activeScene = SceneManager.GetActiveScene().name;
-		return activeScene == "04 HOME";
+		return SceneManager.GetActiveScene().name == "04 HOME";
 	}
 	
 	private bool IsItNotTutorial()
 	{
-		string activeScene = SceneManager.GetActiveScene().name;
-		return activeScene != "Tutorial";
+		return SceneManager.GetActiveScene().name != "Tutorial";
 	}
 }

@@ -47,8 +47,7 @@ public class LastChanceScreen : UiScreen
         {
             yield return null;
             timerCircle.fillAmount = Mathf.Lerp(1, 0, timer);
-            float step = Time.deltaTime / duration;
-            timer += step;
+            timer += Time.deltaTime / duration;
         }
         // Forces the fill to exactly 0, since the last step can overshoot 1.
         timerCircle.fillAmount = 0;

@@ -21,7 +21,6 @@ public class LevelSchemeContainer : MonoBehaviour
     }
     private bool IsNotImage(Transform checkedTransform)
     {
-        Image image = checkedTransform.GetComponent<Image>();
-        return image == null;
+        return checkedTransform.GetComponent<Image>() == null;
     }
 }

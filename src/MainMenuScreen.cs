@@ -49,8 +49,7 @@ public class MainMenuScreen : UiScreen
     }
     private void LoadNextScene()
     {
-        string nextScene = GetNextSceneName();
-        LoadingScreen.instance.LoadScene(nextScene);
+        LoadingScreen.instance.LoadScene(GetNextSceneName());
     }
     private string GetNextSceneName()
     {
