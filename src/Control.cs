@@ -63,7 +63,6 @@ public class Control : MonoBehaviour
 
   float h;
   float v;
-  float curSpeed;
   float curTPDistance;
 
   Coroutine routine;
